@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BrisaTec.Core;
+using BrisaTec.Core.Data;
+using BrisaTec.Core.Domain.Customers;
+using BrisaTec.Services.Events;
+using System.Linq.Expressions;
+
+namespace BrisaTec.Services.Customers
+{
+    public partial class OrderLogService : IOrderLogService
+    {
+
+        public IPagedList<OrderLogclass> SelectAllquery(int pageIndex, int pageSize, bool orderdesc, string orderName,
+                                                           decimal? DiscountPrice, DateTime? start, DateTime? end,string GoodsCode,int? sel)
+        {
+            var res = (from p in _orderLogRepository.Table
+                       where p.OrderType == 2
+                       join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                       where c.GoodsType == 3
+                       select new OrderLogclass()
+                       {
+                           CardName=p.CardName,
+                           GoodsName = c.GoodsName,
+                           GoodsCode = c.GoodsCode,
+                           StartTime = c.StartTime.Value,
+                           EndTime = c.EndTime.Value,
+                           PurchasePrice = c.PurchasePrice,
+                           DiscountPrice = c.DiscountPrice,
+                           PriceUnit=c.PriceUnit.Value,
+                           PriceNum=c.PriceNum.Value,//购买数量
+                           CreateTime=p.CreateTime
+                       });
+
+            if (DiscountPrice > 0 && DiscountPrice != null)
+            {
+                res = res.Where(c => c.DiscountPrice == DiscountPrice);
+            }
+            if (start != null)
+            {
+                res = res.Where(c => c.CreateTime >= start);
+            }
+            if (end != null)
+            {
+                end = end.Value.AddDays(1);
+                res = res.Where(c => c.CreateTime <= end);
+            }
+            if (GoodsCode != null)
+            {
+                res = res.Where(c => c.GoodsCode.Equals(GoodsCode));
+            }
+            if (sel!=null)
+            {
+                decimal TotalMoneys = Math.Round(DiscountPrice.GetValueOrDefault(), 2);//转换为两位小数
+                switch (sel)
+                {
+                    case 0:
+                        res = res.Where(c => c.DiscountPrice > TotalMoneys);
+                        break;
+                    case 1:
+                        res = res.Where(c => c.DiscountPrice < TotalMoneys);
+                        break;
+                    case 2:
+                        res = res.Where(c => c.DiscountPrice == TotalMoneys);
+                        break;
+                    case 3:
+                        res = res.Where(c => c.DiscountPrice >= TotalMoneys);
+                        break;
+                    case 4:
+                        res = res.Where(c => c.DiscountPrice <= TotalMoneys);
+                        break;
+                    default:
+                        break;
+                }
+            }
+
+            if (orderdesc)
+            {
+                switch (orderName)
+                {
+                    case "DiscountPrice":
+                        res = res.OrderByDescending(c => c.DiscountPrice);
+                        break;
+                    case "CreateTime":
+                        res = res.OrderByDescending(c => c.CreateTime);
+                        break;
+                    default:
+                        break;
+                }
+            }
+            else 
+            {
+                switch (orderName)
+                {
+                    case "DiscountPrice":
+                        res = res.OrderBy(c => c.DiscountPrice);
+                        break;
+                    case "CreateTime":
+                        res = res.OrderBy(c => c.CreateTime);
+                        break;
+                    default:
+                        break;
+                }
+            }
+            return new PagedList<OrderLogclass>(res, pageIndex, pageSize); ;
+
+        }
+
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Keeps a member card service and a logger, both supplied through its constructor, as private
+ * readonly fields of an internal class.
+ */
+using BrisaTec.Services.Customers;
+using BrisaTec.Services.Logging;
+
+namespace BrisaTec.Services.WinXin
+{
+    class WinXin
+    {
+        private readonly IMemCardService _mService;
+        private readonly ILogger _logger;
+
+        public WinXin(IMemCardService mService,
+            ILogger logger)
+        {
+            this._mService = mService;
+            _logger = logger;
+        }
+    }
+}

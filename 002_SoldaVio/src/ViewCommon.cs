@@ -1,0 +1,54 @@
+/*
+ * Supplies view-wide settings: a fixed language code, the list of selectable languages, the
+ * session key the image challenge uses, and a setter for the skin cookie.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+
+namespace SoldaVio
+{
+    public class ViewCommon
+    {
+        private const string CookieName = "select_skin_name";
+        private const string DefaultSkin = "Default";
+
+        /// <summary>
+        /// 获取语言版本
+        /// </summary>
+        /// <returns></returns>
+        public static string GetI18n()
+        {
+            string i18nname = "zh_CN";
+
+            return i18nname;
+        }
+        /// <summary>
+        /// 获取语言版本列表
+        /// </summary>
+        /// <returns></returns>
+        public static Dictionary<string, string> GetI18nList()
+        {
+            var i18nList = new Dictionary<string, string>();
+            i18nList.Add("zh_CN", "zh_CN");
+            i18nList.Add("en", "en");
+            return i18nList;
+        }
+
+        public static void SetSkinName(string name)
+        {
+            // Removing any cookie already queued under this name keeps a single skin cookie in the
+            // response. No expiry is set, so the cookie lasts for the browser session.
+            if (HttpContext.Current.Response.Cookies.AllKeys.Contains(CookieName))
+            {
+                HttpContext.Current.Response.Cookies.Remove(CookieName);
+            }
+
+            var cookie = new HttpCookie(CookieName, name);
+            HttpContext.Current.Response.Cookies.Add(cookie);
+        }
+        public static string VerifyKey = "IdentifyCode";
+    }
+   
+}
