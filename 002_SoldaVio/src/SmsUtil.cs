@@ -12,10 +12,8 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.IO;
-using SoldaVio.App_Code;
 using BrisaTecUtil.Secret;
 using BrisaTec.Data;
-using BrisaTec.Core.Services.Data;
 using BrisaTec.Core;
 
 namespace SoldaVio

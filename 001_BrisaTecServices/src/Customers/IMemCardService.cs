@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrisaTec.Services.Security;
 using BrisaTec.Core;
 using BrisaTec.Core.Domain.Customers;
 using System.Data;

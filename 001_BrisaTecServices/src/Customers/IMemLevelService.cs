@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BrisaTec.Services.Security;
 using BrisaTec.Core;
 using BrisaTec.Core.Domain.Customers;
 

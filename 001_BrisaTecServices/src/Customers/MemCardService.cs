@@ -3,17 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Catalog;
-using BrisaTec.Core.Domain.Common;
 using BrisaTec.Core.Domain.Customers;
-using BrisaTec.Core.Domain.Media;
-using BrisaTec.Core.Domain.Orders;
-using BrisaTec.Core.Domain.Payments;
-using BrisaTec.Core.Domain.Shipping;
-using BrisaTec.Core.Domain.Tax;
 using BrisaTec.Data;
 using BrisaTec.Services.Events;
-using BrisaTec.Services.Orders;
 using BrisaTec.Core.Domain.Setup;
 using System.Data;
 

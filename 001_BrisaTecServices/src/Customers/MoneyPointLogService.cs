@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Services.Events;

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Common;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Services.Common;
 using BrisaTec.Services.Events;
 using BrisaTec.Services.Logging;
-using BrisaTec.Services.Messages;
 
 
 namespace BrisaTec.Services.Customers

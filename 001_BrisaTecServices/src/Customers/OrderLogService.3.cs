@@ -3,8 +3,6 @@ using System.Linq;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core;
-using BrisaTec.Core.Domain.Cards;
-using BrisaTec.Services.Cards;
 
 namespace BrisaTec.Services.Customers
 {

@@ -6,13 +6,8 @@ using System;
 
 namespace BrisaTec.Services.Customers
 {
-    public class OrderLogService : IOrderLogService
+    public partial class OrderLogService : IOrderLogService
     {
-        /// <summary>
-        /// 购物记录仓库
-        /// </summary>
-        private readonly IRepository<OrderLog> _orderLogRepository;
-
         public IPagedList<object> GetAllMemGetCurrent(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
             var query = _orderLogRepository.Table;

@@ -5,8 +5,6 @@ using BrisaTec.Core;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Setup;
-using BrisaTec.Core.Domain.Users;
-using BrisaTec.Core.Helper;
 
 namespace BrisaTec.Services.Customers
 {

@@ -107,5 +107,73 @@ namespace BrisaTec.Services.Customers
 
         }
 
+
+        /// <summary>
+        /// 统计挂单：挂单（IsResting == 0）中非计时商品的明细
+        /// </summary>
+        public IPagedList<object> SelectAllqueryGuadan(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
+        {
+            var res = from p in _orderLogRepository.Table
+                      where p.IsResting == 0
+                      join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                      where c.GoodsType != 3
+                      select new { c.GoodsType, p.BillCode, c.GoodsCode, p.CardName, c.GoodsName, c.Number, c.DiscountPrice, c.Point, c.TotalMoney, p.CreateTime };
+            if (start != null)
+                res = res.Where(c => c.CreateTime >= start);
+            if (end != null)
+            {
+                end = end.Value.AddDays(1);
+                res = res.Where(c => c.CreateTime <= end);
+            }
+            if (!string.IsNullOrEmpty(GoodsCode))
+                res = res.Where(c => c.GoodsCode == GoodsCode);
+            decimal price;
+            if (sel != null && decimal.TryParse(PurchasePrice, out price))
+            {
+                switch (sel)
+                {
+                    case 0: res = res.Where(c => c.DiscountPrice > price); break;
+                    case 1: res = res.Where(c => c.DiscountPrice < price); break;
+                    case 2: res = res.Where(c => c.DiscountPrice == price); break;
+                    case 3: res = res.Where(c => c.DiscountPrice >= price); break;
+                    case 4: res = res.Where(c => c.DiscountPrice <= price); break;
+                }
+            }
+            return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
+        }
+
+        /// <summary>
+        /// 统计挂单即时：挂单（IsResting == 0）中计时商品的明细
+        /// </summary>
+        public IPagedList<object> SelectAllqueryGuadanJishi(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
+        {
+            var res = from p in _orderLogRepository.Table
+                      where p.IsResting == 0
+                      join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                      where c.GoodsType == 3
+                      select new { p.BillCode, c.GoodsCode, p.CardName, c.GoodsName, c.StartTime, c.EndTime, c.PriceUnit, c.DiscountPrice, c.TotalMoney, p.CreateTime };
+            if (start != null)
+                res = res.Where(c => c.CreateTime >= start);
+            if (end != null)
+            {
+                end = end.Value.AddDays(1);
+                res = res.Where(c => c.CreateTime <= end);
+            }
+            if (!string.IsNullOrEmpty(GoodsCode))
+                res = res.Where(c => c.GoodsCode == GoodsCode);
+            decimal price;
+            if (sel != null && decimal.TryParse(PurchasePrice, out price))
+            {
+                switch (sel)
+                {
+                    case 0: res = res.Where(c => c.DiscountPrice > price); break;
+                    case 1: res = res.Where(c => c.DiscountPrice < price); break;
+                    case 2: res = res.Where(c => c.DiscountPrice == price); break;
+                    case 3: res = res.Where(c => c.DiscountPrice >= price); break;
+                    case 4: res = res.Where(c => c.DiscountPrice <= price); break;
+                }
+            }
+            return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
+        }
     }
 }

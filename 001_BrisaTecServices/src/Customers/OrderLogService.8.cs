@@ -3,9 +3,7 @@ using System.Linq;
 using System.Web;
 using System.Web.Security;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Security;
 using BrisaTec.Services.Helpers;
-using BrisaTec.Services.Messages;
 using BrisaTec.Core;
 using BrisaTec.Core.Domain.Customers;
 

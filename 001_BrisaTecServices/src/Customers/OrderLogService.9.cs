@@ -3,10 +3,8 @@ using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Services.Events;
 using BrisaTec.Core.Data;
 using System.Web;
-using BrisaTec.Services.Directorys;
 using System.Transactions;
 using System.Data.SqlClient;
-using BrisaTec.Core.FileLogs;
 
 namespace BrisaTec.Services.Customers
 {

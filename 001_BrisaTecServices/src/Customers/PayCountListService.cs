@@ -5,10 +5,6 @@ using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Services.Events;
 using BrisaTec.Core;
-using BrisaTec.Core.Domain.Directorys;
-using BrisaTec.Services.Directorys;
-using BrisaTec.Core.Domain.Technicians;
-using BrisaTec.Services.Technicians;
 
 namespace BrisaTec.Services.Customers
 {

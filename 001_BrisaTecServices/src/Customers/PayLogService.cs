@@ -1,13 +1,8 @@
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
-using BrisaTec.Core.Domain.Orders;
-using BrisaTec.Core.Domain.Security;
-using BrisaTec.Services.Catalog;
 using BrisaTec.Services.Common;
 using BrisaTec.Services.Events;
-using BrisaTec.Services.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;

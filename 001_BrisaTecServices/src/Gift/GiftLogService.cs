@@ -6,7 +6,6 @@ using System.Data;
 using System.Web.Security;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Users;
 using BrisaTec.Services.Events;
 using BrisaTec.Core.Domain.Gift;
 using BrisaTec.Core.Domain.Goods;

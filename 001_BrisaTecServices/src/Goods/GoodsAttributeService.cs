@@ -7,9 +7,7 @@ using BrisaTec.Services.Events;
 using System.Data;
 using System.Web.Security;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Users;
 using BrisaTec.Core.Domain.Goods;
-using BrisaTec.Services.Users;
 
 namespace BrisaTec.Services.Goods
 {

@@ -7,7 +7,6 @@ using System.Data;
 using System.Web.Security;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Goods;
-using BrisaTec.Core.Domain.Users;
 
 
 namespace BrisaTec.Services.Goods

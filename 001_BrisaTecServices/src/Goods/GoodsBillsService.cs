@@ -5,7 +5,6 @@ using BrisaTec.Services.Events;
 using System.Web.Security;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Goods;
-using BrisaTec.Core.Domain.Users;
 
 namespace BrisaTec.Services.Goods
 {

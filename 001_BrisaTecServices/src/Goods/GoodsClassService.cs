@@ -8,7 +8,6 @@ using System.Data;
 using System.Web.Security;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Goods;
-using BrisaTec.Core.Domain.Users;
 using BrisaTec.Services.Gift;
 
 namespace BrisaTec.Services.Goods

@@ -8,7 +8,6 @@ using System;
 using System.Linq;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Localization;
 using BrisaTec.Core.Domain.Logging;
 using BrisaTec.Core.Events;
 using BrisaTec.Services.Common;

@@ -6,6 +6,7 @@
  * index and size.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
@@ -147,6 +148,60 @@ namespace BrisaTec.Services.Logging
             query = query.OrderByDescending(c => c.CreatedOnUtc);
 
             var log = new PagedList<Log>(query, pageIndex, pageSize);
+            return log;
+        }
+
+        public bool IsEnabled(LogLevel level)
+        {
+            return true;
+        }
+
+        public void ClearLog()
+        {
+            foreach (var log in _logRepository.Table.ToList())
+                _logRepository.Delete(log);
+        }
+
+        public Log GetLogById(Guid logId)
+        {
+            return GetById(logId);
+        }
+
+        public IList<Log> GetLogByIds(Guid[] logIds)
+        {
+            if (logIds == null || logIds.Length == 0)
+                return new List<Log>();
+            return _logRepository.Table.Where(l => logIds.Contains(l.Id)).ToList();
+        }
+
+        public Log InsertLog(LogLevel logLevel, string shortMessage, string fullMessage = "", Master master = null)
+        {
+            var log = new Log
+            {
+                Id = Guid.NewGuid(),
+                LogLevel = logLevel,
+                ShortMessage = shortMessage,
+                FullMessage = fullMessage,
+                MasterId = master == null ? (Guid?)null : master.Id,
+                MasterName = master == null ? null : master.MasterName,
+                CreatedOnUtc = DateTime.UtcNow
+            };
+            InsertLog(log);
+            return log;
+        }
+
+        public Log InsertLog(Guid master, LogLevel logLevel, string shortMessage, string fullMessage = "")
+        {
+            var log = new Log
+            {
+                Id = Guid.NewGuid(),
+                LogLevel = logLevel,
+                ShortMessage = shortMessage,
+                FullMessage = fullMessage,
+                MasterId = master,
+                CreatedOnUtc = DateTime.UtcNow
+            };
+            InsertLog(log);
             return log;
         }
         #endregion

@@ -1,6 +1,5 @@
 using System;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Data;
 using BrisaTec.Core.Domain.Setup;
 

@@ -1,6 +1,5 @@
 using System;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Setup;
 using BrisaTec.Data;

@@ -1,5 +1,4 @@
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Sys;
 using BrisaTec.Core.Domain.SmsClient;

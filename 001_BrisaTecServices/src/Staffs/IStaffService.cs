@@ -1,5 +1,4 @@
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Data;
 using BrisaTec.Core.Domain.Staff;
 namespace BrisaTec.Services.Staffs

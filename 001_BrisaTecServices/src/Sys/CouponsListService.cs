@@ -10,11 +10,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Sys;
+using BrisaTec.Services.Events;
 
 namespace BrisaTec.Services.Sys
 {

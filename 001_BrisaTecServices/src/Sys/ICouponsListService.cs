@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Data;
 using BrisaTec.Core.Domain.Sys;
 

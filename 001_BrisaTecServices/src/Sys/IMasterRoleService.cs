@@ -1,6 +1,5 @@
 using System;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Data;
 using BrisaTec.Core.Domain.Sys;
 namespace BrisaTec.Services.Sys
@@ -16,7 +15,7 @@ namespace BrisaTec.Services.Sys
         /// <param name="pageIndex">Page index</param>
         /// <param name="pageSize">Page size</param>
         /// <returns>MasterRoles</returns>
-        IPagedList<MasterRole> GetAllMasterRoles(string name, int pageIndex, int pageSize);
+        IPagedList<MasterRole> GetAllMasterRoles(string name = null, int pageIndex = 0, int pageSize = int.MaxValue);
     	
         /// <summary>
         /// Inserts an MasterRole

@@ -1,6 +1,5 @@
 using System;
 using BrisaTec.Core;
-using BrisaTec.Core.Caching;
 using BrisaTec.Data;
 using BrisaTec.Core.Domain.Sys;
 
@@ -8,7 +7,7 @@ namespace BrisaTec.Services.Sys
 {
     public interface IMasterService
     {
-        IPagedList<Master> GetAllMasters(int sk, int ps, string name);
+        IPagedList<Master> GetAllMasters(int sk, int ps, string name = null);
         bool CheckSuperMaster();
         void InsertMaster(Master master);
 

@@ -6,11 +6,11 @@
  */
 using System;
 using System.Linq;
-using BrisaTec.Core.Caching;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Sys;
+using BrisaTec.Services.Events;
 
 namespace BrisaTec.Services.Sys
 {

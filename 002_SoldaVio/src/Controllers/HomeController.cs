@@ -8,7 +8,6 @@ using BrisaTec.Services.Customers;
 using BrisaTec.Services.Logging;
 using BrisaTec.Services.Setup;
 using BrisaTec.Services.Sys;
-using SoldaVio.Models;
 using System.IO;
 using System.Configuration;
 using testkey;

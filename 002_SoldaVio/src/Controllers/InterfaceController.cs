@@ -7,8 +7,6 @@ using BrisaTec.Services.Goods;
 using BrisaTec.Services.Sys;
 using BrisaTec.Services.Logging;
 using BrisaTec.Core.Domain.Customers;
-using SoldaVio.Models;
-using SoldaVio.Classes;
 using Newtonsoft.Json;
 using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Logging;

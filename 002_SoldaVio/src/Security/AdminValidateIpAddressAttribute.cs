@@ -7,7 +7,6 @@ using System;
 using System.Web;
 using System.Web.Mvc;
 using BrisaTec.Core;
-using BrisaTec.Core.Domain.Security;
 using BrisaTec.Core.Infrastructure;
 
 namespace SoldaVio.Security

@@ -10,7 +10,6 @@ using System.Web;
 using System.Web.Mvc;
 using BrisaTec.Core;
 using BrisaTec.Core.Data;
-using BrisaTec.Core.Domain.Security;
 using BrisaTec.Core.Infrastructure;
 using Nop.Web.Framework.Security;
 

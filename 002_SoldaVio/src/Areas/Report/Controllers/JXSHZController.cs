@@ -1,4 +1,3 @@
-using BrisaTec.Services.Report;
 using SoldaVio.Controllers;
 using System;
 using System.Web;

@@ -1,5 +1,3 @@
-using GoodWork;
-using GoodWork.ERP.Report;
 using BrisaTec.Core;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Goods;

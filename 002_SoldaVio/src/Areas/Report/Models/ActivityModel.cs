@@ -1,6 +1,4 @@
 using System;
-using BrisaTec.Core.Domain.Invent;
-using BrisaTec.Core.Domain.Report;
 using BrisaTec.Core.Domain.Sys;
 using BrisaTecUtil;
 

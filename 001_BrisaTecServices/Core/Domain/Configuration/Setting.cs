@@ -1,0 +1,8 @@
+using System;
+
+namespace BrisaTec.Core.Domain.Configuration
+{
+    public partial class Setting : BaseEntity
+    {
+    }
+}

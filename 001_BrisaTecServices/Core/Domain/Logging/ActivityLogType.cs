@@ -1,0 +1,8 @@
+using System;
+
+namespace BrisaTec.Core.Domain.Logging
+{
+    public partial class ActivityLogType : BaseEntity
+    {
+    }
+}

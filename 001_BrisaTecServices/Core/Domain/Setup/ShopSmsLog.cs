@@ -1,0 +1,8 @@
+using System;
+
+namespace BrisaTec.Core.Domain.Setup
+{
+    public partial class ShopSmsLog : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BraneTia.Entity.SmsClient
+{
+    public partial class MemberInfo : BrisaTec.Core.BaseEntity
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BrisaTec.Core.Domain.SmsClient
+{
+    public partial class SysKey : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace BrisaTec.Core.Domain.Staff
+{
+    public partial class Staff : BaseEntity
+    {
+        public virtual string StaffName { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace BrisaTec.Core.Domain.Sys
+{
+    public partial class Pv : BaseEntity
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrisaTec.Core.Plugins
+{
+    /// <summary>
+    /// 插件
+    /// </summary>
+    public interface IPlugin
+    {
+    }
+}

@@ -1,0 +1,10 @@
+
+namespace BrisaTec.Services.Products
+{
+    /// <summary>
+    /// ProductsService 接口
+    /// </summary>
+    public interface IProductsService
+    {
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SoldaVio.MvcApplication" Language="C#" %>

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using BrisaTec.Core.Domain.Customers;
+using BrisaTec.Core.Domain.Logging;
+using BrisaTec.Core.Infrastructure;
+using BrisaTec.Data;
+using BrisaTec.Services.Customers;
+using BrisaTec.Services.Logging;
+using Xunit;
+
+namespace BrisaTec.Tests
+{
+    /// <summary>
+    /// 服务层经引擎装配后读写 MariaDB（BRISATEC_CONN 指向测试库）
+    /// </summary>
+    public class ServiceTests
+    {
+        static ServiceTests()
+        {
+            System.Data.Entity.Database.SetInitializer(new BrisaTecDbInitializer());
+            EngineContext.Initialize();
+        }
+
+        [Fact]
+        public void Member_level_is_inserted_paged_and_deleted()
+        {
+            var service = EngineContext.Current.Resolve<IMemLevelService>();
+            var name = "等级" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var level = new MemLevel { Id = Guid.NewGuid(), LevelName = name };
+            service.InsertMemLevel(level);
+            var page = service.GetAllMemLevels(name, 0, 10);
+            Assert.Equal(1, page.TotalCount);
+            Assert.Equal(level.Id, page.Single().Id);
+            service.DeleteById(level.Id);
+            Assert.Equal(0, service.GetAllMemLevels(name, 0, 10).TotalCount);
+        }
+
+        [Fact]
+        public void Member_card_is_found_by_card_number()
+        {
+            var service = EngineContext.Current.Resolve<IMemCardService>();
+            var cardId = "T" + DateTime.Now.Ticks;
+            service.InsertMemLevel(new MemCard { Id = Guid.NewGuid(), CardId = cardId, CardName = "张三", CreateTime = DateTime.Now });
+            var found = service.GetByCardId(cardId);
+            Assert.NotNull(found);
+            Assert.Equal("张三", found.CardName);
+        }
+
+        [Fact]
+        public void Logger_writes_a_log_row_for_the_operator()
+        {
+            var logger = EngineContext.Current.Resolve<ILogger>();
+            var master = Guid.NewGuid();
+            var log = logger.InsertLog(master, LogLevel.Information, "服务测试", "完整信息");
+            var saved = logger.GetLogById(log.Id);
+            Assert.Equal(master, saved.MasterId);
+            Assert.Equal("服务测试", saved.ShortMessage);
+            Assert.Contains(logger.GetAllLogs(null, null, "服务测试", null, 0, 10), l => l.Id == log.Id);
+        }
+    }
+}
