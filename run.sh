@@ -2,6 +2,7 @@
 # 构建、测试与启动：
 #   ./run.sh test    安装缺少的 Debian 包，构建，启动测试用 MariaDB 与站点，运行全部测试
 #   ./run.sh start   安装缺少的 Debian 包，构建，启动 MariaDB 与站点 http://127.0.0.1:8080
+# test 之后的参数交给 dotnet test（如 --filter MemberTests）；测试端口可由 TEST_DB_PORT、TEST_SITE_PORT、TEST_FCGI_PORT 改变
 set -euo pipefail
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 RUN="$ROOT/run"
@@ -74,6 +75,10 @@ CONF
   echo $! >"$st/fastcgi.pid"
   nginx -c "$st/nginx.conf" &
   echo $! >"$st/nginx.pid.sh"
+  for _ in $(seq 120); do
+    curl -sf -o /dev/null "http://127.0.0.1:$port/Home/Menu" && break
+    sleep 0.5
+  done
 }
 
 stop_site() {
@@ -94,13 +99,15 @@ case "${1:-}" in
     rm -rf "$T" && mkdir -p "$T"
     # 测试用站点：复制一份，数据库、App_Data 与 uploads 都是新的
     cp -r "$SITE_SRC" "$T/site" && rm -rf "$T/site/obj"
-    start_db "$T/db" 3307
-    export BRISATEC_CONN="server=127.0.0.1;port=3307;database=soldavio;uid=soldavio;pwd=soldavio;charset=utf8mb4;SslMode=None"
-    export SITE_URL="http://127.0.0.1:8081" SITE_DIR="$T/site"
-    start_site "$T/site" 8081 9001 "$T/site-state"
+    DBP="${TEST_DB_PORT:-3307}" WEBP="${TEST_SITE_PORT:-8081}" FCGIP="${TEST_FCGI_PORT:-9001}"
+    start_db "$T/db" "$DBP"
+    export BRISATEC_CONN="server=127.0.0.1;port=$DBP;database=soldavio;uid=soldavio;pwd=soldavio;charset=utf8mb4;SslMode=None"
+    export SITE_URL="http://127.0.0.1:$WEBP" SITE_DIR="$T/site"
+    start_site "$T/site" "$WEBP" "$FCGIP" "$T/site-state"
     trap 'stop_site "$T/site-state"; stop_db "$T/db"' EXIT
     set +e
-    dotnet test "$ROOT/tests/BrisaTec.Tests/BrisaTec.Tests.csproj" -nologo --logger "trx;LogFileName=$T/results.trx"
+    shift
+    dotnet test "$ROOT/tests/BrisaTec.Tests/BrisaTec.Tests.csproj" -nologo --logger "trx;LogFileName=$T/results.trx" "$@"
     rc=$?
     set -e
     python3 - "$T/results.trx" <<'PY'
