@@ -15,6 +15,7 @@ install_deps() {
   command -v mariadbd >/dev/null || need+=(mariadb-server)
   command -v fastcgi-mono-server4 >/dev/null || need+=(mono-fastcgi-server4)
   command -v nginx >/dev/null || need+=(nginx-light)
+  command -v curl >/dev/null || need+=(curl)
   [ -d /usr/lib/mono/gac/System.Web.Mvc ] || need+=(libmono-system-web-mvc3.0-cil)
   [ -d /usr/lib/mono/gac/Microsoft.Web.Infrastructure ] || need+=(libmono-microsoft-web-infrastructure1.0-cil)
   if [ ${#need[@]} -gt 0 ]; then
