@@ -22,6 +22,9 @@ namespace System.Data.Entity.Infrastructure
 
         public DbConnection CreateConnection(string nameOrConnectionString)
         {
+            // 设为默认工厂后，本进程所有上下文都经过这里：程序自己的 MariaDB 连接串（不指向 .sdf）原样使用
+            if (nameOrConnectionString.IndexOf(".sdf", StringComparison.OrdinalIgnoreCase) < 0)
+                return new MySqlConnection(nameOrConnectionString);
             return new MySqlConnection(ToMariaDb(nameOrConnectionString));
         }
 

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using MySql.Data.MySqlClient;
+using Xunit;
+
+namespace BrisaTec.Tests
+{
+    /// <summary>
+    /// 旧库（整数等级 Id）到当前库的会员等级与会员卡复制（Nop.Data.Tests.MoveData）：
+    /// Compact 连接串中的 BrisaTec.Db111.sdf / BrisaTec.Db.sdf 经替身落到测试 MariaDB 的 BrisaTec_Db111 / BrisaTec_Db
+    /// </summary>
+    public class MoveDataTests
+    {
+        private static MySqlConnection Open(string database)
+        {
+            var b = new MySqlConnectionStringBuilder(Environment.GetEnvironmentVariable("BRISATEC_CONN")) { Database = database };
+            var conn = new MySqlConnection(b.ConnectionString);
+            conn.Open();
+            return conn;
+        }
+
+        private static void Exec(MySqlConnection conn, string sql, params object[] values)
+        {
+            using (var cmd = new MySqlCommand(sql, conn))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        private static DataTable Query(string database, string sql)
+        {
+            using (var conn = Open(database))
+            using (var adapter = new MySqlDataAdapter(sql, conn))
+            {
+                var table = new DataTable();
+                adapter.Fill(table);
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// 新建旧布局的源库并填入等级与会员卡（卡的第 4 项为等级号）；目标库若已存在则清空其等级与会员卡
+        /// </summary>
+        private static void Source(object[][] levels, object[][] cards)
+        {
+            using (var conn = Open(""))
+            {
+                Exec(conn, "drop database if exists BrisaTec_Db111");
+                Exec(conn, "create database BrisaTec_Db111");
+                if (Convert.ToInt32(new MySqlCommand("select count(*) from information_schema.tables where table_schema = 'brisatec_db' and table_name = 'memcard'", conn).ExecuteScalar()) > 0)
+                    Exec(conn, "delete from BrisaTec_Db.memcard; delete from BrisaTec_Db.memlevel");
+            }
+            using (var conn = Open("BrisaTec_Db111"))
+            {
+                Exec(conn, "create table MemLevel (Id int primary key, LevelName varchar(50))");
+                Exec(conn, "create table memcard (Id int auto_increment primary key, CardId varchar(50), CardName varchar(50), Mobile varchar(20), PassWord varchar(50), Sex varchar(4), " +
+                    "Birthday datetime, PassDate datetime, Point decimal(18,2), Province varchar(50), City varchar(50), Area varchar(50), Level int)");
+                foreach (var l in levels)
+                    Exec(conn, "insert into MemLevel (Id, LevelName) values (@p0, @p1)", l);
+                foreach (var c in cards)
+                    Exec(conn, "insert into memcard (CardId, CardName, Mobile, Level, PassWord, Sex, Birthday, PassDate, Point, Province, City, Area) " +
+                        "values (@p0, @p1, @p2, @p3, '654321', '女', '1990-05-06', '2030-01-31 12:00:00', 88.5, '浙江', '杭州', '西湖')", c);
+            }
+        }
+
+        [Fact]
+        public void Old_levels_and_cards_are_copied_with_new_level_guids()
+        {
+            Source(new[] { new object[] { 3, "金卡" }, new object[] { 7, "银卡" }, new object[] { 9, "普通" } },
+                new[] { new object[] { "M001", "张三", "13800000001", 7 }, new object[] { "M002", "李四", "13800000002", 3 }, new object[] { "M003", "王五", "13800000003", 7 } });
+
+            new Nop.Data.Tests.MoveData().SetUp();
+
+            var levels = new Dictionary<string, Guid>();
+            foreach (DataRow r in Query("BrisaTec_Db", "select Id, LevelName from memlevel").Rows)
+                levels.Add((string)r["LevelName"], Guid.Parse(r["Id"].ToString()));
+            Assert.Equal(new[] { "普通", "金卡", "银卡" }, new SortedSet<string>(levels.Keys));
+            Assert.Equal(3, new HashSet<Guid>(levels.Values).Count);
+
+            var cards = Query("BrisaTec_Db", "select * from memcard order by CardId");
+            Assert.Equal(3, cards.Rows.Count);
+            var expect = new[] { new[] { "M001", "张三", "13800000001", "银卡" }, new[] { "M002", "李四", "13800000002", "金卡" }, new[] { "M003", "王五", "13800000003", "银卡" } };
+            for (int i = 0; i < 3; i++)
+            {
+                var r = cards.Rows[i];
+                Assert.Equal(expect[i][0], r["CardId"]);
+                Assert.Equal(expect[i][1], r["CardName"]);
+                Assert.Equal(expect[i][2], r["Mobile"]);
+                Assert.Equal(levels[expect[i][3]], Guid.Parse(r["Level"].ToString()));
+                Assert.Equal("654321", r["PassWord"]);
+                Assert.Equal("女", r["Sex"]);
+                Assert.Equal(new DateTime(1990, 5, 6), r["Birthday"]);
+                Assert.Equal(new DateTime(2030, 1, 31, 12, 0, 0), r["PassDate"]);
+                Assert.Equal(88.5m, Convert.ToDecimal(r["Point"]));
+                Assert.Equal(new[] { "浙江", "杭州", "西湖" }, new[] { r["Province"], r["City"], r["Area"] });
+            }
+        }
+
+        [Fact]
+        public void Card_whose_level_has_no_source_row_stops_the_copy_after_earlier_rows()
+        {
+            Source(new[] { new object[] { 1, "金卡" } },
+                new[] { new object[] { "N001", "赵六", "13900000001", 1 }, new object[] { "N002", "钱七", "13900000002", 5 }, new object[] { "N003", "孙八", "13900000003", 1 } });
+
+            Assert.Throws<KeyNotFoundException>(() => new Nop.Data.Tests.MoveData().SetUp());
+
+            var levels = Query("BrisaTec_Db", "select LevelName from memlevel");
+            Assert.Equal(1, levels.Rows.Count);
+            Assert.Equal("金卡", levels.Rows[0][0]);
+            var cards = Query("BrisaTec_Db", "select CardId from memcard");
+            Assert.Equal(1, cards.Rows.Count);
+            Assert.Equal("N001", cards.Rows[0][0]);
+        }
+    }
+}
