@@ -141,6 +141,7 @@ namespace SoldaVio.Controllers
             string micro = Request.QueryString["MemWeChat"];
             if (_mService.CheckUnique(tel))
             {
+                card.Id = Guid.NewGuid();
                 card.CardId = tel;
                 card.PassWord = "123";
                 card.Level = Guid.Parse(memlevelid);
@@ -216,7 +217,7 @@ namespace SoldaVio.Controllers
                  {
                      
                      card.Referer = refmodel.ExtTree + "|" + card.Id;
-                     card.ExtTree = refmodel.Id.ToString("N");
+                     card.ExtTree = refmodel.Id.ToString();
                      card.RefererName = refmodel.CardName;
                  }
                  else
@@ -405,7 +406,7 @@ namespace SoldaVio.Controllers
             }
             else
             {
-                query = _mpService.getAllList(page, rows, memID, DateTime.ParseExact(Request.QueryString["datetimemonth"], "yyyyMMDD", null));
+                query = _mpService.getAllList(page, rows, memID, DateTime.ParseExact(Request.QueryString["datetimemonth"], "yyyyMMdd", null));
             }
             foreach (PointLog S in query)
             {
@@ -448,7 +449,7 @@ namespace SoldaVio.Controllers
             }
             else
             {
-                query = _lplService.getAllList(page, rows, memID, DateTime.ParseExact(Request.QueryString["datetimemonth"], "yyyyMMDD", null));
+                query = _lplService.getAllList(page, rows, memID, DateTime.ParseExact(Request.QueryString["datetimemonth"], "yyyyMMdd", null));
             }
             foreach (PayLog S in query)
             {

@@ -24,7 +24,7 @@ namespace SoldaVio.Areas.Test.Controllers
 
         static string CreateBase64StrToImage(string imagestr, string path)
         {
-            string name = "\\" + DateTime.Now.Ticks + ".png";
+            string name = "/" + DateTime.Now.Ticks + ".png";
             imagestr = FixBase64ForImage(imagestr).Substring(22);
             byte[] arr = Convert.FromBase64String(imagestr);
             System.IO.MemoryStream ms = new System.IO.MemoryStream(arr);
