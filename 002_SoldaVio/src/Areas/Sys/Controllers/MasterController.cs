@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using BrisaTec.Core.Domain.Logging;
@@ -166,9 +167,9 @@ namespace SoldaVio.Areas.Sys.Controllers
         /// <returns></returns>
         public JsonResult GetCurrent()
         {
-            Master md = _mService.GetById(Guid.Empty);
-            Shop sd = _sService.GetById(Guid.Empty);
-			MasterRole mr = _mrService.GetById(Guid.Empty);
+            Master md = _mService.GetById(MasterId);
+            Shop sd = _sService.GetById(md.ShopId);
+			MasterRole mr = _mrService.GetAllMasterRoles(md.RoleName).FirstOrDefault(r => r.RoleName == md.RoleName);
             return Json(new { master = md, shop = sd, role = mr }, JsonRequestBehavior.AllowGet);
         }
 
@@ -221,7 +222,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             var model = _mService.GetById(id);
             model.AuthStr = "{\"mn\":" + menu + "}";
             _mService.UpdateMaster(model);
-            return Json(_mrService.GetById(id), JsonRequestBehavior.AllowGet);
+            return Json(_mService.GetById(id), JsonRequestBehavior.AllowGet);
         }
 
         public FileResult Output(int ps, int sk)
