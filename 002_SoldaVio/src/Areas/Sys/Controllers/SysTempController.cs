@@ -136,7 +136,7 @@ namespace SoldaVio.Areas.Sys.Controllers
                     {
                         content.Add("折扣卷");
                     }
-                    content.Add(cLists[j].cNo);
+                    content.Add(cLists[j].cCode);
                     content.Add(coupons.cValid);//有效日期
                     content.Add(coupons.cMinconsumption.ToString());
                     //替换字符串
