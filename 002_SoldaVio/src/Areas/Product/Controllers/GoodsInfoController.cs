@@ -239,7 +239,8 @@ namespace SoldaVio.Areas.Product.Controllers
                     }
                 }
 
-                //消费记录
+                //消费记录（每个套餐一条新记录：已插入的对象不能换主键再插入）
+                gpLog = new GoodsPackageLog { MemId = gpLog.MemId, MemName = gpLog.MemName };
                 gpLog.BillCode = Bill;
                 gpLog.CardId = mM.CardId;
                 gpLog.PackageId = gp.Id;
@@ -710,7 +711,7 @@ namespace SoldaVio.Areas.Product.Controllers
             }
 
             //保存
-            FileStream fs_xls = new FileStream(dir + "\\" + datetime + ".xls", FileMode.Create);
+            FileStream fs_xls = new FileStream(Path.Combine(dir, datetime + ".xls"), FileMode.Create);
             workbook.Write(fs_xls);
             fs_xls.Close();
             return datetime + ".xls";
