@@ -496,7 +496,7 @@ namespace BrisaTec.Services.Customers
         public Treez RefererCard(string cid) {
             var memcard = _memCardRepository.Table;
             var current =GetByCardId(cid);
-            BrisaTecObjectContext db = new BrisaTecObjectContext("Data Source=|DataDirectory|\\BrisaTec.Db.sdf;encryption mode=platform default;password=YOUR_DB_PASSWORD");
+            BrisaTecObjectContext db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr());
             var list = db.Database.SqlQuery<MemCard>("select * from MemCard where ExtTree = {0}", current.Id.ToString()).ToList();
             var root = new Treez();
             root.name = current.CardName;
