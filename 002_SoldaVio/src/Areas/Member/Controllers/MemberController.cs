@@ -444,7 +444,7 @@ namespace SoldaVio.Areas.Member.Controllers
                             break;
 
                         case 1:
-                            switch (sysArguments.RecommendType)
+                            switch (sysArguments.RecommendTypeMoney)
                             {
                                 case 0:
                                     vpoint = vpoint + (int)(SumMoney * sysArguments.IstuijiansongjifenMoney);
