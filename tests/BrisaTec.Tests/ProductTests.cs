@@ -184,7 +184,7 @@ namespace BrisaTec.Tests
         [Fact]
         public void Gifts_are_found_and_SaveGift_takes_points_and_stock_logs_and_sends_sms()
         {
-            ProductSms.On();
+            Sms.On();
             var type = Type();
             var name = "礼品" + U();
             var g1 = Goods(name, type, 10, 1);
@@ -252,21 +252,6 @@ namespace BrisaTec.Tests
                     Assert.Equal(DateTime.Parse(rows[y - 1][6]), DateTime.Parse(cell(y, 6)));
                 }
             }
-        }
-    }
-
-    /// <summary>在测试站点开通短信（同 Sms.On：网关档案与 sms.txt，已有则不动）</summary>
-    static class ProductSms
-    {
-        public static void On()
-        {
-            var dir = Path.Combine(Site.Dir, "App_Data", "AppSms");
-            Directory.CreateDirectory(dir);
-            if (!File.Exists(Path.Combine(dir, "clients.txt")))
-                File.WriteAllText(Path.Combine(dir, "clients.txt"), "1|acct|pwd|1000000|【本店】\n");
-            var sms = Path.Combine(Site.Dir, "App_Data", "sms.txt");
-            if (!File.Exists(sms))
-                File.WriteAllText(sms, BrisaTecUtil.Secret.SelnolixDes.Encrypt("{\"Account\":\"acct\",\"Pwd\":\"pwd\",\"ClientId\":1}"));
         }
     }
 }

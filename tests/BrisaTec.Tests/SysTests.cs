@@ -283,7 +283,7 @@ namespace BrisaTec.Tests
         [Fact]
         public void Bulk_sms_fills_the_template_per_member_and_records_messages()
         {
-            SysSms.On();
+            Sms.On();
             var admin = Site.Admin();
             var a = Member("张三");
             var b = Member("李四");
@@ -296,7 +296,7 @@ namespace BrisaTec.Tests
         [Fact]
         public void Coupon_codes_are_issued_to_mobiles_by_sms_and_checked_by_code()
         {
-            SysSms.On();
+            Sms.On();
             var admin = Site.Admin();
             var name = "cp" + Uniq();
             Assert.Equal("1", (string)admin.Post("/Sys/SysTemp/CouponsSave", "cName", name, "cType", "1", "cPreNum", "3", "cValid", "2030-12-31",
@@ -326,21 +326,6 @@ namespace BrisaTec.Tests
             Assert.Equal(name + "x", (string)edited["cName"]);
             Assert.Equal(60m, (decimal)edited["cMinconsumption"]);
             Assert.Equal(2, (int)edited["cIssuedNum"]);
-        }
-    }
-
-    /// <summary>
-    /// 开通短信（本区私有副本，待负责人与 Sms.On() 合并）：clients.txt 给足条数，sms.txt 为加密账号；已开通则不动
-    /// </summary>
-    static class SysSms
-    {
-        public static void On()
-        {
-            var dir = Path.Combine(Site.Dir, "App_Data");
-            if (File.Exists(Path.Combine(dir, "sms.txt"))) return;
-            Directory.CreateDirectory(Path.Combine(dir, "AppSms"));
-            File.WriteAllText(Path.Combine(dir, "AppSms", "clients.txt"), "8|sys|sys|1000000|【会员】\n");
-            File.WriteAllText(Path.Combine(dir, "sms.txt"), BrisaTecUtil.Secret.SelnolixDes.Encrypt("{\"Account\":\"sys\",\"Pwd\":\"sys\",\"ClientId\":8}"));
         }
     }
 }
