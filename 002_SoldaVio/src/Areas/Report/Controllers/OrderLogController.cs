@@ -134,9 +134,9 @@ namespace SoldaVio.Areas.Report.Controllers
                 myloho.MemId = member.Id;
                 myloho.CardId = member.CardId;
                 myloho.CardName = member.CardName;
-                myloho.StartMoney = member.Money;
+                myloho.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
                 myloho.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
-                myloho.EndMoney = (decimal)(member.Money) + (decimal)(DiscountMoney - Cash - PayUnion);
+                myloho.EndMoney = member.Money;
                 myloho.PointType = (byte)2;
                 myloho.ChangeInfo = "";
                 myloho.CreateTime = System.DateTime.Now;
