@@ -35,7 +35,7 @@ namespace BrisaTec.Core.Domain.Setup
         public virtual int IsSmsMemRelegation { get; set; }
         public virtual int IsSmsMemRenewalTimes { get; set; }
         public virtual int IsSystemSms { get; set; }
-        public virtual int Istuijiansongjifen { get; set; }
+        public virtual decimal Istuijiansongjifen { get; set; }
         public virtual int IstuijiansongjifenMoney { get; set; }
         public virtual string JxcInformationSharing { get; set; }
         public virtual string JxcInventoryAlarm { get; set; }
