@@ -65,9 +65,9 @@ namespace BrisaTec.Services.Customers
                                 p.CardName,
                                 p.CreateTime,
                                 p.CardId,
-                                tt.Number,
+                                Number = (int?)tt.Number,
                                 tt.GoodsName,
-                                tt.GoodsType,
+                                GoodsType = (byte?)tt.GoodsType,
                                 p.TotalMoney,
                                 p.PayCash,
                                 p.PayMoney,
@@ -102,9 +102,35 @@ namespace BrisaTec.Services.Customers
                 }
                 return new PagedList<object>(logs, pageIndex, pageSize);
         }
+        /// <summary>
+        /// 按条件查询充次日志
+        /// </summary>
+        /// <param name="sel">0表示大于,1表示小于,2表示等于,3表示大于等于，4表示小于等于</param>
         public IPagedList<object> GetData(string CardId, string TotalMoney, int? ps, int? sk, DateTime? start, DateTime? end, int? sel)
         {
-            return null;
+            var query = _payCountLogRepository.Table;
+            if (start.HasValue)
+                query = query.Where(c => c.CreateTime >= start);
+            if (end.HasValue)
+            {
+                end = end.Value.AddDays(1);
+                query = query.Where(c => c.CreateTime <= end);
+            }
+            if (CardId != null)
+                query = query.Where(c => c.CardId.Contains(CardId));
+            if (sel != null)
+            {
+                var TotalMoneys = decimal.Parse(TotalMoney != null && TotalMoney.Contains(".") ? TotalMoney : TotalMoney + ".00");
+                switch (sel)
+                {
+                    case 0: query = query.Where(c => c.TotalMoney > TotalMoneys); break;
+                    case 1: query = query.Where(c => c.TotalMoney < TotalMoneys); break;
+                    case 2: query = query.Where(c => c.TotalMoney == TotalMoneys); break;
+                    case 3: query = query.Where(c => c.TotalMoney >= TotalMoneys); break;
+                    case 4: query = query.Where(c => c.TotalMoney <= TotalMoneys); break;
+                }
+            }
+            return new PagedList<object>(query.OrderByDescending(c => c.CreateTime), sk ?? 0, ps ?? 100);
         }
 
       

@@ -10,7 +10,7 @@ namespace BrisaTec.Core.Domain.Customers
         public virtual string GoodsCode { get; set; }
         public virtual Guid GoodsId { get; set; }
         public virtual string GoodsName { get; set; }
-        public virtual int GoodsType { get; set; }
+        public virtual byte GoodsType { get; set; }
         public virtual int IsPoint { get; set; }
         public virtual decimal LevelJf { get; set; }
         public virtual decimal LevelJg { get; set; }

@@ -132,7 +132,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
                 #endregion
             }
-            FileStream files = new FileStream(dir + "\\" + str + ".xls", FileMode.Create); //新建文件 
+            FileStream files = new FileStream(Path.Combine(dir, str + ".xls"), FileMode.Create); //新建文件 
             workbook.Write(files);
             files.Close();
             return str + ".xls";

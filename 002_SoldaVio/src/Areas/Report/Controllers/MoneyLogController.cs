@@ -89,7 +89,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";
@@ -153,7 +153,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";
@@ -220,7 +220,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";
@@ -294,7 +294,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";

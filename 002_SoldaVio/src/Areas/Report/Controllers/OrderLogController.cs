@@ -69,7 +69,7 @@ namespace SoldaVio.Areas.Report.Controllers
         }
         public ActionResult Index(int ps, int sk)
         {
-            var datas = _olService.GetAllOrderLogs(null, ps, sk);
+            var datas = _olService.GetAllOrderLogs(null, sk, ps);
             return Json(new { totalCount = datas.TotalCount, datas }, JsonRequestBehavior.DenyGet);
         }
 
@@ -413,7 +413,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -480,7 +480,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1351,7 +1351,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1433,7 +1433,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1508,7 +1508,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1675,7 +1675,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1752,7 +1752,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1831,7 +1831,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1929,7 +1929,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";
@@ -1998,7 +1998,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            var file = new FileStream(dir + "\\" + datetimeStr + ".xls", FileMode.Create);///用xls格式
+            var file = new FileStream(Path.Combine(dir, datetimeStr + ".xls"), FileMode.Create);///用xls格式
             workbook.Write(file);
             file.Close();
             return datetimeStr + ".xls";

@@ -2,8 +2,10 @@ using System.Web;
 using System.Web.Mvc;
 using BrisaTec.Core;
 using BrisaTec.Core.Domain.Customers;
+using BrisaTec.Core.Infrastructure;
 using BrisaTec.Services.Customers;
 using BrisaTec.Services.Goods;
+using BrisaTec.Services.Sys;
 using SoldaVio.Controllers;
 using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
@@ -56,9 +58,56 @@ namespace SoldaVio.Areas.Report.Controllers
         }
 
         [HttpPost]
-        public JsonResult SavePay(MemCard memCard, string PassDateChange, int[] ids, int[] counts, string SumMoney)
+        public JsonResult SavePay(MemCard memCard, string PassDateChange, Guid[] ids, int[] counts, string SumMoney)
         {
-            return null;
+            var master = EngineContext.Current.Resolve<IMasterService>().GetById(MasterId);
+            var mem = _msService.GetById(memCard.Id);
+            var bill = DateTime.Now.ToString("yyyyMMddHHms");
+            int total = 0;
+            //会员充次：增加项目余量
+            for (int i = 0; i < ids.Length; i++)
+            {
+                var goods = _mService.GetById(ids[i]);
+                var pay = _sprmeer.GetByBillCode(goods.Id, mem.Id);
+                if (pay == null)
+                {
+                    pay = new PayCountList();
+                    pay.MemId = mem.Id;
+                    pay.CardId = mem.CardId;
+                    pay.CardName = mem.CardName;
+                    pay.BillCode = bill;
+                    pay.GoodsId = goods.Id;
+                    pay.GoodsCode = goods.GoodsId;
+                    pay.GoodsName = goods.GoodsName;
+                    pay.PayCount += counts[i];
+                    pay.Price = goods.Price;
+                    pay.CompId = 0;
+                    pay.SurplusCount += counts[i];
+                    pay.Id = Guid.NewGuid();
+                    _sprmeer.InsertPayCountList(pay);
+                }
+                else
+                {
+                    pay.PayCount += counts[i];
+                    pay.SurplusCount += counts[i];
+                    _sprmeer.UpdatePayCountList(pay);
+                }
+                total += counts[i];
+            }
+            //充次日志
+            var log = new PayCountLog
+            {
+                Id = Guid.NewGuid(),
+                CardId = mem.CardId,
+                CardName = mem.CardName,
+                TotalNum = total,
+                TotalMoney = decimal.Parse(SumMoney),
+                CreateTime = DateTime.Now,
+                Remark = PassDateChange,
+                MasterName = master.MasterName
+            };
+            _sermeer.InsertPayCountLog(log);
+            return Json(1);
         }
 
         //删除客户
@@ -71,7 +120,7 @@ namespace SoldaVio.Areas.Report.Controllers
         //获取充次日志
         public ActionResult Index(int skip, int top)
         {
-            var data = this._sermeer.GetAllPayCountLogs(null, skip, skip);
+            var data = this._sermeer.GetAllPayCountLogs(null, skip, top);
             return Json(new { total = data.TotalCount, rows = data }, JsonRequestBehavior.AllowGet);
         }
         //根据ID查询充次细节
@@ -113,7 +162,7 @@ namespace SoldaVio.Areas.Report.Controllers
             if (Request.Browser.Browser == "IE")
             {
                 // 利用流的形式读取文件
-                FileStream fs = new FileStream(dir + "\\" + file, FileMode.Open, FileAccess.Read);
+                FileStream fs = new FileStream(Path.Combine(dir, file), FileMode.Open, FileAccess.Read);
                 // utf-8  是为了解决中文名称乱码问题
                 Encoding encoding = Encoding.UTF8;
                 Response.Charset = encoding.WebName;
@@ -122,7 +171,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 Response.AddHeader("Content-Disposition", string.Format("attachment; filename=\"{0}\"", (Request.Browser.Browser == "IE" ? HttpUtility.UrlEncode("会员充次.xls", encoding) : "会员充次.xls")));
                 return File(fs, "application/ms-excel", "会员充次");
             }
-            return File(dir + "\\" + file, "application/ms-excel", "会员充次");
+            return File(Path.Combine(dir, file), "application/ms-excel", "会员充次");
         }
 
         private string SaveFile(string dir, IPagedList<PayCountLog> list, string[] columns = null)
@@ -168,7 +217,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";

@@ -89,7 +89,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";

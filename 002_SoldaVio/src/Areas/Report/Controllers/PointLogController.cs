@@ -19,7 +19,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
         public ActionResult Index(int ps, int sk)
         {
-            var data = _miService.GetAllPointLogs(null, ps, sk);
+            var data = _miService.GetAllPointLogs(null, sk, ps);
             return Json(new { total = data.TotalCount, rows = data }, JsonRequestBehavior.AllowGet);
         }
 
@@ -85,7 +85,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     }
                 }
             }
-            FileStream file2 = new FileStream(dir + "\\" + filename + ".xls", FileMode.Create);
+            FileStream file2 = new FileStream(Path.Combine(dir, filename + ".xls"), FileMode.Create);
             workbook.Write(file2);
             file2.Close();
             return filename + ".xls";
