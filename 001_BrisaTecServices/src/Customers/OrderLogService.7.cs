@@ -113,32 +113,8 @@ namespace BrisaTec.Services.Customers
         /// </summary>
         public IPagedList<object> SelectAllqueryGuadan(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
-            var res = from p in _orderLogRepository.Table
-                      where p.IsResting == 0
-                      join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
-                      where c.GoodsType != 3
-                      select new { c.GoodsType, p.BillCode, c.GoodsCode, p.CardName, c.GoodsName, c.Number, c.DiscountPrice, c.Point, c.TotalMoney, p.CreateTime };
-            if (start != null)
-                res = res.Where(c => c.CreateTime >= start);
-            if (end != null)
-            {
-                end = end.Value.AddDays(1);
-                res = res.Where(c => c.CreateTime <= end);
-            }
-            if (!string.IsNullOrEmpty(GoodsCode))
-                res = res.Where(c => c.GoodsCode == GoodsCode);
-            decimal price;
-            if (sel != null && decimal.TryParse(PurchasePrice, out price))
-            {
-                switch (sel)
-                {
-                    case 0: res = res.Where(c => c.DiscountPrice > price); break;
-                    case 1: res = res.Where(c => c.DiscountPrice < price); break;
-                    case 2: res = res.Where(c => c.DiscountPrice == price); break;
-                    case 3: res = res.Where(c => c.DiscountPrice >= price); break;
-                    case 4: res = res.Where(c => c.DiscountPrice <= price); break;
-                }
-            }
+            var res = GuadanLines(false, PurchasePrice, start, end, GoodsCode, sel)
+                .Select(x => new { x.c.GoodsType, x.p.BillCode, x.c.GoodsCode, x.p.CardName, x.c.GoodsName, x.c.Number, x.c.DiscountPrice, x.c.Point, x.c.TotalMoney, x.p.CreateTime });
             return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
         }
 
@@ -147,33 +123,49 @@ namespace BrisaTec.Services.Customers
         /// </summary>
         public IPagedList<object> SelectAllqueryGuadanJishi(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
+            var res = GuadanLines(true, PurchasePrice, start, end, GoodsCode, sel)
+                .Select(x => new { x.p.BillCode, x.c.GoodsCode, x.p.CardName, x.c.GoodsName, x.c.StartTime, x.c.EndTime, x.c.PriceUnit, x.c.DiscountPrice, x.c.TotalMoney, x.p.CreateTime });
+            return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
+        }
+
+        /// <summary>
+        /// 挂单的明细（计时商品 GoodsType == 3 或其余），按消费时间、商品编号与单价（sel 比较）筛选
+        /// </summary>
+        private IQueryable<GuadanLine> GuadanLines(bool jishi, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
+        {
             var res = from p in _orderLogRepository.Table
                       where p.IsResting == 0
                       join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
-                      where c.GoodsType == 3
-                      select new { p.BillCode, c.GoodsCode, p.CardName, c.GoodsName, c.StartTime, c.EndTime, c.PriceUnit, c.DiscountPrice, c.TotalMoney, p.CreateTime };
+                      where (c.GoodsType == 3) == jishi
+                      select new GuadanLine { p = p, c = c };
             if (start != null)
-                res = res.Where(c => c.CreateTime >= start);
+                res = res.Where(x => x.p.CreateTime >= start);
             if (end != null)
             {
                 end = end.Value.AddDays(1);
-                res = res.Where(c => c.CreateTime <= end);
+                res = res.Where(x => x.p.CreateTime <= end);
             }
             if (!string.IsNullOrEmpty(GoodsCode))
-                res = res.Where(c => c.GoodsCode == GoodsCode);
+                res = res.Where(x => x.c.GoodsCode == GoodsCode);
             decimal price;
             if (sel != null && decimal.TryParse(PurchasePrice, out price))
             {
                 switch (sel)
                 {
-                    case 0: res = res.Where(c => c.DiscountPrice > price); break;
-                    case 1: res = res.Where(c => c.DiscountPrice < price); break;
-                    case 2: res = res.Where(c => c.DiscountPrice == price); break;
-                    case 3: res = res.Where(c => c.DiscountPrice >= price); break;
-                    case 4: res = res.Where(c => c.DiscountPrice <= price); break;
+                    case 0: res = res.Where(x => x.c.DiscountPrice > price); break;
+                    case 1: res = res.Where(x => x.c.DiscountPrice < price); break;
+                    case 2: res = res.Where(x => x.c.DiscountPrice == price); break;
+                    case 3: res = res.Where(x => x.c.DiscountPrice >= price); break;
+                    case 4: res = res.Where(x => x.c.DiscountPrice <= price); break;
                 }
             }
-            return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
+            return res;
+        }
+
+        private class GuadanLine
+        {
+            public OrderLog p { get; set; }
+            public OrderDetail c { get; set; }
         }
     }
 }
