@@ -138,7 +138,7 @@ namespace BrisaTec.Tests
             Assert.Single(D.My(D.R("OrderLog/GetByOrderType", "datas", "sk=0&ps=100&OrderType=1"), "BillCode", D.BillQ));
             Assert.Equal(3, D.R("OrderLog/GetByBillCode", "all", "name=" + D.BillA).Count);
             var lines = D.R("OrderLog/GetAllDatas", "all", "ps=50&sk=0&orderdesc=true&orderName=&GoodsType=1&ids=" + D.BillA + "&ids=" + D.BillH);
-            Assert.Equal(new[] { 1, 2 }, lines.Select(r => (int)r["Number"]));
+            Assert.Equal(new[] { 1, 2 }, lines.Select(r => (int)r["Number"]).OrderBy(n => n));  // orderName 为空：不排序
 
             var xls = D.Export("OrderLog/Output", "point", all);
             Assert.Equal(new[] { "订单号", "会员卡号", "会员名称", "消费金额", "折扣后金额", "赠送积分", "现金支付", "备注", "操作时间", "操作员" }, xls[0]);
