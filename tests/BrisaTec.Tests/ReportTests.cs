@@ -167,7 +167,7 @@ namespace BrisaTec.Tests
         public void Dashboard_lists_paid_orders_top_ups_new_members_per_level_and_sums_per_goods_type()
         {
             var r = D.S.Post("/Report/OrderLog/ComprehensiveLog", "start", T, "end", ReportData.Tm);
-            Assert.Equal(new[] { D.BillA, D.BillB, D.BillQ }, D.My((JArray)r["_ol"]).Select(o => (string)o["BillCode"]).OrderBy(b => b));
+            Assert.Equal(new[] { D.BillA, D.BillB, D.BillQ }.OrderBy(b => b), D.My((JArray)r["_ol"]).Select(o => (string)o["BillCode"]).OrderBy(b => b));
             Assert.Single(D.My((JArray)r["_ps"]));
             var level = (string)D.My((JArray)r["_ms"]).Single()["Level"];
             Assert.Equal("1", (string)r["_memgroups"].Single(g => (string)g[0] == level)[1]);
