@@ -1,7 +1,7 @@
 /*
  * 替身（stand-in）：SQL Server Compact 的 EF 连接工厂与 ADO 帮助类，转交本机 MariaDB。
- * Compact 连接串指向一个数据库文件（Data Source=...\BrisaTec.Db111.sdf;...）：
- * 这里打开以该文件名命名的 MariaDB 数据库（BrisaTec_Db111），服务器与账号取自程序自己的连接串。
+ * Compact 连接串指向一个数据库文件：程序自己的库文件 BrisaTec.Db.sdf 打开程序自己的 MariaDB 库（GetConnStr()）；
+ * 其他文件（如 ...\BrisaTec.Db111.sdf）打开以该文件名命名的 MariaDB 数据库（BrisaTec_Db111），服务器与账号取自程序自己的连接串。
  */
 using System.Data;
 using System.Data.Common;
@@ -29,7 +29,7 @@ namespace System.Data.Entity.Infrastructure
         }
 
         /// <summary>
-        /// Compact 连接串 → MariaDB 连接串：数据库名取 .sdf 文件名，非字母数字改为下划线
+        /// Compact 连接串 → MariaDB 连接串：BrisaTec.Db.sdf 即程序自己的库；其他库名取 .sdf 文件名，非字母数字改为下划线
         /// </summary>
         public static string ToMariaDb(string compactConnectionString)
         {
@@ -37,6 +37,8 @@ namespace System.Data.Entity.Infrastructure
             var name = file.Substring(file.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             if (name.EndsWith(".sdf", StringComparison.OrdinalIgnoreCase))
                 name = name.Substring(0, name.Length - 4);
+            if (name.Equals("BrisaTec.Db", StringComparison.OrdinalIgnoreCase))
+                return global::BrisaTec.Core.BrisaTec.GetConnStr();
             var builder = new MySqlConnectionStringBuilder(global::BrisaTec.Core.BrisaTec.GetConnStr());
             builder.Database = Regex.Replace(name, "[^A-Za-z0-9]", "_");
             return builder.ConnectionString;
