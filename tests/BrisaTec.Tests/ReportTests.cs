@@ -285,7 +285,9 @@ namespace BrisaTec.Tests
         [Fact]
         public void Top_up_log_compares_amounts_and_exports()
         {
-            Assert.True((int)D.S.Post("/Report/PayLog/Index")["total"] >= 1);
+            var index = D.S.Post("/Report/PayLog/Index");
+            Assert.True((int)index["total"] >= 1);
+            Assert.Single(D.My((JArray)index["rows"]));
             var q = "CardId=" + Card + "&PayMoney=500&start=" + T + "&end=" + T + "&sel=";
             Assert.Equal(new[] { 0, 0, 1, 1, 1 }, Enumerable.Range(0, 5).Select(s => D.R("PayLog/GetAllConditions", "rows", q + s).Count));
             Assert.Empty(D.R("PayLog/GetAllConditions", "rows", "CardId=" + Card + "&end=" + Y));

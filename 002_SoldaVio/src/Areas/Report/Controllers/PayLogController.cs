@@ -20,7 +20,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
         public ActionResult Index()
         {
-            var data = _mService.GetAllPayLogs(null, 1, 100);
+            var data = _mService.GetAllPayLogs(null, 0, 100);
             return Json(new { total = data.TotalCount, rows = data }, JsonRequestBehavior.AllowGet);
         }
 
