@@ -142,6 +142,7 @@ namespace BrisaTec.Tests
             NewOperator(admin, acc, "Mobile", "13911112222");
             var r = admin.Get("/Sys/Master/Output?ps=100000&sk=0");
             Assert.Equal("application/ms-excel", r.Content.Headers.ContentType.MediaType);
+            Assert.All(Directory.GetFiles(Site.Dir, "*.xls", SearchOption.AllDirectories), f => Assert.Equal(Path.Combine(Site.Dir, "uploads"), Path.GetDirectoryName(f)));
             var sheet = new HSSFWorkbook(r.Content.ReadAsStreamAsync().Result).GetSheetAt(0);
             Assert.Equal("姓名", sheet.GetRow(0).GetCell(0).StringCellValue);
             Assert.Contains(Enumerable.Range(1, sheet.LastRowNum).Select(sheet.GetRow),

@@ -232,7 +232,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             string fileName = this.SaveFile(fileDirectory, result, new string[] { "姓名", "账号", "手机" });
             if (Request.Browser.Browser == "IE")
             {
-                System.IO.FileStream fs1 = new System.IO.FileStream(fileDirectory + "\\" + fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                System.IO.FileStream fs1 = new System.IO.FileStream(Path.Combine(fileDirectory, fileName), System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.Text.Encoding enc = System.Text.Encoding.UTF8;
                 Response.Charset = enc.WebName;
                 Response.HeaderEncoding = enc;
@@ -241,7 +241,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             }
             else
             {
-                return File(fileDirectory + "\\" + fileName, "application/ms-excel", "MasterList");
+                return File(Path.Combine(fileDirectory, fileName), "application/ms-excel", "MasterList");
             }
 
         }
@@ -286,7 +286,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             }
 
             //写入到客户端 
-            FileStream file = new FileStream(dir + "\\" + saveFileName + ".xls", FileMode.Create);
+            FileStream file = new FileStream(Path.Combine(dir, saveFileName + ".xls"), FileMode.Create);
             _workbook.Write(file);
             file.Close();
             return saveFileName + ".xls";
