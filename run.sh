@@ -66,6 +66,7 @@ daemon off; pid $st/nginx.pid; error_log $st/nginx-error.log; events {}
 http { access_log off; client_body_temp_path $st/body; fastcgi_temp_path $st/fcgi; client_max_body_size 100m;
   include /etc/nginx/mime.types;
   server { listen 127.0.0.1:$port; root $site;
+    location ~* ^/(bin|App_Data)/ { return 404; }
     location ~* \.(html|js|css|png|jpg|jpeg|gif)$ { try_files \$uri @app; }
     location / { try_files /nonexistent @app; }
     location @app { include /etc/nginx/fastcgi_params;

@@ -15,6 +15,7 @@ namespace BrisaTec.Tests
             Assert.Equal(302, (int)r.StatusCode);
             Assert.Equal("/nojmg.html", r.Headers.Location.ToString());
             Assert.Contains("加密锁", new Site().GetText("/nojmg.html"));
+            Assert.All(new[] { "/bin/SoldaVio.dll", "/App_Data/menus.js", "/app_data/menus.js" }, p => Assert.Equal(404, (int)new Site().Get(p).StatusCode));
         }
 
         [Fact]
