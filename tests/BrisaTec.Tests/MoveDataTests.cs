@@ -11,7 +11,7 @@ namespace BrisaTec.Tests
     /// 旧库（整数等级 Id）到当前库的会员等级与会员卡复制（Nop.Data.Tests.MoveData）：
     /// Compact 连接串中的 BrisaTec.Db111.sdf 经替身落到测试 MariaDB 的 BrisaTec_Db111，BrisaTec.Db.sdf 即程序自己的库（BRISATEC_CONN）
     /// </summary>
-    public class MoveDataTests
+    public class MoveDataTests : IDisposable
     {
         private static readonly string Db = new MySqlConnectionStringBuilder(Environment.GetEnvironmentVariable("BRISATEC_CONN")).Database;
         /// <summary>本次复制的等级名与卡号的后缀，测试结束时按它删去复制进程序库的行</summary>
@@ -72,20 +72,12 @@ namespace BrisaTec.Tests
         }
 
         /// <summary>
-        /// 复制，检查，最后删去复制进程序库的行
+        /// 每个测试之后删去复制进程序库的行
         /// </summary>
-        private void Copy(Action copy, Action check)
+        public void Dispose()
         {
-            try
-            {
-                copy();
-                check();
-            }
-            finally
-            {
-                using (var conn = Open(Db))
-                    Exec(conn, "delete from memcard where CardId like @p0; delete from memlevel where LevelName like @p0", "%" + Sfx);
-            }
+            using (var conn = Open(Db))
+                Exec(conn, "delete from memcard where CardId like @p0; delete from memlevel where LevelName like @p0", "%" + Sfx);
         }
 
         [Fact]
@@ -94,35 +86,34 @@ namespace BrisaTec.Tests
             Source(new[] { new object[] { 3, "金卡" }, new object[] { 7, "银卡" }, new object[] { 9, "普通" } },
                 new[] { new object[] { "M001", "张三", "13800000001", 7 }, new object[] { "M002", "李四", "13800000002", 3 }, new object[] { "M003", "王五", "13800000003", 7 } });
 
-            Copy(() => new Nop.Data.Tests.MoveData().SetUp(), () =>
-            {
-                var levels = new Dictionary<string, Guid>();
-                foreach (DataRow r in Query("select Id, LevelName from memlevel where LevelName like @p0").Rows)
-                    levels.Add((string)r["LevelName"], Guid.Parse(r["Id"].ToString()));
-                Assert.Equal(new[] { "普通", "金卡", "银卡" }.Select(n => n + Sfx), new SortedSet<string>(levels.Keys));
-                Assert.Equal(3, new HashSet<Guid>(levels.Values).Count);
+            new Nop.Data.Tests.MoveData().SetUp();
 
-                var cards = Query("select * from memcard where CardId like @p0 order by CardId");
-                Assert.Equal(3, cards.Rows.Count);
-                var expect = new[] { new[] { "M001", "张三", "13800000001", "银卡" }, new[] { "M002", "李四", "13800000002", "金卡" }, new[] { "M003", "王五", "13800000003", "银卡" } };
-                for (int i = 0; i < 3; i++)
-                {
-                    var r = cards.Rows[i];
-                    Assert.Equal(expect[i][0] + Sfx, r["CardId"]);
-                    Assert.Equal(expect[i][1], r["CardName"]);
-                    Assert.Equal(expect[i][2], r["Mobile"]);
-                    Assert.Equal(levels[expect[i][3] + Sfx], Guid.Parse(r["Level"].ToString()));
-                    Assert.Equal("654321", r["PassWord"]);
-                    Assert.Equal("女", r["Sex"]);
-                    Assert.Equal(new DateTime(1990, 5, 6), r["Birthday"]);
-                    Assert.Equal(new DateTime(2030, 1, 31, 12, 0, 0), r["PassDate"]);
-                    Assert.Equal(88.5m, Convert.ToDecimal(r["Point"]));
-                    Assert.Equal(new[] { "浙江", "杭州", "西湖" }, new[] { r["Province"], r["City"], r["Area"] });
-                }
-                // 运行中的站点列出复制来的卡
-                var listed = Newtonsoft.Json.Linq.JToken.Parse(Site.Admin().GetText("/Member/Member/Index?ps=10&sk=0&CardName=undefined&CardId=M001" + Sfx))["rows"].Single();
-                Assert.Equal(levels["银卡" + Sfx], Guid.Parse((string)listed["Level"]));
-            });
+            var levels = new Dictionary<string, Guid>();
+            foreach (DataRow r in Query("select Id, LevelName from memlevel where LevelName like @p0").Rows)
+                levels.Add((string)r["LevelName"], Guid.Parse(r["Id"].ToString()));
+            Assert.Equal(new[] { "普通", "金卡", "银卡" }.Select(n => n + Sfx), new SortedSet<string>(levels.Keys));
+            Assert.Equal(3, new HashSet<Guid>(levels.Values).Count);
+
+            var cards = Query("select * from memcard where CardId like @p0 order by CardId");
+            Assert.Equal(3, cards.Rows.Count);
+            var expect = new[] { new[] { "M001", "张三", "13800000001", "银卡" }, new[] { "M002", "李四", "13800000002", "金卡" }, new[] { "M003", "王五", "13800000003", "银卡" } };
+            for (int i = 0; i < 3; i++)
+            {
+                var r = cards.Rows[i];
+                Assert.Equal(expect[i][0] + Sfx, r["CardId"]);
+                Assert.Equal(expect[i][1], r["CardName"]);
+                Assert.Equal(expect[i][2], r["Mobile"]);
+                Assert.Equal(levels[expect[i][3] + Sfx], Guid.Parse(r["Level"].ToString()));
+                Assert.Equal("654321", r["PassWord"]);
+                Assert.Equal("女", r["Sex"]);
+                Assert.Equal(new DateTime(1990, 5, 6), r["Birthday"]);
+                Assert.Equal(new DateTime(2030, 1, 31, 12, 0, 0), r["PassDate"]);
+                Assert.Equal(88.5m, Convert.ToDecimal(r["Point"]));
+                Assert.Equal(new[] { "浙江", "杭州", "西湖" }, new[] { r["Province"], r["City"], r["Area"] });
+            }
+            // 运行中的站点列出复制来的卡
+            var listed = Newtonsoft.Json.Linq.JToken.Parse(Site.Admin().GetText("/Member/Member/Index?ps=10&sk=0&CardName=undefined&CardId=M001" + Sfx))["rows"].Single();
+            Assert.Equal(levels["银卡" + Sfx], Guid.Parse((string)listed["Level"]));
         }
 
         [Fact]
@@ -131,15 +122,14 @@ namespace BrisaTec.Tests
             Source(new[] { new object[] { 1, "金卡" } },
                 new[] { new object[] { "N001", "赵六", "13900000001", 1 }, new object[] { "N002", "钱七", "13900000002", 5 }, new object[] { "N003", "孙八", "13900000003", 1 } });
 
-            Copy(() => Assert.Throws<KeyNotFoundException>(() => new Nop.Data.Tests.MoveData().SetUp()), () =>
-            {
-                var levels = Query("select LevelName from memlevel where LevelName like @p0");
-                Assert.Equal(1, levels.Rows.Count);
-                Assert.Equal("金卡" + Sfx, levels.Rows[0][0]);
-                var cards = Query("select CardId from memcard where CardId like @p0");
-                Assert.Equal(1, cards.Rows.Count);
-                Assert.Equal("N001" + Sfx, cards.Rows[0][0]);
-            });
+            Assert.Throws<KeyNotFoundException>(() => new Nop.Data.Tests.MoveData().SetUp());
+
+            var levels = Query("select LevelName from memlevel where LevelName like @p0");
+            Assert.Equal(1, levels.Rows.Count);
+            Assert.Equal("金卡" + Sfx, levels.Rows[0][0]);
+            var cards = Query("select CardId from memcard where CardId like @p0");
+            Assert.Equal(1, cards.Rows.Count);
+            Assert.Equal("N001" + Sfx, cards.Rows[0][0]);
         }
     }
 }
