@@ -67,6 +67,7 @@ http { access_log off; client_body_temp_path $st/body; fastcgi_temp_path $st/fcg
   include /etc/nginx/mime.types;
   server { listen 127.0.0.1:$port; root $site;
     location ~* ^/(bin|App_Data)/ { return 404; }
+    location ^~ /uploads/ { try_files \$uri =404; }
     location ~* \.(html|js|css|png|jpg|jpeg|gif)$ { try_files \$uri @app; }
     location / { try_files /nonexistent @app; }
     location @app { include /etc/nginx/fastcgi_params;

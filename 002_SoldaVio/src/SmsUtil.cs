@@ -86,15 +86,17 @@ namespace SoldaVio
                 ctx[s] = ctx[s] + strQianmings[1];
             }
             
-            var context = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr());
-            foreach (var c in ctx)
+            using (var context = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
             {
-                DateTime dt = DateTime.Now;
-                // The {0}..{3} placeholders become SQL parameters. Each row gets a fresh Guid and
-                // the current local time.
-                context.Database.ExecuteSqlCommand("insert into Message value({0},{1},{2},{3})", Guid.NewGuid(), c.Key, c.Value, dt);
+                foreach (var c in ctx)
+                {
+                    DateTime dt = DateTime.Now;
+                    // The {0}..{3} placeholders become SQL parameters. Each row gets a fresh Guid and
+                    // the current local time.
+                    context.Database.ExecuteSqlCommand("insert into Message value({0},{1},{2},{3})", Guid.NewGuid(), c.Key, c.Value, dt);
+                }
+                context.SaveChanges();
             }
-            context.SaveChanges();
 
 
            

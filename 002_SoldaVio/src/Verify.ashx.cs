@@ -71,6 +71,7 @@ namespace SoldaVio
                 g.DrawLine(p, new Point(r.Next(0, 100), r.Next(0, 59)), new Point(r.Next(0, 199), r.Next(0, 59)));
             }
             b.Save(hc.Response.OutputStream, ImageFormat.Gif);
+            p.Dispose(); f.Dispose(); g.Dispose(); b.Dispose();
             // The int total is stored under ViewCommon.VerifyKey, and a form post has to be
             // compared against this value.
             hc.Session[strIdentify] = s;

@@ -29,8 +29,18 @@ namespace BrisaTec.Tests
             var referrer = NewMember(100, 0);
             var m = NewMember(500, 0, referrer.Id);
             var level2 = NewLevel("1");
-            var bill = (string)Quick(m, "", "MemberLevelId", level2.ToString(), "IsSystemSms", "1", "IsSmsMemRapidConsumption", "1",
-                "RecommendBuy", "1", "RecommendConditions", "0", "RecommendFixed", "50", "RecommendType", "1", "Istuijiansongjifen", "5")["BillCode"];
+            // 请求里自带的参数字段不算数：推荐人不因它们得到奖励
+            var other = NewMember(500, 0, referrer.Id);
+            Quick(other, "", "RecommendBuy", "1", "RecommendConditions", "0", "RecommendType", "1", "Istuijiansongjifen", "1000");
+            Assert.Equal(100m, Find<MemCard>(referrer.Id).Money);
+            // 接连的两单单号不同
+            Func<string> quick = () => (string)S.Post(OL + "Save", "Id", other.Id.ToString(), "CardId", other.CardId, "TotalMoney", "1", "DiscountMoney", "1",
+                "ActivityMoney", "0", "ActivityPoint", "0", "Cash", "1", "PayUnion", "0", "TotalPoint", "0")["BillCode"];
+            Assert.NotEqual(quick(), quick());
+            string bill;
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemRapidConsumption", "1",
+                "RecommendBuy", "1", "RecommendConditions", "0", "RecommendFixed", "50", "RecommendType", "1", "Istuijiansongjifen", "5"))
+                bill = (string)Quick(m, "", "MemberLevelId", level2.ToString())["BillCode"];
             var after = Find<MemCard>(m.Id);
             Assert.Equal(new object[] { 420m, 9m, 100m, level2 }, new object[] { after.Money, after.Point, after.TotalBuy, after.Level });
             var ol = Rows<OrderLog>(o => o.MemId == m.Id).Single();
@@ -134,8 +144,10 @@ namespace BrisaTec.Tests
             var m = NewMember(500, 0, referrer.Id);
             var g = NewGoods(1, 10, 20, 5);
             var c = NewGoods(2, 0, 50, 0);
-            var bill = (string)Buy(m, 1, new[] { Line.Of(g, 1, 2, 40, 4), Line.Of(c, 2, 2, 100), Line.Of(NewGoods(3, 0, 30, 0), 3, 1, 30) }, "",
-                "ActivityMoney", "2", "ActivityPoint", "3", "RecommendBuy", "1", "RecommendConditions", "1", "RecommendType", "0", "Istuijiansongjifen", "0.1")["BillCode"];
+            string bill;
+            using (Settings.Set("RecommendBuy", "1", "RecommendConditions", "1", "RecommendType", "0", "Istuijiansongjifen", "0.1"))
+                bill = (string)Buy(m, 1, new[] { Line.Of(g, 1, 2, 40, 4), Line.Of(c, 2, 2, 100), Line.Of(NewGoods(3, 0, 30, 0), 3, 1, 30) }, "",
+                    "ActivityMoney", "2", "ActivityPoint", "3")["BillCode"];
             Assert.Equal(17m, Find<MemCard>(referrer.Id).Point);
             Assert.Equal(8, Find<GoodsInfo>(g.Id).Count);
 
@@ -171,7 +183,7 @@ namespace BrisaTec.Tests
         {
             var m = NewMember(100, 50);
             S.Post(OL + "SaveMoneyPoint", "MemId", m.Id.ToString(), "CardId", m.CardId, "CardName", m.CardName,
-                "ChangePoint", "20", "ChangeMoney", "10", "Proportion", "2", "ChangeInfo", "兑换", "CreateTime", "2026-01-01 10:00", "IsSystemSms", "0");
+                "ChangePoint", "20", "ChangeMoney", "10", "Proportion", "2", "ChangeInfo", "兑换", "CreateTime", "2026-01-01 10:00");
             Assert.Equal(new[] { 110m, 30m }, new[] { Find<MemCard>(m.Id).Money, Find<MemCard>(m.Id).Point });
             var pl = Rows<PointLog>(x => x.MemId == m.Id).Single();
             Assert.Equal(new[] { 50m, 20m, 30m, 10m }, new[] { pl.StartPoint, pl.ChangePoint, pl.EndPoint, pl.PointType });
@@ -248,7 +260,7 @@ namespace BrisaTec.Tests
         {
             var n = DateTime.Now.Ticks.ToString();
             var r = S.Post("/Member/Member/Save", "CardId", "CT" + n, "CardName", "顾客" + n, "Mobile", "1" + n.Substring(n.Length - 10),
-                "Money", money.ToString(), "Point", point.ToString(), "Level", LevelId.ToString(), "ExtTree", referrer == null ? "" : referrer.ToString(), "IsSystemSms", "0");
+                "Money", money.ToString(), "Point", point.ToString(), "Level", LevelId.ToString(), "ExtTree", referrer == null ? "" : referrer.ToString());
             return Find<MemCard>((Guid)r["acctno"]);
         }
 

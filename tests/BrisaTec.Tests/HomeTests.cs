@@ -1,3 +1,4 @@
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -27,6 +28,8 @@ namespace BrisaTec.Tests
             var r = site.Login();
             Assert.Equal(100, (int)r["messgae"]);
             Assert.Equal("超级管理员", (string)r["mastername"]);
+            // 验证码用过即失效：不取新验证码再登录，每个答案都不对
+            Assert.All(Enumerable.Range(0, 9), code => Assert.Equal(3, (int)site.Post("/Home/Login", "UserName", "admin", "Password", "123456", "Vcode", code.ToString())["messgae"]));
             var logs = site.Post("/Sys/SysLog/PageList", "ps", "50", "sk", "0");
             Assert.Contains("登录成功", logs.ToString());
         }
@@ -53,17 +56,28 @@ namespace BrisaTec.Tests
             Assert.DoesNotContain("false", init);
             Assert.Equal(menu.Replace("false", "true"), init);
             JToken.Parse(init);
+            // 没有在本会话登录，只带上别人的 cookie：没有菜单
+            anonymous.Cookies.Add(new System.Uri(Site.Url), admin.Cookies.GetCookies(new System.Uri(Site.Url))["u"]);
+            Assert.Equal("[]", anonymous.GetText("/Home/InitMenu"));
         }
 
         [Fact]
         public void Upload_saves_the_file_and_logout_clears_the_cookie()
         {
             var admin = Site.Admin();
-            var content = new System.Net.Http.MultipartFormDataContent();
-            content.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.UTF8.GetBytes("hello")), "file", "upload-test.txt");
-            var r = admin.Http.PostAsync("/Home/Upload", content).Result;
-            Assert.True(r.IsSuccessStatusCode);
-            Assert.Equal("hello", System.IO.File.ReadAllText(System.IO.Path.Combine(Site.Dir, "uploads", "upload-test.txt")));
+            // 同名文件各存一份（新文件名，原扩展名）；uploads 下的文件只原样送出，不在服务器上执行
+            var page = "<%@ Page Language=\"C#\" %><%= 6 * 7 %>";
+            var names = new[] { "hello", page }.Select(text =>
+            {
+                var content = new System.Net.Http.MultipartFormDataContent();
+                content.Add(new System.Net.Http.ByteArrayContent(System.Text.Encoding.UTF8.GetBytes(text)), "file", "upload-test.aspx");
+                var r = admin.Http.PostAsync("/Home/Upload", content).Result;
+                Assert.True(r.IsSuccessStatusCode);
+                return (string)JToken.Parse(r.Content.ReadAsStringAsync().Result)["filemc"];
+            }).ToArray();
+            Assert.EndsWith(".aspx", names[0]);
+            Assert.Equal("hello", System.IO.File.ReadAllText(System.IO.Path.Combine(Site.Dir, "uploads", names[0])));
+            Assert.Equal(page, admin.GetText("/uploads/" + names[1]));
             Assert.True((bool)admin.Post("/Home/Logout")["messgae"]);
             Assert.Equal("[]", admin.GetText("/Home/InitMenu"));
         }

@@ -69,16 +69,21 @@ namespace BrisaTec.Tests
         }
 
         [Fact]
-        public void Addmem_registers_members_once_each_and_they_log_in_with_123()
+        public void Addmem_registers_members_once_each_and_they_log_in_with_the_default_password()
         {
             MemLevel level;
             var m = Member(out level);
             var a = "A" + Uniq();
             var b = "B" + Uniq();
-            Assert.Equal(1, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", a, "MemLevelid", level.Id.ToString(), "UserName", "新会员", "MemWeChat", "wx" + a));
-            Assert.Equal(1, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", b, "MemLevelid", level.Id.ToString(), "UserName", "另一位" + b, "MemWeChat", "wx" + b));
-            Assert.Equal(2, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", a, "MemLevelid", level.Id.ToString(), "UserName", "重复", "MemWeChat", "wx" + a));
-            var profile = Fun(a, "123", "modelmem", "MemWeChat", "wx" + a);
+            var pwd = "d" + Uniq();
+            using (Settings.Set("MemberDefaultPassword", pwd))
+            {
+                Assert.Equal(1, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", a, "MemLevelid", level.Id.ToString(), "UserName", "新会员", "MemWeChat", "wx" + a));
+                Assert.Equal(1, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", b, "MemLevelid", level.Id.ToString(), "UserName", "另一位" + b, "MemWeChat", "wx" + b));
+                Assert.Equal(2, (int)Fun(m.CardId, m.PassWord, "addmem", "Mobile", a, "MemLevelid", level.Id.ToString(), "UserName", "重复", "MemWeChat", "wx" + a));
+            }
+            Assert.Equal("-1", (string)Fun(a, "123", "modelmem", "MemWeChat", "wx" + a));
+            var profile = Fun(a, pwd, "modelmem", "MemWeChat", "wx" + a);
             Assert.Equal(a, (string)profile["CardId"]);
             Assert.Equal("新会员", (string)profile["CardName"]);
             Assert.Equal("男", (string)profile["Sex"]);
@@ -101,6 +106,8 @@ namespace BrisaTec.Tests
             Assert.Equal(1, (int)Fun(root.CardId, root.PassWord, "smem", "Mobile", grandchild, "MemLevelid", level.Id.ToString(), "UserName", "再下线", "MemWeChat", child));
             Assert.Equal(3, (int)Fun(root.CardId, root.PassWord, "smem", "Mobile", "N" + Uniq(), "MemLevelid", level.Id.ToString(), "UserName", "无人推荐", "MemWeChat", "nobody" + Uniq()));
             Assert.Equal(2, (int)Fun(root.CardId, root.PassWord, "smem", "Mobile", child, "MemLevelid", level.Id.ToString(), "UserName", "重复", "MemWeChat", root.MicroLetterId));
+            using (var db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
+                Assert.Equal(db.Set<Master>().Single(x => x.MasterAccount == "admin").Id, db.Set<MemCard>().Single(x => x.CardId == child).MasterId);
             var tree = JToken.Parse(Operator.Value.GetText("/Member/Member/RefererCard?id=" + root.CardId));
             Assert.Equal(root.CardName, (string)tree["name"]);
             var first = tree["children"].Single();
@@ -122,6 +129,11 @@ namespace BrisaTec.Tests
             Assert.Equal(new[] { "1990", "5", "6" }, new[] { (string)p["Birthday"], (string)p["Bmonth"], (string)p["Bday"] });
             Assert.Equal("北京路1号", (string)p["Address"]);
             Assert.Equal(m.Mobile, (string)p["Mobile"]);
+            // 别的会员的微信号：不能看，也不能改
+            var other = Member(out level);
+            Assert.Equal("-1", (string)Fun(m.CardId, m.PassWord, "modelmem", "MemWeChat", other.MicroLetterId));
+            Assert.Equal(-1, (int)Fun(m.CardId, m.PassWord, "updatemodelmem", "MemWeChat", other.MicroLetterId, "CardName", "改名"));
+            Assert.Equal(other.CardName, (string)Fun(other.CardId, other.PassWord, "modelmem", "MemWeChat", other.MicroLetterId)["CardName"]);
         }
 
         [Fact]
@@ -147,6 +159,14 @@ namespace BrisaTec.Tests
             Assert.Equal(1, (int)Fun(m.CardId, m.PassWord, "stockorder", "CardID", m.CardId, "GiftPoint", "100", "ExcNum", "2", "CardName", m.CardName,
                 "MemID", m.Id.ToString(), "MemName", "收货人", "Mobile", m.Mobile, "Address", "北京路1号", "GiftCode", gift.GoodsId,
                 "GiftID", gift.Id.ToString(), "GiftName", gift.GoodsName, "GiftType", "1"));
+            Assert.Equal(300m, (decimal)Fun(m.CardId, m.PassWord, "modelmem", "MemWeChat", m.MicroLetterId)["Point"]);
+            // 别人的卡号、超过现有积分：不兑换
+            var other = Member(out level);
+            Func<string, string, int> order = (card, num) => (int)Fun(m.CardId, m.PassWord, "stockorder", "CardID", card, "GiftPoint", "100", "ExcNum", num,
+                "MemID", m.Id.ToString(), "GiftID", gift.Id.ToString(), "GiftType", "1");
+            Assert.Equal(-1, order(other.CardId, "1"));
+            Assert.Equal(2, order(m.CardId, "4"));
+            Assert.Equal(500m, (decimal)Fun(other.CardId, other.PassWord, "modelmem", "MemWeChat", other.MicroLetterId)["Point"]);
             Assert.Equal(300m, (decimal)Fun(m.CardId, m.PassWord, "modelmem", "MemWeChat", m.MicroLetterId)["Point"]);
             using (var db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
             {

@@ -63,9 +63,10 @@ namespace BrisaTec.Tests
             var level = s.Post("/Member/MemberLevel/Get", "id", id);
             Assert.Equal(name + "改|0.9|0", level["LevelName"] + "|" + level["DiscountPercent"] + "|" + level["IsValueCard"]);
             Assert.DoesNotContain(NewLevel(s, "储值" + Uniq(), "2"), s.GetText("/Member/MemberLevel/Jsons"));
-            Assert.Equal("1", s.GetText("/Member/MemberLevel/Del?id=" + id));
+            Assert.Equal(404, (int)s.Get("/Member/MemberLevel/Del?id=" + id).StatusCode);
+            Assert.Equal("1", s.PostText("/Member/MemberLevel/Del", "id", id));
             Assert.Equal("", s.PostText("/Member/MemberLevel/Get", "id", id));
-            Assert.Equal("0", s.GetText("/Member/MemberLevel/Del?id=" + id));
+            Assert.Equal("0", s.PostText("/Member/MemberLevel/Del", "id", id));
         }
 
         [Fact]
@@ -121,13 +122,16 @@ namespace BrisaTec.Tests
             var id = (string)r["acctno"];
             Assert.Equal("超级管理员|5", Get(s, id)["MasterName"] + "|" + Get(s, id)["Money"]);
             Assert.Single(Db<Log>(q => q.Where(l => l.FullMessage == "会员" + name + "添加成功！")));
-            // 修改：复制表单中的资料（余额、密码、状态、等级……；未提交的手机号变为空）
+            // 推荐人卡号不存在：照常添加
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemRef", "1"))
+                Assert.NotNull(Add(s, "R" + Uniq(), "无推荐人", "RefererCardId", "nobody" + Uniq()));
+            // 修改：复制表单中的资料（密码、状态、等级……；未提交的手机号变为空），余额只经充值与消费改变
             var level = NewLevel(s, "修改" + Uniq());
             r = s.Post("/Member/Member/Save", "Id", id, "CardId", card + "N", "CardName", name, "Money", "8", "PassWord", "654321",
                 "State", "1", "Level", level, "type", "9");
             Assert.Equal(id, (string)r["acctno"]);
             var m = Get(s, id);
-            Assert.Equal(card + "N|8|654321|1|" + level + "|", string.Join("|", new[] { "CardId", "Money", "PassWord", "State", "Level", "Mobile" }.Select(k => m[k])));
+            Assert.Equal(card + "N|5|654321|1|" + level + "|", string.Join("|", new[] { "CardId", "Money", "PassWord", "State", "Level", "Mobile" }.Select(k => m[k])));
             Assert.Single(Db<Log>(q => q.Where(l => l.ShortMessage == "会员修改成功" && l.FullMessage.StartsWith(name))));
         }
 
@@ -148,7 +152,9 @@ namespace BrisaTec.Tests
         {
             var s = Site.Admin();
             var id = Add(s, "D" + Uniq(), "删除");
-            Assert.Equal("1", s.GetText("/Member/Member/DeleteCustomer?id=" + id));
+            Assert.Equal(404, (int)s.Get("/Member/Member/DeleteCustomer?id=" + id).StatusCode);
+            Assert.Equal(id, (string)Get(s, id)["Id"]);
+            Assert.Equal("1", s.PostText("/Member/Member/DeleteCustomer", "id", id));
             Assert.Equal("", s.PostText("/Member/Member/CustomerById", "id", id));
         }
 
@@ -194,22 +200,28 @@ namespace BrisaTec.Tests
             var s = Site.Admin();
             var referrer = Add(s, "P" + Uniq(), "推荐人");
             var id = Add(s, "P" + Uniq(), "被推荐", "ExtTree", referrer);
-            // 开启、条件（0 固定门槛 100，1 按比例）、送积分 0 或金额 1、消费推荐的 RecommendType、数额
-            Action<string, string, string, string, string, string> topUp = (sum, on, cond, type, buyType, value) => s.Post("/Member/Member/SaveMoney",
-                "Id", id, "SumMoney", sum, "AddPoint", "0", "RecommendMoney", on, "RecommendConditionsMoney", cond, "RecommendFixedMoney", "100",
-                "RecommendTypeMoney", type, "RecommendType", buyType, "IstuijiansongjifenMoney", value);
+            // 系统参数：开启、条件（0 固定门槛 100，1 按比例）、送积分 0 或金额 1、消费推荐的 RecommendType、数额
+            Action<string, string, string, string, string, string> topUp = (sum, on, cond, type, buyType, value) =>
+            {
+                using (Settings.Set("RecommendMoney", on, "RecommendConditionsMoney", cond, "RecommendFixedMoney", "100",
+                    "RecommendTypeMoney", type, "RecommendType", buyType, "IstuijiansongjifenMoney", value))
+                    s.Post("/Member/Member/SaveMoney", "Id", id, "SumMoney", sum, "AddPoint", "0");
+            };
             topUp("100", "1", "0", "0", "1", "30");
             topUp("99", "1", "0", "0", "1", "30");
             topUp("100", "1", "0", "1", "0", "7");
             topUp("100", "0", "0", "1", "0", "1000");
             topUp("200", "1", "1", "1", "0", "0.1");
             topUp("150", "1", "1", "0", "1", "0.1");
+            // 请求里自带的参数字段不算数
+            s.Post("/Member/Member/SaveMoney", "Id", id, "SumMoney", "100", "AddPoint", "0", "RecommendMoney", "1", "RecommendConditionsMoney", "0",
+                "RecommendTypeMoney", "1", "IstuijiansongjifenMoney", "1000");
             var r = Get(s, referrer);
             Assert.Equal("27|45", r["Money"] + "|" + r["Point"]);
             Assert.Equal("9:0/30/30,9:30/15/45", Points(referrer));
             var referrerId = Guid.Parse(referrer);
             Assert.Empty(Db<MoneyLog>(q => q.Where(p => p.MemId == referrerId)));
-            Assert.Equal(749m, (decimal)Get(s, id)["Money"]);
+            Assert.Equal(849m, (decimal)Get(s, id)["Money"]);
         }
 
         [Fact]
@@ -248,6 +260,10 @@ namespace BrisaTec.Tests
             Assert.Equal("-30|" + level, Get(s, a)["Point"] + "|" + Get(s, a)["Level"]);
             Assert.Equal(0m, (decimal)Get(s, b)["Point"]);
             Assert.Equal("1:0/50/50,1:50/80/-30", Points(a));
+            // 积分日志记在操作员所在店铺
+            var shop = Db<Master>(q => q.Where(m => m.MasterAccount == "admin")).Single().ShopId;
+            var ga = Guid.Parse(a);
+            Assert.All(Db<PointLog>(q => q.Where(p => p.MemId == ga)), p => Assert.Equal(shop, p.ShopId));
             Assert.Equal("1:0/50/50,1:50/50/0", Points(b));
         }
 
@@ -260,9 +276,9 @@ namespace BrisaTec.Tests
             s.Post("/Member/PointLog/Save", "ChangePoint", "5", "ids", id, "blc", "1");
             var logId = (string)GetJson(s, "/Member/PointLog/Index")["data"].Single(l => (string)l["CardId"] == card)["Id"];
             Assert.Equal(5m, (decimal)GetJson(s, "/Member/PointLog/Get?id=" + logId)["EndPoint"]);
-            Assert.Equal("1", s.GetText("/Member/PointLog/Del?id=" + logId));
+            Assert.Equal("1", s.PostText("/Member/PointLog/Del", "id", logId));
             Assert.Equal("", s.GetText("/Member/PointLog/Get?id=" + logId));
-            Assert.Equal("0", s.GetText("/Member/PointLog/Del?id=" + logId));
+            Assert.Equal("0", s.PostText("/Member/PointLog/Del", "id", logId));
             Assert.Equal(5m, (decimal)Get(s, id)["Point"]);
         }
 
@@ -275,19 +291,27 @@ namespace BrisaTec.Tests
             var name = "短信" + Uniq();
             var mobile = Mobile();
             var level = NewLevel(s, "短信等级" + Uniq());
-            var r = s.Post("/Member/Member/Save", "CardId", card, "CardName", name, "Mobile", mobile, "IsSystemSms", "1", "IsSmsMemReg", "1");
+            JToken r;
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemReg", "1"))
+                r = s.Post("/Member/Member/Save", "CardId", card, "CardName", name, "Mobile", mobile);
             Assert.Equal("发送成功", (string)r["sendresult"]);
             var id = (string)r["acctno"];
-            Func<string, string, string, string> edit = (type, flag, system) => (string)s.Post("/Member/Member/Save", "Id", id, "CardId", card,
-                "CardName", name, "Mobile", mobile, "PassWord", "777", "State", "2", "type", type, flag, "1", "IsSystemSms", system)["sendresult"];
+            Func<string, string, string, string> edit = (type, flag, system) =>
+            {
+                using (Settings.Set(flag, "1", "IsSystemSms", system))
+                    return (string)s.Post("/Member/Member/Save", "Id", id, "CardId", card,
+                        "CardName", name, "Mobile", mobile, "PassWord", "777", "State", "2", "type", type)["sendresult"];
+            };
             Assert.Equal("", edit("1", "IsSmsMemChangecard", "0"));
             Assert.Equal("", edit("3", "IsSmsMemChangecard", "1"));
             foreach (var t in new[] { "1:IsSmsMemChangecard", "2:IsSmsMemPostponedt", "3:IsSmsMemPwdReset", "4:IsSmsMemLossLock" })
                 Assert.Equal("发送成功", edit(t.Split(':')[0], t.Split(':')[1], "1"));
-            s.Post("/Member/PointLog/Save", "ChangePoint", "5", "ids", id, "MemberLevelList", level, "blc", "1",
-                "IsSystemSms", "1", "IsSmsMemRelegation", "1", "IsSmsMemChangePoints", "1");
-            s.Post("/Member/PointLog/Save", "ChangePoint", "0", "ids", id, "blc", "3", "IsSystemSms", "1", "IsSmsMemPointsClear", "1", "IsSmsMemChangePoints", "1");
-            s.Post("/Member/Member/SaveMoney", "Id", id, "SumMoney", "20", "AddPoint", "0", "IsSystemSms", "1", "IsSmsMemRecharge", "1");
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemRelegation", "1", "IsSmsMemChangePoints", "1", "IsSmsMemPointsClear", "1", "IsSmsMemRecharge", "1"))
+            {
+                s.Post("/Member/PointLog/Save", "ChangePoint", "5", "ids", id, "MemberLevelList", level, "blc", "1");
+                s.Post("/Member/PointLog/Save", "ChangePoint", "0", "ids", id, "blc", "3");
+                s.Post("/Member/Member/SaveMoney", "Id", id, "SumMoney", "20", "AddPoint", "0");
+            }
             var sent = Sms.Sent(mobile);
             var expected = new[] { "注册成功！！！", "新卡号为" + card + "。", "延期成功，您的到期时间为", "新密码为777。", "状态为挂失。",
                 "新等级为短信等级", "变动值：5,剩余积分：5", "积分清零。", "充值金额20，余额为：20" };
@@ -323,7 +347,9 @@ namespace BrisaTec.Tests
             Assert.False(File.Exists(Path.Combine(Site.Dir, "App_Data", "sms.txt")));
             var s = Site.Admin();
             var mobile = MemberTests.Mobile();
-            var r = s.Post("/Member/Member/Save", "CardId", "O" + MemberTests.Uniq(), "CardName", "未开通", "Mobile", mobile, "IsSystemSms", "1", "IsSmsMemReg", "1");
+            JToken r;
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemReg", "1"))
+                r = s.Post("/Member/Member/Save", "CardId", "O" + MemberTests.Uniq(), "CardName", "未开通", "Mobile", mobile);
             Assert.Equal("您短信未开通", (string)r["sendresult"]);
             Assert.Equal(mobile, (string)s.Post("/Member/Member/CustomerById", "id", (string)r["acctno"])["Mobile"]);
             Assert.Empty(Sms.Sent(mobile));

@@ -62,12 +62,15 @@ namespace BrisaTec.Tests
             {
                 Exec(conn, "create table MemLevel (Id int primary key, LevelName varchar(50))");
                 Exec(conn, "create table memcard (Id int auto_increment primary key, CardId varchar(50), CardName varchar(50), Mobile varchar(20), PassWord varchar(50), Sex varchar(4), " +
-                    "Birthday datetime, PassDate datetime, Point decimal(18,2), Province varchar(50), City varchar(50), Area varchar(50), Level int)");
+                    "Birthday datetime, PassDate datetime, Point decimal(18,2), Province varchar(50), City varchar(50), Area varchar(50), Level int, " +
+                    "Money decimal(18,2), TotalBuy decimal(18,2), TotalPay decimal(18,2), TotalCount decimal(18,2), Address varchar(50), Email varchar(50), MasterName varchar(50), CreateTime datetime)");
                 foreach (var l in levels)
                     Exec(conn, "insert into MemLevel (Id, LevelName) values (@p0, concat(@p1, @p2))", l[0], l[1], Sfx);
                 foreach (var c in cards)
-                    Exec(conn, "insert into memcard (CardId, CardName, Mobile, Level, PassWord, Sex, Birthday, PassDate, Point, Province, City, Area) " +
-                        "values (concat(@p0, @p4), @p1, @p2, @p3, '654321', '女', '1990-05-06', '2030-01-31 12:00:00', 88.5, '浙江', '杭州', '西湖')", c[0], c[1], c[2], c[3], Sfx);
+                    Exec(conn, "insert into memcard (CardId, CardName, Mobile, Level, PassWord, Sex, Birthday, PassDate, Point, Province, City, Area, " +
+                        "Money, TotalBuy, TotalPay, TotalCount, Address, Email, MasterName, CreateTime) " +
+                        "values (concat(@p0, @p4), @p1, @p2, @p3, '654321', '女', '1990-05-06', '2030-01-31 12:00:00', 88.5, '浙江', '杭州', '西湖', " +
+                        "120.5, 300, 200, 4, '文三路1号', 'a@b.cn', '老店员', '2015-03-04 08:00:00')", c[0], c[1], c[2], c[3], Sfx);
             }
         }
 
@@ -86,6 +89,8 @@ namespace BrisaTec.Tests
             Source(new[] { new object[] { 3, "金卡" }, new object[] { 7, "银卡" }, new object[] { 9, "普通" } },
                 new[] { new object[] { "M001", "张三", "13800000001", 7 }, new object[] { "M002", "李四", "13800000002", 3 }, new object[] { "M003", "王五", "13800000003", 7 } });
 
+            using (var conn = Open("BrisaTec_Db111"))
+                Exec(conn, "update memcard set Birthday = null, PassDate = null, Point = null where CardId = concat('M003', @p0)", Sfx);
             new Nop.Data.Tests.MoveData().SetUp();
 
             var levels = new Dictionary<string, Guid>();
@@ -106,10 +111,12 @@ namespace BrisaTec.Tests
                 Assert.Equal(levels[expect[i][3] + Sfx], Guid.Parse(r["Level"].ToString()));
                 Assert.Equal("654321", r["PassWord"]);
                 Assert.Equal("女", r["Sex"]);
-                Assert.Equal(new DateTime(1990, 5, 6), r["Birthday"]);
-                Assert.Equal(new DateTime(2030, 1, 31, 12, 0, 0), r["PassDate"]);
-                Assert.Equal(88.5m, Convert.ToDecimal(r["Point"]));
+                Assert.Equal(i == 2 ? DBNull.Value : (object)new DateTime(1990, 5, 6), r["Birthday"]);
+                Assert.Equal(i == 2 ? DBNull.Value : (object)new DateTime(2030, 1, 31, 12, 0, 0), r["PassDate"]);
+                Assert.Equal(i == 2 ? 0m : 88.5m, Convert.ToDecimal(r["Point"]));
                 Assert.Equal(new[] { "浙江", "杭州", "西湖" }, new[] { r["Province"], r["City"], r["Area"] });
+                Assert.Equal(new[] { 120.5m, 300m, 200m, 4m }, new[] { "Money", "TotalBuy", "TotalPay", "TotalCount" }.Select(c => Convert.ToDecimal(r[c])));
+                Assert.Equal(new object[] { "文三路1号", "a@b.cn", "老店员", new DateTime(2015, 3, 4, 8, 0, 0) }, new[] { r["Address"], r["Email"], r["MasterName"], r["CreateTime"] });
             }
             // 运行中的站点列出复制来的卡
             var listed = Newtonsoft.Json.Linq.JToken.Parse(Site.Admin().GetText("/Member/Member/Index?ps=10&sk=0&CardName=undefined&CardId=M001" + Sfx))["rows"].Single();

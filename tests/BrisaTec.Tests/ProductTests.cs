@@ -163,8 +163,8 @@ namespace BrisaTec.Tests
             Assert.Equal(new[] { 400m, 100m, 30m }, money());
             Assert.Equal(new[] { 3, 3 }, counted());
             Assert.Equal(9, Db(c => c.Set<GoodsPackage>().Find(pack).Count));
-            // 一笔两个套餐：计次加到已有的行上，每个套餐一条消费记录
-            Assert.Empty(buy("0", new[] { pack.ToString(), pack.ToString() }));
+            // 一笔两个套餐：计次加到已有的行上，每个套餐一条消费记录，现金只扣一次
+            Assert.Empty(buy("50", new[] { pack.ToString(), pack.ToString() }));
             Assert.Equal(0, (int)Get(stocked)["Count"]);
             Assert.Equal(new[] { 9, 9 }, counted());
             var logs = Db(c => c.Set<GoodsPackageLog>().Where(l => l.MemId == mem).ToList());
@@ -172,13 +172,20 @@ namespace BrisaTec.Tests
             Assert.All(logs, l => Assert.Equal(pack, l.PackageId));
             Assert.Equal(3, logs.Select(l => l.Id).Distinct().Count());
             Assert.Equal(7, Db(c => c.Set<GoodsPackage>().Find(pack).Count));
-            Assert.Equal(new[] { 400m, 300m, 70m }, money());
+            Assert.Equal(new[] { 350m, 300m, 70m }, money());
             // 库存不足：返回缺货商品名，不扣库存、不记账
             Assert.Equal(new[] { (string)Get(stocked)["GoodsName"] }, buy("100", new[] { pack.ToString() }).Values<string>());
             Assert.Equal(0, (int)Get(stocked)["Count"]);
             Assert.Equal(new[] { 9, 9 }, counted());
             Assert.Equal(3, Db(c => c.Set<GoodsPackageLog>().Count(l => l.MemId == mem)));
-            Assert.Equal(new[] { 400m, 300m, 70m }, money());
+            Assert.Equal(new[] { 350m, 300m, 70m }, money());
+            // 前一件够、后一件不够：前一件的库存也不扣
+            var enough = Goods("够" + U(), 1, 5);
+            var mixed = Package("套餐" + U(), 10, enough, 2, 1, stocked, 1, 1);
+            Assert.Single(buy("0", new[] { mixed.ToString() }));
+            Assert.Equal(5, (int)Get(enough)["Count"]);
+            // 接连新建的商品编号各不相同
+            Assert.NotEqual((string)Get(stocked)["GoodsId"], (string)Get(service)["GoodsId"]);
         }
 
         [Fact]
@@ -203,9 +210,10 @@ namespace BrisaTec.Tests
             var levelName = "礼品等级" + U();
             Assert.Equal("1", (string)site.Post("/Member/MemberLevel/Save", "LevelName", levelName));
             var level = Db(c => c.Set<MemLevel>().Single(l => l.LevelName == levelName).Id);
-            var r = Go("SaveGift", "memCard.Id", mem.ToString(), "PassDateChange", "备注", "SumMoney", "35", "MemberLevelId", level.ToString(),
-                "ids", g1.ToString(), "ids", g2.ToString(), "counts", "2", "counts", "1", "cpoint", "10", "cpoint", "15",
-                "sysArguments.IsSystemSms", "1", "sysArguments.IsSmsMemGiftExchange", "1", "sysArguments.IsSmsMemRelegation", "1");
+            JToken r;
+            using (Settings.Set("IsSystemSms", "1", "IsSmsMemGiftExchange", "1", "IsSmsMemRelegation", "1"))
+                r = Go("SaveGift", "memCard.Id", mem.ToString(), "PassDateChange", "备注", "SumMoney", "35", "MemberLevelId", level.ToString(),
+                    "ids", g1.ToString(), "ids", g2.ToString(), "counts", "2", "counts", "1", "cpoint", "10", "cpoint", "15");
             Assert.Equal(65m, (decimal)r["CardList"]["Point"]);
             Assert.Equal(65m, (decimal)Mem(mem)["Point"]);
             Assert.Equal(level, (Guid)Mem(mem)["Level"]);

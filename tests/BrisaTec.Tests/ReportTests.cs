@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using BrisaTec.Core.Domain.Customers;
+using BrisaTec.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
@@ -294,6 +296,23 @@ namespace BrisaTec.Tests
             var xls = D.Xls(D.S.PostText("/Report/PayLog/Output", ReportData.Q(q + "2")));
             Assert.Equal(new[] { "会员卡号", Card, Name, "500", "充值" + Sfx }, Head(xls, 1).Take(5));
             Assert.Equal(2, xls.Count);
+            Assert.Equal(new[] { 1, 0 }, new[] { 0, 1 }.Select(sk => D.R("PayLog/GetAllConditions", "rows", q + "2&ps=1&sk=" + sk).Count));
+            // 导出全部符合条件的记录，不止 100 条
+            var card = "PX" + Sfx;
+            using (var db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
+            {
+                db.Set<PayLog>().AddRange(Enumerable.Range(0, 101).Select(i => new PayLog { Id = Guid.NewGuid(), CardId = card, PayMoney = i, CreateTime = DateTime.Now }));
+                db.SaveChanges();
+                try
+                {
+                    Assert.Equal(102, D.Xls(D.S.PostText("/Report/PayLog/Output", "CardId", card)).Count);
+                }
+                finally
+                {
+                    db.Set<PayLog>().RemoveRange(db.Set<PayLog>().Where(p => p.CardId == card));
+                    db.SaveChanges();
+                }
+            }
         }
 
         [Fact]

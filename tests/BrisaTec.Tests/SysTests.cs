@@ -85,7 +85,12 @@ namespace BrisaTec.Tests
             var acc = "pw" + Uniq();
             NewOperator(Site.Admin(), acc);
             Assert.Equal("0", (string)new Site().Post("/Sys/Master/Savepwd", "Password", "x"));
-            Assert.Equal("1", (string)As(acc).Post("/Sys/Master/Savepwd", "Password", "新密码"));
+            // 另一会话（admin）把 cookie 改成该操作员的 Id：不能改他的密码
+            var other = As(acc);
+            var admin = Site.Admin();
+            admin.Cookies.Add(new Uri(Site.Url), other.Cookies.GetCookies(new Uri(Site.Url))["u"]);
+            Assert.Equal("0", (string)admin.Post("/Sys/Master/Savepwd", "Password", "x"));
+            Assert.Equal("1", (string)other.Post("/Sys/Master/Savepwd", "Password", "新密码"));
             Assert.Equal(2, (int)new Site().Login(acc, "pw")["messgae"]);
             As(acc, "新密码");
             Site.Admin();

@@ -55,7 +55,8 @@ namespace SoldaVio.Controllers
                 Response.Write("[]");
                 return;
             }
-            var user = _mService.GetById(Guid.Parse(id));
+            //cookie 须是本会话登录的操作员
+            var user = id == Session["u"] as string ? _mService.GetById(Guid.Parse(id)) : null;
             if (user == null)
             {
                 Response.Write("[]");
@@ -139,6 +140,8 @@ namespace SoldaVio.Controllers
                     return Json(new { messgae = nnn });
                 }
             }
+            //验证码只用一次
+            Session.Remove(ViewCommon.VerifyKey);
             var Masters = _mService.GetByAccount(userLogin.UserName);
             if (Masters == null)
             {
@@ -154,6 +157,7 @@ namespace SoldaVio.Controllers
 
             _logger.InsertLog(LogLevel.Information, "登录成功",
                 userLogin.UserName + "登录成功", Masters);
+            Session["u"] = Masters.Id.ToString();
 
 
 
@@ -177,6 +181,7 @@ namespace SoldaVio.Controllers
             {
                 cookieUserName.Value = null;
             }
+            Session.Remove("u");
 
 
 
@@ -191,7 +196,7 @@ namespace SoldaVio.Controllers
             //判断文件是否为空做操作（实际上fileup控件已经判断过，js及后台都作判断）
             if (file != null && file.ContentLength > 0)
             {
-                filename = System.IO.Path.GetFileName(file.FileName);//获取文件名，带扩展名
+                filename = Guid.NewGuid().ToString("N") + System.IO.Path.GetExtension(file.FileName);//新文件名，带原扩展名
                 var path = System.IO.Path.Combine(Server.MapPath("~/uploads"), filename);
                 file.SaveAs(path);
             }

@@ -35,9 +35,11 @@ namespace SoldaVio.Controllers
         private readonly IActivityService _maervice;
         private readonly IGoodsInfoService _mgService;
         private readonly ILogger _logger;
-        public InterfaceController( IGiftLogService mglService, IGiftListService mgtService, IMasterService mrService, IWeixinMessageService lmService, IWeixinNoticeService lwService, IActivityService maervice, IPayLogService lplService, IGoodsClassService lcService, IOrderLogService loService, IPointLogService mpService,IGoodsInfoService mgService, IMemLevelService llService, IMemCardService mService, ILogger logger
+        private readonly ISysArgumentsService _sysService;
+        public InterfaceController(ISysArgumentsService sysService, IGiftLogService mglService, IGiftListService mgtService, IMasterService mrService, IWeixinMessageService lmService, IWeixinNoticeService lwService, IActivityService maervice, IPayLogService lplService, IGoodsClassService lcService, IOrderLogService loService, IPointLogService mpService,IGoodsInfoService mgService, IMemLevelService llService, IMemCardService mService, ILogger logger
             )
         {
+            this._sysService = sysService;
             this._mService= mService;
             this._lplService = lplService;
             this._mglService = mglService;
@@ -86,10 +88,10 @@ namespace SoldaVio.Controllers
                      isok = AddShareMem(); 
                      break;
                  case "modelmem":
-                     isok = ModelMem();
+                     isok = ModelMem(member);
                      break;
                  case "updatemodelmem":
-                     isok = UpdateModelMem();
+                     isok = UpdateModelMem(member);
                      break;
                  case "giftgoods":
                      isok = GiftGoods();
@@ -99,7 +101,7 @@ namespace SoldaVio.Controllers
                      break;
                     //生成礼品订单总表
                  case "stockorder":
-                     isok = StockOrder();
+                     isok = StockOrder(member);
                      break;
                  case "getpoint":
                      isok = getPoint();
@@ -143,7 +145,7 @@ namespace SoldaVio.Controllers
             {
                 card.Id = Guid.NewGuid();
                 card.CardId = tel;
-                card.PassWord = "123";
+                card.PassWord = (_sysService.GetTopOne() ?? new SysArguments()).MemberDefaultPassword;//系统参数里的会员默认密码
                 card.Level = Guid.Parse(memlevelid);
                 card.CardName = memname;
                 card.Mobile = tel;
@@ -190,7 +192,7 @@ namespace SoldaVio.Controllers
             {
                 card.Id = Guid.NewGuid();
                 card.CardId = tel;
-                card.PassWord = "123";
+                card.PassWord = (_sysService.GetTopOne() ?? new SysArguments()).MemberDefaultPassword;//系统参数里的会员默认密码
                 card.Level = Guid.Parse(memlevelid);
                 card.CardName = memname;
                 card.Mobile = tel;
@@ -211,6 +213,7 @@ namespace SoldaVio.Controllers
                 card.CreateTime = DateTime.Now;
                 card.IsDelete = 0;
                  card.MicroLetterId = tel;
+                card.MasterId = MasterId;
 
                  MemCard refmodel = _mService.GetModelByMemWeChat(micro);
                  if (refmodel != null)
@@ -238,10 +241,12 @@ namespace SoldaVio.Controllers
         }
 
         //查看详细信息
-        private object ModelMem()
+        private object ModelMem(MemCard member)
         {
             string MemWeChat = Request.QueryString["MemWeChat"];
             MemCard model = _mService.GetModelByMemWeChat(MemWeChat);
+            //只能查看登录会员自己的资料
+            if (model == null || model.Id != member.Id) return "-1";
             MemLevel lmodel = _llService.GetById(model.Level);
             string byear = "1980";
             string bmonth = "1";
@@ -277,10 +282,12 @@ namespace SoldaVio.Controllers
         }
 
         //修改资料
-        private int UpdateModelMem()
+        private int UpdateModelMem(MemCard member)
         {
             string MemWeChat = Request.QueryString["MemWeChat"];
             MemCard model = _mService.GetModelByMemWeChat(MemWeChat);
+            //只能修改登录会员自己的资料
+            if (model == null || model.Id != member.Id) return -1;
 
             int byear = 1980;
             int bmonth = 1;
@@ -541,16 +548,19 @@ namespace SoldaVio.Controllers
             }
         }
 
-        private int StockOrder()
+        private int StockOrder(MemCard member)
         {
             MemCard card = _mService.GetByCardId(Request["CardID"]);
+            //只扣登录会员自己的积分，积分不足不兑换
+            if (card == null || card.Id != member.Id) return -1;
+            if (card.Point < decimal.Parse(Request["GiftPoint"]) * decimal.Parse(Request["ExcNum"])) return 2;
             card.Point -= decimal.Parse(Request["GiftPoint"]) * decimal.Parse(Request["ExcNum"]);
 
             GiftLog log = new GiftLog();
             log.Id = Guid.NewGuid();
             log.MasterId = MasterId;
             log.CreateTime = DateTime.Now;
-            log.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            log.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             log.ExcType = 1;
             log.ExcNum=decimal.Parse(Request["ExcNum"]);
             log.ExcPoint = decimal.Parse(Request["GiftPoint"]) * decimal.Parse(Request["ExcNum"]);

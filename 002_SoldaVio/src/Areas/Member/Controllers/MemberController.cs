@@ -30,8 +30,10 @@ namespace SoldaVio.Areas.Member.Controllers
         private readonly IMemLevelService _llService;
         private readonly ILogger _logger;
         private readonly IMoneyLogService _moneyService;
-        public MemberController(IPayLogService psService, IMasterService mrService, IMemLevelService llService, IGiftLogService glService, ILogger logger, IOrderLogService olService, IPointLogService plService, IPayCountListService pcService, IMemCardService mService, IMoneyLogService moneyService)
+        private readonly ISysArgumentsService _sysService;
+        public MemberController(IPayLogService psService, IMasterService mrService, IMemLevelService llService, IGiftLogService glService, ILogger logger, IOrderLogService olService, IPointLogService plService, IPayCountListService pcService, IMemCardService mService, IMoneyLogService moneyService, ISysArgumentsService sysService)
         {
+            _sysService = sysService;
             _pcService = pcService;
             _psService = psService;
             _mrService = mrService;
@@ -180,8 +182,9 @@ namespace SoldaVio.Areas.Member.Controllers
 
         [HttpPost]
         //添加功能的
-        public JsonResult Save(MemCard memCard, SysArguments sysArguments, int? type)
+        public JsonResult Save(MemCard memCard, int? type)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             var master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             var sendResult = Guid.Empty;
             var sendMsg = "";
@@ -203,9 +206,13 @@ namespace SoldaVio.Areas.Member.Controllers
                 if (sysArguments.IsSmsMemRef == 1 && sysArguments.IsSystemSms == 1 && !String.IsNullOrWhiteSpace(memCard.RefererCardId))
                 {
                     var refMem = _mService.GetByCardId(memCard.RefererCardId);
-                    var mb = new Dictionary<string, string>();
-                    mb.Add(refMem.Mobile, memCard.CardName + "会员推荐，新的推荐人姓名为：" + memCard.CardName + "。");
-                    SmsUtil.SendSms(out sendMsg, SmsType.Event, mb);
+                    //推荐人不存在或没有手机号时不发
+                    if (refMem != null && !String.IsNullOrEmpty(refMem.Mobile))
+                    {
+                        var mb = new Dictionary<string, string>();
+                        mb.Add(refMem.Mobile, memCard.CardName + "会员推荐，新的推荐人姓名为：" + memCard.CardName + "。");
+                        SmsUtil.SendSms(out sendMsg, SmsType.Event, mb);
+                    }
                 } sendResult = memCard.Id;
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员添加成功",
                        "会员" + memCard.CardName + "添加成功！");
@@ -229,7 +236,6 @@ namespace SoldaVio.Areas.Member.Controllers
                 obj.CardName = memCard.CardName;
                 obj.State = memCard.State;
                 obj.Mobile = memCard.Mobile;
-                obj.Money = memCard.Money;
                 obj.PassWord = memCard.PassWord;
                 obj.Sex = memCard.Sex;
                 obj.RefererCardId = memCard.RefererCardId;
@@ -305,8 +311,9 @@ namespace SoldaVio.Areas.Member.Controllers
 
         //充值的
         [HttpPost]
-        public JsonResult SaveMoney(MemCard memCard, int SumMoney, Guid? MemberLevelId, int AddPoint, string ChangeInfo, SysArguments sysArguments)
+        public JsonResult SaveMoney(MemCard memCard, int SumMoney, Guid? MemberLevelId, int AddPoint, string ChangeInfo)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             /*充值操作主表*/
             var master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             var moneyLog = new MoneyLog();
@@ -315,7 +322,7 @@ namespace SoldaVio.Areas.Member.Controllers
             moneyLog.MemId = cardUser.Id;
             moneyLog.CardId = cardUser.CardId;
             moneyLog.CardName = cardUser.CardName;
-            moneyLog.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            moneyLog.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
 
             /*充值操作日志（支付日志）*/
             payLog.BillCode = moneyLog.BillCode;
@@ -377,7 +384,7 @@ namespace SoldaVio.Areas.Member.Controllers
             if (AddPoint != 0)
             {
                 var pointLog = new PointLog();
-                pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+                pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 pointLog.MemId = cardUser.Id;
                 pointLog.CardId = cardUser.CardId;
                 pointLog.CardName = cardUser.CardName;
@@ -387,7 +394,7 @@ namespace SoldaVio.Areas.Member.Controllers
                 pointLog.PointType = 2;
                 pointLog.ChangeInfo = ChangeInfo;
                 pointLog.CompId = Guid.NewGuid();
-                pointLog.ShopId = Guid.NewGuid();
+                pointLog.ShopId = master.ShopId;//操作员所在店铺
                 pointLog.CreateTime = DateTime.Now;
                 pointLog.MasterName = master.MasterName;
                 pointLog.MasterId = master.Id;
@@ -490,7 +497,7 @@ namespace SoldaVio.Areas.Member.Controllers
                 if (vpoint != 0)
                 {
                     var pointLog = new PointLog();
-                    pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+                    pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                     pointLog.MemId = userCardRef.Id;
                     pointLog.CardId = userCardRef.CardId;
                     pointLog.CardName = userCardRef.CardName;
@@ -500,7 +507,7 @@ namespace SoldaVio.Areas.Member.Controllers
                     pointLog.PointType = 9;
                     pointLog.ChangeInfo = ChangeInfo;
                     pointLog.CompId = Guid.NewGuid();
-                    pointLog.ShopId = Guid.NewGuid();
+                    pointLog.ShopId = master.ShopId;//操作员所在店铺
                     pointLog.CreateTime = DateTime.Now;
                     pointLog.MasterName = master.MasterName;
                     pointLog.MasterId = master.Id;
@@ -526,6 +533,7 @@ namespace SoldaVio.Areas.Member.Controllers
 
 
 
+        [HttpPost]
         public JsonResult DeleteCustomer(Guid id)
         {
             var o = _mService.GetById(id);

@@ -46,7 +46,7 @@ namespace SoldaVio.Areas.Member.Controllers
 
             for (int i = 0; i < model.Count; i++)
             {
-                res.Append("\"" + model[i].Id + "\":\"" + model[i].LevelName + "\",");
+                res.Append("\"" + model[i].Id + "\":\"" + HttpUtility.JavaScriptStringEncode(model[i].LevelName) + "\",");
             }
             string str = "{" + res.ToString().Substring(0, res.ToString().Length - 1) + "}";
             Response.Write(str);
@@ -88,6 +88,7 @@ namespace SoldaVio.Areas.Member.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
+        [HttpPost]
         public JsonResult Del(System.Guid id)
         {
             try

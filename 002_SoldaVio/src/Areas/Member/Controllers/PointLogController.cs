@@ -4,6 +4,7 @@ using BrisaTec.Core.Domain.Logging;
 using BrisaTec.Core.Domain.Setup;
 using BrisaTec.Services.Customers;
 using BrisaTec.Services.Logging;
+using BrisaTec.Services.Setup;
 using BrisaTec.Services.Sys;
 using SoldaVio.Controllers;
 using System;
@@ -21,8 +22,10 @@ namespace SoldaVio.Areas.Member.Controllers
         private readonly ILogger _logger;
         private readonly IMasterService _mrService;
         private readonly IMemLevelService _mlService;
-        public PointLogController(IMemLevelService mlService, IMasterService mrService, ILogger logger, IPointLogService _pService, IMemCardService mService)
+        private readonly ISysArgumentsService _sysService;
+        public PointLogController(IMemLevelService mlService, IMasterService mrService, ILogger logger, IPointLogService _pService, IMemCardService mService, ISysArgumentsService sysService)
         {
+            _sysService = sysService;
             this._pService = _pService;
             this._mrService = mrService;
             _mlService = mlService;
@@ -36,8 +39,9 @@ namespace SoldaVio.Areas.Member.Controllers
             return Json(new { total = list.TotalCount, data = list }, JsonRequestBehavior.AllowGet);
         }
         [HttpPostAttribute]
-        public JsonResult Save(int ChangePoint, SysArguments sysArguments, string ChangeInfo, string RevokeRemark, Guid[] MemberLevelList, Guid[] ids, int blc)
+        public JsonResult Save(int ChangePoint, string ChangeInfo, string RevokeRemark, Guid[] MemberLevelList, Guid[] ids, int blc)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             var m = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             MemCard model = null;
             string msg = "";
@@ -70,7 +74,7 @@ namespace SoldaVio.Areas.Member.Controllers
                 p.CreateTime = DateTime.Now;
                 p.RevokeTime = DateTime.Now;
                 p.CompId = Guid.NewGuid();
-                p.ShopId = Guid.NewGuid();
+                p.ShopId = m.ShopId;//操作员所在店铺
                 p.MasterName = m.MasterName;
                 p.MasterId = m.Id;
 
@@ -118,6 +122,7 @@ namespace SoldaVio.Areas.Member.Controllers
             return Json(new { memCard = model, msgs = msg }, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult Del(System.Guid id)
         {
             try

@@ -12,6 +12,7 @@ using BrisaTec.Services.Customers;
 using BrisaTec.Services.Gift;
 using BrisaTec.Services.Goods;
 using BrisaTec.Services.Logging;
+using BrisaTec.Services.Setup;
 using BrisaTec.Services.Sys;
 using SoldaVio.Controllers;
 using Newtonsoft.Json;
@@ -40,9 +41,11 @@ namespace SoldaVio.Areas.Product.Controllers
         private readonly ILogger _logger;
         private readonly IGoodsClassService _gcService;
         private readonly IGoodsAttributeService _gcattService;
+        private readonly ISysArgumentsService _sysService;
         public GoodsInfoController(IPointLogService plService, IMemLevelService llService, IMasterService mrService, IPayCountListService ptService, IGoodsPackageLogService ggService, IGoodsPackageService gpService, IGoodsPackageListService glService,
-            IGoodsInfoService mService, ILogger logger, IGiftLogService mgService, IGiftListService mtService, IGoodsClassService gcService, IMemCardService msService,IGoodsAttributeService gcattService)
+            IGoodsInfoService mService, ILogger logger, IGiftLogService mgService, IGiftListService mtService, IGoodsClassService gcService, IMemCardService msService,IGoodsAttributeService gcattService, ISysArgumentsService sysService)
         {
+            this._sysService = sysService;
             this._mService = mService;
             this._plService = plService;
             this._ptService = ptService;
@@ -170,7 +173,8 @@ namespace SoldaVio.Areas.Product.Controllers
         {
             var mM = _msService.GetById(gpLog.MemId); //会员扣除次数(现金)
             var list = new List<string>(); //用于返回库存不足商品信息
-            var Bill = DateTime.Now.ToString("yyyyMMddHHms");
+            var stocks = new List<GoodsInfo>(); //库存全部足够时才保存
+            var Bill = DateTime.Now.ToString("yyyyMMddHHmmssfff");
 
             for (var m = 0; m < PackageId.Length; m++)
             {
@@ -191,7 +195,7 @@ namespace SoldaVio.Areas.Product.Controllers
                         else
                         {
                             gs.Count = gs.Count - gd[j].Count;
-                            _mService.UpdateGoodsInfo(gs);
+                            stocks.Add(gs);
                         }
                     }
                 }
@@ -249,7 +253,6 @@ namespace SoldaVio.Areas.Product.Controllers
                 gpLog.Point = gp.Point;
                 gpLog.CreateTime = DateTime.Now;
                 //更新会员
-                mM.Money = mM.Money - Cash;
                 mM.TotalBuy = mM.TotalBuy + gp.Money;
                 mM.Point = mM.Point + gp.Point;
 
@@ -262,6 +265,8 @@ namespace SoldaVio.Areas.Product.Controllers
             }
             if (list.Count <= 0)
             {
+                stocks.ForEach(_mService.UpdateGoodsInfo);
+                mM.Money = mM.Money - Cash; //现金只扣一次
                 _msService.UpdateCustomer(mM);
                 _logger.InsertLog(MasterId, BrisaTec.Core.Domain.Logging.LogLevel.Information, "套餐消费成功", "套餐Id" + Bill + "消费人" + gpLog.MemName);
             }
@@ -271,14 +276,14 @@ namespace SoldaVio.Areas.Product.Controllers
         /// <summary>
         /// 保存积分商品兑换
         /// </summary>
-        /// <param name="sysArguments"></param>
         /// <param name="memCard"></param>
         /// <param name="ids">礼品ids</param>
         /// <param name="PassDateChange">原密码</param>
         /// <returns></returns>
         [HttpPost]
-        public JsonResult SaveGift(SysArguments sysArguments, MemCard memCard, string PassDateChange, Guid[] ids, Guid? MemberLevelId, int[] counts, int[] cpoint, string SumMoney)
+        public JsonResult SaveGift(MemCard memCard, string PassDateChange, Guid[] ids, Guid? MemberLevelId, int[] counts, int[] cpoint, string SumMoney)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             var mUse = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             var mem = _msService.GetById(memCard.Id);
             if (decimal.Parse(SumMoney) != 0)
@@ -286,7 +291,7 @@ namespace SoldaVio.Areas.Product.Controllers
                 //积分记录
                 var mPointLog = new PointLog();
 
-                mPointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+                mPointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 mPointLog.MemId = mem.Id;
                 mPointLog.CardId = mem.CardId;
                 mPointLog.CardName = mem.CardName;
@@ -299,7 +304,7 @@ namespace SoldaVio.Areas.Product.Controllers
                 mPointLog.ChangeInfo = "";
 
                 mPointLog.CompId = Guid.NewGuid();
-                mPointLog.ShopId = Guid.NewGuid();
+                mPointLog.ShopId = mUse.ShopId;//操作员所在店铺
                 mPointLog.CreateTime = DateTime.Now;
                 mPointLog.MasterName = mUse.MasterName;
                 mPointLog.MasterId = mUse.Id;
@@ -329,7 +334,7 @@ namespace SoldaVio.Areas.Product.Controllers
             //礼品记录
             var mGift = new GiftLog();
 
-            mGift.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            mGift.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             mGift.MemId = mem.Id;
             mGift.CardId = mem.CardId;
             mGift.CardName = mem.CardName;
@@ -487,7 +492,7 @@ namespace SoldaVio.Areas.Product.Controllers
                 good.CreateTime = DateTime.Now;
 
                 good.Id = Guid.NewGuid();
-                good.GoodsId = DateTime.Now.ToString("yyyyMMddHHms");
+                good.GoodsId = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 _mService.InsertGoodsInfo(good);
                 _logger.InsertLog(MasterId, BrisaTec.Core.Domain.Logging.LogLevel.Information, "添加商品", "添加商品" + good.GoodsName + "成功！");
                 id = good.Id;
@@ -524,6 +529,7 @@ namespace SoldaVio.Areas.Product.Controllers
         /// </summary>
         /// <param name="id">主键</param>
         /// <returns>生死</returns>
+        [HttpPost]
         public JsonResult Del(Guid id)
         {
             int s;

@@ -61,7 +61,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
         private string SaveFile(string dir, IPagedList<BrisaTec.Core.Domain.Customers.MemCard> list, string[] columns = null)
         {
-            string str = DateTime.Now.ToString().Replace(" ", "").Replace("-", "").Replace(":", "").Replace("/", "");
+            string str = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             IWorkbook workbook = new HSSFWorkbook();
             ISheet sheet = workbook.CreateSheet(str);
             IRow row0 = sheet.CreateRow(0);

@@ -113,7 +113,7 @@ namespace SoldaVio.Areas.Report.Controllers
         }
         private string SaveFile(string dir, List<MoneyLog> list, string[] columns = null)
         {
-            var filename = DateTime.Now.ToString().Replace(" ", "").Replace("-", "").Replace(":", "").Replace("/", "");
+            var filename = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             IWorkbook workbook = new HSSFWorkbook();
             ISheet sheet = workbook.CreateSheet(filename);
             var row1 = sheet.CreateRow(0);

@@ -44,10 +44,12 @@ namespace SoldaVio.Areas.Report.Controllers
         private readonly IMasterService _mrService;
         private readonly ILogger _logger;
         private readonly IPointLogService _miService;
+        private readonly ISysArgumentsService _sysService;
 
         public OrderLogController(IGoodsPackageLogService plService, IPayLogService psService, IMasterService mrService, IMemLevelService llService, ICouponsListService clService, ICouponsService csService, IMoneyPointLogService mlService, ILogger logger, IPointLogService miService, IMoneyLogService myService,
-        IActivityService asService, IGoodsReturnService grService, IMemCardService msService, IPayCountListService ptService, IPayCountLogService pgService, IOrderLogService olService, IOrderDetailService odService, IGoodsInfoService gsService)
+        IActivityService asService, IGoodsReturnService grService, IMemCardService msService, IPayCountListService ptService, IPayCountLogService pgService, IOrderLogService olService, IOrderDetailService odService, IGoodsInfoService gsService, ISysArgumentsService sysService)
         {
+            this._sysService = sysService;
             this._plService = plService;
             this._grService = grService;
             this._mrService = mrService;
@@ -78,8 +80,9 @@ namespace SoldaVio.Areas.Report.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpPost]
-        public JsonResult Save(MemCard good, double TotalMoney, double DiscountMoney, double ActivityMoney, double ActivityPoint, double Cash, double PayUnion, Guid? MemberLevelId, double TotalPoint, string TotalRemark, SysArguments sysArguments,string cNo)
+        public JsonResult Save(MemCard good, double TotalMoney, double DiscountMoney, double ActivityMoney, double ActivityPoint, double Cash, double PayUnion, Guid? MemberLevelId, double TotalPoint, string TotalRemark, string cNo)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             var member = _msService.GetById(good.Id);
             MemLevel memLevel = _llService.GetById(member.Level);
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
@@ -98,7 +101,7 @@ namespace SoldaVio.Areas.Report.Controllers
             }
             member.TotalBuy += (decimal)TotalMoney;
             OrderLog ol = new OrderLog();
-            ol.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            ol.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             if (TotalPoint > 0 && member.CardId != "0000")
             {
                 //记录积分消费日志
@@ -115,7 +118,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 pointLog.CreateTime = DateTime.Now;
                 pointLog.RevokeTime = DateTime.Now;
                 pointLog.CompId = Guid.NewGuid();
-                pointLog.ShopId = Guid.NewGuid();
+                pointLog.ShopId = master.ShopId;//操作员所在店铺
                 pointLog.MasterName = master.MasterName;
                 pointLog.MasterId = master.Id;
                 pointLog.Id = Guid.NewGuid();
@@ -314,7 +317,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public void PointBd(byte PointType, MemCard md, decimal ChangePoint, Master master)
         {
             PointLog pointLog = new PointLog();
-            pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            pointLog.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             pointLog.MemId = md.Id;
             pointLog.CardId = md.CardId;
             pointLog.CardName = md.CardName;
@@ -333,7 +336,7 @@ namespace SoldaVio.Areas.Report.Controllers
             pointLog.CreateTime = DateTime.Now;
             pointLog.RevokeTime = DateTime.Now;
             pointLog.CompId = Guid.NewGuid();
-            pointLog.ShopId = Guid.NewGuid();
+            pointLog.ShopId = master.ShopId;//操作员所在店铺
             pointLog.MasterName = master.MasterName;
             pointLog.MasterId = master.Id;
             pointLog.Id = Guid.NewGuid();
@@ -649,8 +652,9 @@ namespace SoldaVio.Areas.Report.Controllers
             DateTime[] startTime, DateTime[] endTime, string passDateChange,
             Guid? MemberLevelId,
             Guid[] ids, double[] ZheList, double[] PointList,
-            int[] counts, double Cash, double PayUnion, int[] GoodsType, double ZheMoney, double SumPoint, double SumMoney, SysArguments sysArguments)
+            int[] counts, double Cash, double PayUnion, int[] GoodsType, double ZheMoney, double SumPoint, double SumMoney)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
 
 
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
@@ -727,7 +731,7 @@ namespace SoldaVio.Areas.Report.Controllers
             //添加订单详细表和总消费表
             OrderLog ol = new OrderLog
             {
-                BillCode = DateTime.Now.ToString("yyyyMMddHHms"),
+                BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff"),
                 IsResting = byte.Parse(IsResting.ToString()),
                 OrderType = 2,
                 HandCode = "0",
@@ -1077,6 +1081,7 @@ namespace SoldaVio.Areas.Report.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
+        [HttpPost]
         public JsonResult DelOrderLog(string id)
         {
             int result;
@@ -1097,11 +1102,11 @@ namespace SoldaVio.Areas.Report.Controllers
         /// 会员积分兑换余额
         /// </summary>
         /// <param name="MemberLevelId"></param>
-        /// <param name="sysArguments"></param>
         /// <param name="mpl"></param>
         /// <returns></returns>
-        public JsonResult SaveMoneyPoint(Guid? MemberLevelId, SysArguments sysArguments, MoneyPointLog mpl)
+        public JsonResult SaveMoneyPoint(Guid? MemberLevelId, MoneyPointLog mpl)
         {
+            var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             //选择会员优惠预算
             var CardId = _msService.GetById(mpl.MemId);
@@ -1124,7 +1129,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
             //兑换保存会员积分明细
             PointLog pl = new PointLog();
-            pl.BillCode = DateTime.Now.ToString("yyyyMMddHHms");
+            pl.BillCode = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             pl.MemId = mpl.MemId;
             pl.CardId = mpl.CardId;
             pl.CardName = mpl.CardName;
@@ -1134,7 +1139,7 @@ namespace SoldaVio.Areas.Report.Controllers
             pl.PointType = 10;
             pl.ChangeInfo = mpl.ChangeInfo;
             pl.CompId = Guid.NewGuid();
-            pl.ShopId = Guid.NewGuid();
+            pl.ShopId = master.ShopId;//操作员所在店铺
             pl.CreateTime = DateTime.Now;
             pl.MasterName = master.MasterName;
             pl.MasterId = master.Id;

@@ -62,7 +62,7 @@ namespace SoldaVio.Areas.Report.Controllers
         {
             var master = EngineContext.Current.Resolve<IMasterService>().GetById(MasterId);
             var mem = _msService.GetById(memCard.Id);
-            var bill = DateTime.Now.ToString("yyyyMMddHHms");
+            var bill = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             int total = 0;
             //会员充次：增加项目余量
             for (int i = 0; i < ids.Length; i++)
@@ -111,6 +111,7 @@ namespace SoldaVio.Areas.Report.Controllers
         }
 
         //删除客户
+        [HttpPost]
         public JsonResult DeleteCustomer(Guid id)
         {
             this._sprmeer.DeleteById(id);

@@ -29,7 +29,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public JsonResult GetAllConditions(string CardId, string PayMoney, int? ps, int? sk,
             DateTime? start, DateTime? end, int? sel)
         {
-            var data = _mService.GetAllConditions(start, end, CardId, PayMoney, 0, 100, sel);
+            var data = _mService.GetAllConditions(start, end, CardId, PayMoney, sk ?? 0, ps ?? 100, sel);
             return Json(new { total = data.TotalCount, rows = data }, JsonRequestBehavior.AllowGet);
         }
         //导出充值日志
@@ -37,7 +37,7 @@ namespace SoldaVio.Areas.Report.Controllers
             DateTime? start, DateTime? end, int? sel)
         {
             string dir = Server.MapPath("~/uploads");
-            var list = _mService.GetAllConditions(start, end, CardId, PayMoney, 0, 100, sel);
+            var list = _mService.GetAllConditions(start, end, CardId, PayMoney, 0, int.MaxValue, sel);
             string file = SaveFile(dir, list, new string[]
             {
                 "会员卡号",

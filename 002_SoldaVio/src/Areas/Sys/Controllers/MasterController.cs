@@ -117,7 +117,7 @@ namespace SoldaVio.Areas.Sys.Controllers
 
         public JsonResult Savepwd(Master good)
         {
-            if (Request.Cookies["u"] == null)
+            if (Request.Cookies["u"] == null || Request.Cookies["u"].Value != Session["u"] as string)
             {
                 return Json("0", JsonRequestBehavior.AllowGet);
             }
@@ -173,6 +173,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             return Json(new { master = md, shop = sd, role = mr }, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult Del(Guid id)
         {
             int rst;
@@ -188,6 +189,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             return Json(rst, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult DelRole(Guid id)
         {
             int rst;
@@ -294,6 +296,8 @@ namespace SoldaVio.Areas.Sys.Controllers
 
         public void Outint(string fullpath)
         {
+            //只读取、删除上传目录里的文件
+            fullpath = Path.Combine(Server.MapPath("~/uploads"), Path.GetFileName(fullpath));
             FileStream fs = System.IO.File.Open(fullpath, FileMode.Open, FileAccess.Read);
             XSSFWorkbook workbook = new XSSFWorkbook(fs);
             ISheet sheet = workbook.GetSheetAt(0);//获取第一个工作薄  

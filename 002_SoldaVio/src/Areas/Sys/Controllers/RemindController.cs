@@ -125,6 +125,7 @@ namespace SoldaVio.Areas.Sys.Controllers
             return Json(md, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult Del(Guid id)
         {
             int rst;

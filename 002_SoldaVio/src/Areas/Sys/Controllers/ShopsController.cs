@@ -100,6 +100,7 @@ namespace SoldaVio.Areas.Sys.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
+        [HttpPost]
         public JsonResult Del(Guid id)
         {
             int rst;

@@ -99,7 +99,7 @@ namespace SoldaVio.Areas.Sys.Controllers
           
             string aa = System.AppDomain.CurrentDomain.BaseDirectory + "App_Data\\";
             string SourceFilename = "BrisaTec.Db.sdf";
-            var name = DateTime.Now.ToString("yyyyMMddHHms") + ".sdf";
+            var name = DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".sdf";
             System.IO.File.Copy(Path.Combine(aa, SourceFilename), Path.Combine(aa, name));
 
             var t = "";

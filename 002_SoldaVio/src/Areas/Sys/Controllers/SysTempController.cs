@@ -228,9 +228,12 @@ namespace SoldaVio.Areas.Sys.Controllers
         /// <returns></returns>
         public JsonResult ReplaceTemplate(Guid[] ids, string input, bool isreplace = true)
         {
-            if (kv.Count == 0)
+            lock (kv)
             {
-                Init();
+                if (kv.Count == 0)
+                {
+                    Init();
+                }
             }
             DataTable list = _mcService.GetAllByIds(ids);
             Dictionary<string, string> temp = new Dictionary<string, string>();
@@ -246,7 +249,7 @@ namespace SoldaVio.Areas.Sys.Controllers
                     content.Add(list.Rows[i][str].ToString());
                 }
                     msg = string.Format(msg, content.ToArray());
-                temp.Add(list.Rows[i]["Mobile"].ToString(), msg);
+                temp[list.Rows[i]["Mobile"].ToString()] = msg;
             }
             {
                 string flag = "";
@@ -255,6 +258,7 @@ namespace SoldaVio.Areas.Sys.Controllers
                 return Json(new { flag = flag, info = res }, JsonRequestBehavior.AllowGet);
             }
         }
+        [HttpPost]
         public JsonResult Del(Guid id)
         {
             int code =1;// 0不能修改

@@ -73,11 +73,19 @@ namespace Nop.Data.Tests
                 me.Mobile = dt.Rows[i]["Mobile"].ToString();
                 me.PassWord = dt.Rows[i]["PassWord"].ToString();
                 me.Sex = dt.Rows[i]["Sex"].ToString();
-                // A null column turns into an empty string through ToString, which makes
-                // DateTime.Parse and decimal.Parse throw.
-                me.Birthday = DateTime.Parse(dt.Rows[i]["Birthday"].ToString());
-                me.PassDate = DateTime.Parse(dt.Rows[i]["PassDate"].ToString());
-                me.Point = decimal.Parse(dt.Rows[i]["Point"].ToString());
+                // A null column is copied as null, or as 0 for an amount.
+                me.Birthday = Read(dt.Rows[i], "Birthday", DateTime.Parse);
+                me.PassDate = Read(dt.Rows[i], "PassDate", DateTime.Parse);
+                me.Point = Read(dt.Rows[i], "Point", decimal.Parse) ?? 0;
+                //余额、累计、联系方式、操作员与建卡时间
+                me.Money = Read(dt.Rows[i], "Money", decimal.Parse) ?? 0;
+                me.TotalBuy = Read(dt.Rows[i], "TotalBuy", decimal.Parse) ?? 0;
+                me.TotalPay = Read(dt.Rows[i], "TotalPay", decimal.Parse) ?? 0;
+                me.TotalCount = Read(dt.Rows[i], "TotalCount", decimal.Parse) ?? 0;
+                me.Address = dt.Rows[i]["Address"].ToString();
+                me.Email = dt.Rows[i]["Email"].ToString();
+                me.MasterName = dt.Rows[i]["MasterName"].ToString();
+                me.CreateTime = Read(dt.Rows[i], "CreateTime", DateTime.Parse) ?? DateTime.Now;
                 me.Province = dt.Rows[i]["Province"].ToString();
                 me.City = dt.Rows[i]["City"].ToString();
                 me.Area = dt.Rows[i]["Area"].ToString();
@@ -93,6 +101,14 @@ namespace Nop.Data.Tests
 
         }
 
+
+        /// <summary>
+        /// 读一列：空（null）为 null，否则按 parse 转换
+        /// </summary>
+        private static T? Read<T>(DataRow row, string column, Func<string, T> parse) where T : struct
+        {
+            return row[column] == DBNull.Value ? (T?)null : parse(row[column].ToString());
+        }
 
         protected string GetTestDbName(string dbpath)
         {
