@@ -57,5 +57,22 @@ namespace BrisaTec.Tests
             Assert.Equal("服务测试", saved.ShortMessage);
             Assert.Contains(logger.GetAllLogs(null, null, "服务测试", null, 0, 10), l => l.Id == log.Id);
         }
+
+        [Fact]
+        public void Guest_purge_deletes_only_guest_cards_registered_in_the_range()
+        {
+            var service = EngineContext.Current.Resolve<IMemCardService>();
+            var day = new DateTime(2001, 1, 1);
+            var guest = new MemCard { Id = Guid.NewGuid(), CardId = "0000", CreateTime = day };
+            var member = new MemCard { Id = Guid.NewGuid(), CardId = "T" + DateTime.Now.Ticks, CreateTime = day };
+            var later = new MemCard { Id = Guid.NewGuid(), CardId = "0000", CreateTime = day.AddDays(2) };
+            foreach (var card in new[] { guest, member, later })
+                service.InsertMemLevel(card);
+            Assert.Equal(1, service.DeleteGuestCustomers(day, day.AddDays(1), false));
+            Assert.Null(service.GetById(guest.Id));
+            Assert.NotNull(service.GetById(member.Id));
+            Assert.NotNull(service.GetById(later.Id));
+            service.DeleteCustomer(later);
+        }
     }
 }

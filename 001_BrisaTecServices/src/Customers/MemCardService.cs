@@ -309,7 +309,12 @@ namespace BrisaTec.Services.Customers
         public virtual int DeleteGuestCustomers(DateTime? registrationFrom,
             DateTime? registrationTo, bool onlyWithoutShoppingCart)
         {
-            var query = _memCardRepository.Table;
+            //散客卡（卡号0000），按登记时间筛选
+            var query = _memCardRepository.Table.Where(c => c.CardId == "0000");
+            if (registrationFrom.HasValue)
+                query = query.Where(c => c.CreateTime >= registrationFrom);
+            if (registrationTo.HasValue)
+                query = query.Where(c => c.CreateTime <= registrationTo);
             var cards = query.ToList();
             int num = 0;
             foreach (var card in cards)
@@ -321,7 +326,7 @@ namespace BrisaTec.Services.Customers
                 }
                 catch (Exception)
                 {
-                    
+                    throw;
                 }
             }
             
