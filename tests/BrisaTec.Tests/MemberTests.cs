@@ -229,6 +229,7 @@ namespace BrisaTec.Tests
             // RefererCardId 只在返回值中把自己的 Id 接到 Referer 后，不保存
             Assert.Equal(a, (string)s.Post("/Member/Member/RefererCardId", "id", card)["Referer"]);
             Assert.Null((string)Get(s, a)["Referer"]);
+            Assert.Equal("", s.PostText("/Member/Member/RefererCardId", "id", "nobody" + Uniq()));
             var page = s.GetText("/Member/Member/RefView");
             Assert.Contains("会员推荐关系", page);
             Assert.Contains("/Member/Member/RefererCard?id=", page);

@@ -482,6 +482,8 @@ namespace BrisaTec.Services.Customers
         /// <param name="cid"></param>
         public MemCard RefererCardId(string cid) {
             var memcard = GetByCardId(cid);
+            if (memcard == null)
+                return null;
             string str = "";
             if (memcard.Referer != null)
             {
@@ -501,18 +503,20 @@ namespace BrisaTec.Services.Customers
         public Treez RefererCard(string cid) {
             var memcard = _memCardRepository.Table;
             var current =GetByCardId(cid);
-            BrisaTecObjectContext db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr());
-            var list = db.Database.SqlQuery<MemCard>("select * from MemCard where ExtTree = {0}", current.Id.ToString()).ToList();
-            var root = new Treez();
-            root.name = current.CardName;
-            root.parent = null;
-            root.children = new List<Treez>();
-            root.id = current.Id;
-            for (int i = 0; i < list.Count(); i++)
+            using (BrisaTecObjectContext db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
             {
-                CircleAdd(list, root,db,Guid.Parse(list[i].ExtTree));
+                var list = db.Database.SqlQuery<MemCard>("select * from MemCard where ExtTree = {0}", current.Id.ToString()).ToList();
+                var root = new Treez();
+                root.name = current.CardName;
+                root.parent = null;
+                root.children = new List<Treez>();
+                root.id = current.Id;
+                for (int i = 0; i < list.Count(); i++)
+                {
+                    CircleAdd(list, root,db,Guid.Parse(list[i].ExtTree));
+                }
+                return root;
             }
-            return root;
         }
 
         private void CircleAdd(List<MemCard> list,Treez current,BrisaTecObjectContext db,Guid id)
