@@ -178,6 +178,8 @@ namespace BrisaTec.Tests
             var item = orders["DataItem"].Single()["DataItem"];
             Assert.Equal("2024年03月05日", (string)item["Days"]);
             Assert.Equal(9.5m, (decimal)item["Data"].Single()["TotalMoney"]);
+            // 没有积分记录的会员，不带 datetimemonth
+            Assert.Empty(Fun(m.CardId, m.PassWord, "getpoint", "page", "0", "rows", "10", "memID", m.Id.ToString())["Data"]["DataItem"]);
         }
 
         [Fact]

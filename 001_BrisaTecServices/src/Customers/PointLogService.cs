@@ -70,7 +70,7 @@ namespace BrisaTec.Services.Customers
             {
                 pointLog = db.Database.SqlQuery<PointLog>(@"select * from PointLog where MemId={0} AND  datediff(M,CreateTime,{1})=0  ORDER BY CreateTime ", MemID, CreateTimeMonth.Value).ToList();
             }
-            else
+            else if (pointLog1.Count > 0)
             {
                 pointLog = db.Database.SqlQuery<PointLog>(@"select * from PointLog where MemId={0} AND  datediff(M,CreateTime,{1})=0  ORDER BY CreateTime ", MemID, pointLog1.First().CreateTime).ToList();
             }
