@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BrisaTec.Core.Domain.Customers;
+using BrisaTec.Core.Domain.Goods;
 using BrisaTec.Core.Domain.Logging;
 using BrisaTec.Core.Infrastructure;
 using BrisaTec.Data;
 using BrisaTec.Services.Customers;
+using BrisaTec.Services.Goods;
 using BrisaTec.Services.Logging;
 using Xunit;
 
@@ -73,6 +76,20 @@ namespace BrisaTec.Tests
             Assert.NotNull(service.GetById(member.Id));
             Assert.NotNull(service.GetById(later.Id));
             service.DeleteCustomer(later);
+        }
+
+        [Fact]
+        public void Goods_attributes_batch_update_replaces_only_that_goods_attributes()
+        {
+            var service = EngineContext.Current.Resolve<IGoodsAttributeService>();
+            var goods = new Random().Next(1000000, int.MaxValue - 1);
+            var other = new GoodsAttr { Id = Guid.NewGuid(), GoodsId = goods + 1 };
+            service.InsertGoodsAttribute(new GoodsAttr { Id = Guid.NewGuid(), GoodsId = goods });
+            service.InsertGoodsAttribute(other);
+            var replacement = new GoodsAttr { Id = Guid.NewGuid(), GoodsId = goods };
+            service.BatchUpdate(new List<GoodsAttr> { replacement });
+            Assert.Equal(replacement.Id, service.GetAllGoodsAttribute(0, 10, goods).Single().Id);
+            Assert.Equal(other.Id, service.GetAllGoodsAttribute(0, 10, goods + 1).Single().Id);
         }
     }
 }

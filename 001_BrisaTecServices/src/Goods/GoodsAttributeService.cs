@@ -115,7 +115,8 @@ namespace BrisaTec.Services.Goods
 
         public  void BatchUpdate(List<GoodsAttr> list)
         {
-            foreach (var item in _goodsAttributeRepository.Table)
+            var goodsIds = list.Select(p => p.GoodsId).ToList();
+            foreach (var item in _goodsAttributeRepository.Table.Where(c => goodsIds.Contains(c.GoodsId)).ToList())
             {
                 _goodsAttributeRepository.Delete(item);
             }
