@@ -170,6 +170,7 @@ namespace BrisaTec.Services.Gift
                         break;
 
                     case "CreateTime":
+                    default:
                         query = query.OrderByDescending(c => c.CreateTime);
                         break;
                 }
@@ -187,6 +188,7 @@ namespace BrisaTec.Services.Gift
                         break;
 
                     case "CreateTime":
+                    default:
                         query = query.OrderBy(c => c.CreateTime);
                         break;
                 }

@@ -56,9 +56,10 @@ namespace BrisaTec.Services.Goods
         {
             var query = _goodsPackageLogRepository.Table;
             // Guid.Empty pages the whole log, and any other id yields at most the one log with
-            // that Id; no ordering is applied here.
+            // that Id; newest first.
             if (name!=Guid.Empty)
                 query = query.Where(c => c.Id == name);
+            query = query.OrderByDescending(c => c.CreateTime);
             var packagelists = new PagedList<GoodsPackageLog>(query, pageIndex, pageSize);
             return packagelists;
         }
@@ -125,7 +126,7 @@ namespace BrisaTec.Services.Goods
         public IPagedList<GoodsPackageLog> SelectAllqueryPack(int pageIndex,int pageSize, bool orderdesc, string orderName, decimal? PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
             // Every filter is optional and they combine with AND, so a call with all criteria null
-            // and orderName null pages the whole log with no ordering.
+            // and orderName null pages the whole log by CreateTime.
             var query = _goodsPackageLogRepository.Table;
             // The amount filter applies only for a positive PurchasePrice, which must match Money
             // exactly; null, zero or a negative value leaves amounts unfiltered.
@@ -147,7 +148,7 @@ namespace BrisaTec.Services.Goods
                 query = query.Where(c => c.BillCode.Equals(GoodsCode));
             // orderdesc picks the direction and orderName picks the column. Only the names Money,
             // Point and CreateTime are recognised, compared case-sensitively; any other name,
-            // including null, leaves the query without an ordering.
+            // including null, orders by CreateTime.
             if (orderdesc)
             {
                 switch (orderName)
@@ -162,6 +163,7 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderByDescending(c => c.CreateTime);
                         break;
                     default:
+                        query = query.OrderByDescending(c => c.CreateTime);
                         break;
                 }
             }
@@ -179,10 +181,11 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderBy(c => c.CreateTime);
                         break;
                     default:
+                        query = query.OrderBy(c => c.CreateTime);
                         break;
                 }
             }
-            // Paging is applied last, over the filtered and possibly ordered query.
+            // Paging is applied last, over the filtered and ordered query.
             return new PagedList<GoodsPackageLog>(query, pageIndex, pageSize);
         }
 

@@ -137,7 +137,7 @@ namespace BrisaTec.Services.Goods
                     case "Money": query = query.OrderByDescending(c => c.Money); break;
                     case "Point": query = query.OrderByDescending(c => c.Point); break;
                     case "Count": query = query.OrderByDescending(c => c.Count); break;
-                    case "CreateTime": query = query.OrderByDescending(c => c.CreateTime); break;
+                    case "CreateTime": default: query = query.OrderByDescending(c => c.CreateTime); break;
                 }
             }
             else
@@ -147,7 +147,7 @@ namespace BrisaTec.Services.Goods
                     case "Money": query = query.OrderBy(c => c.Money); break;
                     case "Count": query = query.OrderBy(c => c.Count); break;
                     case "Point": query = query.OrderBy(c => c.Point); break;
-                    case "CreateTime": query = query.OrderBy(c => c.CreateTime); break;
+                    case "CreateTime": default: query = query.OrderBy(c => c.CreateTime); break;
                 }
             }
             return new PagedList<GoodsReturn>(query, pageIndex, pageSize);

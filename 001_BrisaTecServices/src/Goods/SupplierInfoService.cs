@@ -197,6 +197,7 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderByDescending(c => c.PurTotalMoney);
                         break;
                     case "CreateTime":
+                    default:
                         query = query.OrderByDescending(c => c.CreateTime);
                         break;
                 }
@@ -212,6 +213,7 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderBy(c => c.PurTotalMoney);
                         break;
                     case "CreateTime":
+                    default:
                         query = query.OrderBy(c => c.CreateTime);
                         break;
                 }
