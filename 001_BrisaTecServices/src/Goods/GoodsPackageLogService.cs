@@ -138,10 +138,10 @@ namespace BrisaTec.Services.Goods
             if (end.HasValue)
             {
                 // Adding one day stretches the end date over its whole day: an end at midnight of
-                // a day becomes midnight of the next day, and the <= test then keeps every log
-                // created during the given day.
+                // a day becomes midnight of the next day, and the < test then keeps every log
+                // created during the given day and none of the next.
                 end = end.Value.AddDays(1);
-                query = query.Where(c => c.CreateTime <= end);
+                query = query.Where(c => c.CreateTime < end);
             }
             // A null GoodsCode skips the filter; any other value must equal BillCode exactly.
             if (GoodsCode != null)

@@ -115,7 +115,7 @@ namespace BrisaTec.Services.Goods
             if (end.HasValue)
             {
                 end = end.Value.AddDays(1);
-                query = query.Where(c => c.CreateTime <= end);
+                query = query.Where(c => c.CreateTime < end);
             }
 
             if (PurTotalMoney.HasValue && sel.HasValue)
