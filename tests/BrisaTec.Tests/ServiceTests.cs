@@ -59,6 +59,8 @@ namespace BrisaTec.Tests
             Assert.Equal(master, saved.MasterId);
             Assert.Equal("服务测试", saved.ShortMessage);
             Assert.Contains(logger.GetAllLogs(null, null, "服务测试", null, 0, 10), l => l.Id == log.Id);
+            Assert.Contains(logger.GetAllLogs(null, null, "服务测试", LogLevel.Information, 0, 10), l => l.Id == log.Id);
+            Assert.DoesNotContain(logger.GetAllLogs(null, null, "服务测试", LogLevel.Error, 0, 10), l => l.Id == log.Id);
         }
 
         [Fact]

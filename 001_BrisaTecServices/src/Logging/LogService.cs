@@ -127,8 +127,8 @@ namespace BrisaTec.Services.Logging
         }
 
         /// <summary>
-        /// Adds each filter only when its argument is set, so all-null dates and a null or empty
-        /// message return every entry, newest first.
+        /// Adds each filter only when its argument is set, so all-null dates, a null or empty
+        /// message and a null level return every entry, newest first.
         /// </summary>
         public IPagedList<Log> GetAllLogs(DateTime? fromUtc, DateTime? toUtc, string message, LogLevel? logLevel,
                                           int pageIndex, int pageSize)
@@ -144,6 +144,8 @@ namespace BrisaTec.Services.Logging
             // contains the text remain.
             if (!string.IsNullOrEmpty(message))
                 query = query.Where(c => c.ShortMessage.Contains(message));
+            if (logLevel.HasValue)
+                query = query.Where(c => c.LogLevel == logLevel);
             // Sorting before paging puts the newest matching entries on the first page.
             query = query.OrderByDescending(c => c.CreatedOnUtc);
 
