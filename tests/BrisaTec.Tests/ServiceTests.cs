@@ -4,11 +4,13 @@ using System.Linq;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Goods;
 using BrisaTec.Core.Domain.Logging;
+using BrisaTec.Core.Domain.SmsClient;
 using BrisaTec.Core.Infrastructure;
 using BrisaTec.Data;
 using BrisaTec.Services.Customers;
 using BrisaTec.Services.Goods;
 using BrisaTec.Services.Logging;
+using BrisaTec.Services.SmsClient;
 using Xunit;
 
 namespace BrisaTec.Tests
@@ -92,6 +94,16 @@ namespace BrisaTec.Tests
             service.BatchUpdate(new List<GoodsAttr> { replacement });
             Assert.Equal(replacement.Id, service.GetAllGoodsAttribute(0, 10, goods).Single().Id);
             Assert.Equal(other.Id, service.GetAllGoodsAttribute(0, 10, goods + 1).Single().Id);
+        }
+
+        [Fact]
+        public void Sms_templates_are_found_by_their_code()
+        {
+            var service = EngineContext.Current.Resolve<ISysTempService>();
+            var temp = new SysTemp { Id = Guid.NewGuid(), TempCode = new Random().Next(1000000, int.MaxValue), TempName = "模板" };
+            service.InsertSysTemp(temp);
+            Assert.Equal(temp.Id, service.GetAllSysTemps(temp.TempCode.ToString(), 0, 10).Single().Id);
+            Assert.Empty(service.GetAllSysTemps("模板", 0, 10));
         }
     }
 }

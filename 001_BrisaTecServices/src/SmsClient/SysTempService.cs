@@ -65,8 +65,9 @@ namespace BrisaTec.Services.SmsClient
 		public IPagedList<SysTemp> GetAllSysTemps(string name, int pageIndex, int pageSize)
 		{
 			var query = _sysTempRepository.Table;
+			int code;
 			if (!string.IsNullOrWhiteSpace(name))
-				query = query.Where(c => c.TempCode == int.Parse(name));
+				query = int.TryParse(name, out code) ? query.Where(c => c.TempCode == code) : query.Where(c => false);
 			query = query.OrderByDescending(c => c.Id);
 			return new PagedList<SysTemp>(query, pageIndex, pageSize);
 		}
