@@ -100,7 +100,7 @@ namespace BrisaTec.Tests
         {
             var m = NewMember(100, 0);
             var g = NewGoods(1, 5, 10, 0);
-            var bill = (string)Buy(m, 0, new[] { Line.Of(g, 1, 1, 10) })["BillCode"];
+            var bill = (string)Buy(m, 0, Enumerable.Repeat(Line.Of(g, 1, 1, 10), 101).ToArray())["BillCode"];
             Assert.Equal(1, (int)S.Post(OL + "DelOrderLog", "id", bill));
             Assert.Empty(Rows<OrderLog>(o => o.MemId == m.Id));
             Assert.Equal(0, (int)S.Post(OL + "GetByBillCode", "name", bill)["totalCount"]);

@@ -147,7 +147,7 @@ namespace BrisaTec.Services.Customers
         /// <param name="id"></param>
         public void DeleteByBillCode(string id)
         {
-            var x = GetByBillCode(id, 0, 100);
+            var x = _orderDetailRepository.Table.Where(p => p.OrderCode == id).ToList();
             foreach (var a in x)
             {
                 _orderDetailRepository.Delete(a);
