@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BrisaTec.Core.Data;
 using BrisaTec.Core.Domain.Customers;
 using BrisaTec.Core.Domain.Goods;
 using BrisaTec.Core.Domain.Logging;
+using BrisaTec.Core.Domain.Setup;
 using BrisaTec.Core.Domain.SmsClient;
 using BrisaTec.Core.Infrastructure;
 using BrisaTec.Data;
@@ -104,6 +106,22 @@ namespace BrisaTec.Tests
             service.InsertSysTemp(temp);
             Assert.Equal(temp.Id, service.GetAllSysTemps(temp.TempCode.ToString(), 0, 10).Single().Id);
             Assert.Empty(service.GetAllSysTemps("模板", 0, 10));
+        }
+
+        [Fact]
+        public void Sales_reminders_list_the_orders_whose_own_amount_or_quantity_passes()
+        {
+            var orders = EngineContext.Current.Resolve<IRepository<OrderLog>>();
+            var reminds = EngineContext.Current.Resolve<IRepository<Remind>>();
+            var big = new OrderLog { Id = Guid.NewGuid(), BillCode = "TX" + DateTime.Now.Ticks, DiscountMoney = 20000000m, TotalNum = 30000m, CreateTime = DateTime.Now };
+            orders.Insert(big);
+            orders.Insert(new OrderLog { Id = Guid.NewGuid(), BillCode = "TS" + DateTime.Now.Ticks, DiscountMoney = 1m, TotalNum = 1m, CreateTime = DateTime.Now });
+            // 按销售额大于、等于，按数量大于
+            foreach (var r in new[] { new[] { "0", "0", "10000000" }, new[] { "0", "2", "20000000" }, new[] { "1", "0", "20000" } })
+                reminds.Insert(new Remind { Id = Guid.NewGuid(), Title = "销售提醒", RemindType = (int)RemindType.XiaoshouRemind, Content = r[0], Condition = r[1], TimeInfo = r[2] });
+            var tx = EngineContext.Current.Resolve<IOrderLogService>().GetAllXiaoshouTX();
+            Assert.Equal(new[] { "销售总数量大于自定义设置的有1条", "销售额大于自定义设置的有1条", "销售额等于自定义设置的有1条" },
+                tx.Where(t => t[1] == big.Id.ToString()).Select(t => t[0]).OrderBy(t => t, StringComparer.Ordinal));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BrisaTec.Services.Customers
                                 if (re.Condition == ((int)NumberConditionRemind.GT).ToString())//大于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalDiscountMoney > bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.DiscountMoney > bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
@@ -40,7 +40,7 @@ namespace BrisaTec.Services.Customers
                                 else if (re.Condition == ((int)NumberConditionRemind.LT).ToString())//小于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalDiscountMoney < bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.DiscountMoney < bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
@@ -52,7 +52,7 @@ namespace BrisaTec.Services.Customers
                                 else//等于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalDiscountMoney == bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.DiscountMoney == bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
@@ -66,7 +66,7 @@ namespace BrisaTec.Services.Customers
                                 if (re.Condition == ((int)NumberConditionRemind.GT).ToString())//大于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalNum > bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.TotalNum > bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
@@ -78,7 +78,7 @@ namespace BrisaTec.Services.Customers
                                 else if (re.Condition == ((int)NumberConditionRemind.LT).ToString())//小于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalNum < bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.TotalNum < bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
@@ -90,7 +90,7 @@ namespace BrisaTec.Services.Customers
                                 else//等于
                                 {
                                     decimal bian = decimal.Parse(re.TimeInfo);
-                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (totalNum == bian)).ToList();
+                                    List<OrderLog> orderLogs = this._orderLogRepository.Table.Where(p => (p.TotalNum == bian)).ToList();
                                     if (orderLogs.Count > 0)
                                     {
                                         IEnumerable<Guid> ids = orderLogs.Select(n => n.Id);
