@@ -194,6 +194,7 @@ namespace BrisaTec.Tests
             var q = "ps=1000&sk=0&orderdesc=true&orderName=CreateTime&start=" + T + "&end=" + T;
             var time = D.My(D.R("OrderLog/SelectAllquery", "zuhe", q + "&GoodsCode=" + D.Code3), "CardName", Name);
             Assert.Equal(2, time.Count);
+            Assert.Equal(2, D.My(D.R("OrderLog/SelectAllquery", "zuhe", q + "&GoodsCode=" + D.Code3 + "&DiscountPrice=1&sel=0"), "CardName", Name).Count);
             Assert.Equal(new[] { "商品编号", D.Code3, Name, "计时" + Sfx, "0", "30", "1", "2" }, Head(D.JsonExport("OrderLog/OutputChongCi", time), 1).Take(8));
 
             var uses = D.My(D.R("OrderLog/SelectAllqueryJiCi", "zuhe", q), "CardName", Name);

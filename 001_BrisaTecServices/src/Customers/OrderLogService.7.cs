@@ -33,7 +33,7 @@ namespace BrisaTec.Services.Customers
                            CreateTime=p.CreateTime
                        });
 
-            if (DiscountPrice > 0 && DiscountPrice != null)
+            if (DiscountPrice > 0 && DiscountPrice != null && sel == null)
             {
                 res = res.Where(c => c.DiscountPrice == DiscountPrice);
             }
