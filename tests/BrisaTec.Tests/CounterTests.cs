@@ -141,6 +141,8 @@ namespace BrisaTec.Tests
 
             var found = S.Post(OL + "GetGoodsReturn", "sk", "0", "ps", "10", "CardId", m.CardId, "BillCode", "");
             Assert.Equal(bill, (string)found["registry"].Single()["BillCode"]);
+            found = S.Post(OL + "GetGoodsReturn", "sk", "0", "ps", "10", "CardId", m.CardId, "BillCode", "", "start", DateTime.Today.ToString("yyyy-MM-dd"));
+            Assert.Equal(bill, (string)found["registry"].Single()["BillCode"]);
             var ret = S.Post(OL + "GetByBillReturnCode", "name", bill);
             Assert.Equal(bill, (string)ret["rtName"]["BillCode"]);
             var lines = ret["all"].ToDictionary(d => (int)d["GoodsType"], d => (string)d["Id"]);

@@ -16,6 +16,9 @@ namespace BrisaTec.Services.Customers
             if (start.HasValue)
             {
                 query = query.Where(c => c.CreateTime >= start);
+            }
+            if (end.HasValue)
+            {
                 query = query.Where(c => c.CreateTime <= end);
 
             }
