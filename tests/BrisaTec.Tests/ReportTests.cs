@@ -183,6 +183,7 @@ namespace BrisaTec.Tests
             Assert.Equal(7, find("&GoodsType=0").Count);
             Assert.Equal(JTokenType.Null, find("&GoodsType=0&TotalMoney=50&sel=2").Single()["GoodsType"].Type);
             Assert.Empty(find("&GoodsType=1&TotalMoney=110&sel=0"));
+            Assert.Single(find("&GoodsType=1&TotalMoney=109.5&sel=0"));
             var xls = D.JsonExport("OrderLog/OutputPayCount", goods);
             Assert.Equal(new[] { "会员卡号", Card, Name, "2", "商品" + Sfx, "110" }, Head(xls, 1).Take(6));
             Assert.Equal(3, xls.Count);
@@ -291,6 +292,7 @@ namespace BrisaTec.Tests
             Assert.Single(D.My((JArray)index["rows"]));
             var q = "CardId=" + Card + "&PayMoney=500&start=" + T + "&end=" + T + "&sel=";
             Assert.Equal(new[] { 0, 0, 1, 1, 1 }, Enumerable.Range(0, 5).Select(s => D.R("PayLog/GetAllConditions", "rows", q + s).Count));
+            Assert.Single(D.R("PayLog/GetAllConditions", "rows", "CardId=" + Card + "&PayMoney=499.5&sel=0"));
             Assert.Empty(D.R("PayLog/GetAllConditions", "rows", "CardId=" + Card + "&end=" + Y));
             var xls = D.Xls(D.S.PostText("/Report/PayLog/Output", ReportData.Q(q + "2")));
             Assert.Equal(new[] { "会员卡号", Card, Name, "500", "充值" + Sfx }, Head(xls, 1).Take(5));

@@ -44,9 +44,9 @@ namespace BrisaTec.Services.Customers
 
            }
           
-           if (sel != null)
+           decimal TotalMoneys;
+           if (sel != null && decimal.TryParse(TotalMoney, out TotalMoneys))
            {
-               var TotalMoneys = decimal.Parse(TotalMoney + ".00");
                switch (sel)
                {
                    case 0: query = query.Where(c => (decimal)c.TotalMoney > TotalMoneys); break;

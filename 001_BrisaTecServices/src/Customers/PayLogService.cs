@@ -153,9 +153,9 @@ namespace BrisaTec.Services.Customers
             {
                 query = query.Where(c => c.CardId.Contains(CardId));
             }
-            if(sel != null)
+            decimal PayMoneys;
+            if(sel != null && decimal.TryParse(PayMoney, out PayMoneys))
             {
-                decimal PayMoneys = decimal.Parse(PayMoney+".00");
                 int sels = sel ?? default(int);
                 switch (sels)
                 {
