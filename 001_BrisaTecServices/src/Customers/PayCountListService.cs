@@ -122,7 +122,8 @@ namespace BrisaTec.Services.Customers
         public void DeleteById(Guid id)
         {
             var entity = _PayCountListRepository.GetById(id);
-            _PayCountListRepository.Delete(entity);
+            if (entity != null)
+                DeletePayCountList(entity);
         }
         /// <summary>
         /// 根据id获取记录

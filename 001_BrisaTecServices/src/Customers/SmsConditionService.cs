@@ -96,7 +96,9 @@ namespace BrisaTec.Services.Customers
         /// <param name="id">SmsCondition identifier</param>
         public void DeleteById(Guid id)
         {
-            _smsConditionRepository.Delete(_smsConditionRepository.GetById(id));
+            var smsCondition = _smsConditionRepository.GetById(id);
+            if (smsCondition != null)
+                DeleteSmsCondition(smsCondition);
         }
 
         /// <summary>

@@ -117,7 +117,9 @@ namespace BrisaTec.Services.Gift
         /// <param name="id"></param>
         public void DeleteById(Guid id)
         {
-            _giftListRepository.Delete(_giftListRepository.GetById(id));
+            var giftList = _giftListRepository.GetById(id);
+            if (giftList != null)
+                DeleteGiftList(giftList);
         }
 
        /// <summary>

@@ -142,9 +142,11 @@ namespace BrisaTec.Services.Goods
         /// <param name="id">id</param>
         public void DeleteById(Guid id)
         {
-            // Looks the entity up with GetById and hands the result straight to the repository's
-            // Delete.
-            _goodsPackageRepository.Delete(_goodsPackageRepository.GetById(id));
+            // Looks the entity up with GetById and deletes it like DeleteGoodsPackage; an unknown
+            // id deletes nothing.
+            var goodsPackage = _goodsPackageRepository.GetById(id);
+            if (goodsPackage != null)
+                DeleteGoodsPackage(goodsPackage);
         }
 
         /// <summary>

@@ -82,7 +82,8 @@ namespace BrisaTec.Services.Goods
         public void DeleteById(Guid id)
         {
             var GoodsReturn = _goodsReturnRepository.GetById(id);
-            _goodsReturnRepository.Delete(GoodsReturn);
+            if (GoodsReturn != null)
+                DeleteGoodsReturn(GoodsReturn);
         }
         /// <summary>
         /// 按编号查询商品进货退价

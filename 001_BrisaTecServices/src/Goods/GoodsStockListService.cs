@@ -86,7 +86,8 @@ namespace BrisaTec.Services.Goods
         public void DeleteById(Guid id)
         {
             var GoodsStockList = _goodsStockListRepository.GetById(id);
-           _goodsStockListRepository.Delete(GoodsStockList);
+            if (GoodsStockList != null)
+                DeleteGoodsStockList(GoodsStockList);
         }
         /// <summary>
         /// 按编号查询商品进出库
