@@ -5,7 +5,6 @@ using BrisaTec.Core;
 using BrisaTec.Core.Data;
 
 using BrisaTec.Services.Events;
-using System.Windows.Forms;
 
 namespace BrisaTec.Services.Setup
 {
@@ -60,8 +59,7 @@ namespace BrisaTec.Services.Setup
                 throw new ArgumentNullException("sysArguments");
             if (_sysArgumentsRepository.Table.Any())
             {
-                MessageBox.Show("全局参数设置只能有一条数据");
-                return;
+                throw new InvalidOperationException("全局参数设置只能有一条数据");
 
                 
             }
