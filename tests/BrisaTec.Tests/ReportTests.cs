@@ -185,6 +185,7 @@ namespace BrisaTec.Tests
             Assert.Equal(7, find("&GoodsType=0").Count);
             Assert.Equal(JTokenType.Null, find("&GoodsType=0&TotalMoney=50&sel=2").Single()["GoodsType"].Type);
             Assert.Empty(find("&GoodsType=1&TotalMoney=110&sel=0"));
+            Assert.Single(find("&GoodsType=1&TotalMoney=109.5&sel=0"));
             var xls = D.JsonExport("OrderLog/OutputPayCount", goods);
             Assert.Equal(new[] { "会员卡号", Card, Name, "2", "商品" + Sfx, "110" }, Head(xls, 1).Take(6));
             Assert.Equal(3, xls.Count);
@@ -196,6 +197,7 @@ namespace BrisaTec.Tests
             var q = "ps=1000&sk=0&orderdesc=true&orderName=CreateTime&start=" + T + "&end=" + T;
             var time = D.My(D.R("OrderLog/SelectAllquery", "zuhe", q + "&GoodsCode=" + D.Code3), "CardName", Name);
             Assert.Equal(2, time.Count);
+            Assert.Equal(2, D.My(D.R("OrderLog/SelectAllquery", "zuhe", q + "&GoodsCode=" + D.Code3 + "&DiscountPrice=1&sel=0"), "CardName", Name).Count);
             Assert.Equal(new[] { "商品编号", D.Code3, Name, "计时" + Sfx, "0", "30", "1", "2" }, Head(D.JsonExport("OrderLog/OutputChongCi", time), 1).Take(8));
 
             var uses = D.My(D.R("OrderLog/SelectAllqueryJiCi", "zuhe", q), "CardName", Name);
@@ -292,6 +294,7 @@ namespace BrisaTec.Tests
             Assert.Single(D.My((JArray)index["rows"]));
             var q = "CardId=" + Card + "&PayMoney=500&start=" + T + "&end=" + T + "&sel=";
             Assert.Equal(new[] { 0, 0, 1, 1, 1 }, Enumerable.Range(0, 5).Select(s => D.R("PayLog/GetAllConditions", "rows", q + s).Count));
+            Assert.Single(D.R("PayLog/GetAllConditions", "rows", "CardId=" + Card + "&PayMoney=499.5&sel=0"));
             Assert.Empty(D.R("PayLog/GetAllConditions", "rows", "CardId=" + Card + "&end=" + Y));
             var xls = D.Xls(D.S.PostText("/Report/PayLog/Output", ReportData.Q(q + "2")));
             Assert.Equal(new[] { "会员卡号", Card, Name, "500", "充值" + Sfx }, Head(xls, 1).Take(5));

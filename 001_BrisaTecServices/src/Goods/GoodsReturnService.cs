@@ -82,7 +82,8 @@ namespace BrisaTec.Services.Goods
         public void DeleteById(Guid id)
         {
             var GoodsReturn = _goodsReturnRepository.GetById(id);
-            _goodsReturnRepository.Delete(GoodsReturn);
+            if (GoodsReturn != null)
+                DeleteGoodsReturn(GoodsReturn);
         }
         /// <summary>
         /// 按编号查询商品进货退价
@@ -115,7 +116,7 @@ namespace BrisaTec.Services.Goods
             if (end.HasValue)
             {
                 end = end.Value.AddDays(1);
-                query = query.Where(c => c.CreateTime <= end);
+                query = query.Where(c => c.CreateTime < end);
             }
 
             if (PurTotalMoney.HasValue && sel.HasValue)
@@ -137,7 +138,7 @@ namespace BrisaTec.Services.Goods
                     case "Money": query = query.OrderByDescending(c => c.Money); break;
                     case "Point": query = query.OrderByDescending(c => c.Point); break;
                     case "Count": query = query.OrderByDescending(c => c.Count); break;
-                    case "CreateTime": query = query.OrderByDescending(c => c.CreateTime); break;
+                    case "CreateTime": default: query = query.OrderByDescending(c => c.CreateTime); break;
                 }
             }
             else
@@ -147,7 +148,7 @@ namespace BrisaTec.Services.Goods
                     case "Money": query = query.OrderBy(c => c.Money); break;
                     case "Count": query = query.OrderBy(c => c.Count); break;
                     case "Point": query = query.OrderBy(c => c.Point); break;
-                    case "CreateTime": query = query.OrderBy(c => c.CreateTime); break;
+                    case "CreateTime": default: query = query.OrderBy(c => c.CreateTime); break;
                 }
             }
             return new PagedList<GoodsReturn>(query, pageIndex, pageSize);
