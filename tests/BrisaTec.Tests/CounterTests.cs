@@ -241,7 +241,7 @@ namespace BrisaTec.Tests
 
         static string lastSecond = DateTime.Now.ToString("yyyyMMddHHmmss");
 
-        /// <summary>下单：单号只到秒，等到新的一秒再下单，免得与上一单同号</summary>
+        /// <summary>下单：等到新的一秒再下单（CreateTime 只到秒），免得与上一单同一时刻</summary>
         static JToken Order(string action, params string[] form)
         {
             while (DateTime.Now.ToString("yyyyMMddHHmmss") == lastSecond)
