@@ -1,6 +1,6 @@
 /*
  * Supplies view-wide settings: a fixed language code, the list of selectable languages, the
- * session key the image challenge uses, and a setter for the skin cookie.
+ * session keys of the image challenge and of the logged-in operator, and a setter for the skin cookie.
  */
 using System;
 using System.Collections.Generic;
@@ -49,6 +49,8 @@ namespace SoldaVio
             HttpContext.Current.Response.Cookies.Add(cookie);
         }
         public static string VerifyKey = "IdentifyCode";
+        /// <summary>会话里登录操作员的 Id（与 cookie u 相同）</summary>
+        public static string UserKey = "u";
     }
    
 }

@@ -21,39 +21,32 @@ namespace BrisaTec.Tests
 
         Settings(string[] nameValues)
         {
-            Change(row =>
-            {
-                for (int i = 0; i < nameValues.Length; i += 2)
-                {
-                    var p = typeof(SysArguments).GetProperty(nameValues[i]);
-                    old[p.Name] = p.GetValue(row);
-                    p.SetValue(row, Convert.ChangeType(nameValues[i + 1], p.PropertyType, CultureInfo.InvariantCulture));
-                }
-            }, out created);
-        }
-
-        public void Dispose()
-        {
-            bool unused;
-            Change(row =>
-            {
-                foreach (var kv in old)
-                    typeof(SysArguments).GetProperty(kv.Key).SetValue(row, kv.Value);
-            }, out unused, created);
-        }
-
-        static void Change(Action<SysArguments> change, out bool created, bool delete = false)
-        {
             using (var db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
             {
                 var row = db.Set<SysArguments>().FirstOrDefault();
                 created = row == null;
                 if (created)
                     row = db.Set<SysArguments>().Add(new SysArguments { Id = Guid.NewGuid() });
-                if (delete)
+                for (int i = 0; i < nameValues.Length; i += 2)
+                {
+                    var p = typeof(SysArguments).GetProperty(nameValues[i]);
+                    old[p.Name] = p.GetValue(row);
+                    p.SetValue(row, Convert.ChangeType(nameValues[i + 1], p.PropertyType, CultureInfo.InvariantCulture));
+                }
+                db.SaveChanges();
+            }
+        }
+
+        public void Dispose()
+        {
+            using (var db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr()))
+            {
+                var row = db.Set<SysArguments>().First();
+                if (created)
                     db.Set<SysArguments>().Remove(row);
                 else
-                    change(row);
+                    foreach (var kv in old)
+                        typeof(SysArguments).GetProperty(kv.Key).SetValue(row, kv.Value);
                 db.SaveChanges();
             }
         }

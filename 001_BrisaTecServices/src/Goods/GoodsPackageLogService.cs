@@ -160,8 +160,6 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderByDescending(c => c.Point);
                         break;
                     case "CreateTime":
-                        query = query.OrderByDescending(c => c.CreateTime);
-                        break;
                     default:
                         query = query.OrderByDescending(c => c.CreateTime);
                         break;
@@ -178,8 +176,6 @@ namespace BrisaTec.Services.Goods
                         query = query.OrderBy(c => c.Point);
                         break;
                     case "CreateTime":
-                        query = query.OrderBy(c => c.CreateTime);
-                        break;
                     default:
                         query = query.OrderBy(c => c.CreateTime);
                         break;

@@ -56,7 +56,7 @@ namespace SoldaVio.Controllers
                 return;
             }
             //cookie 须是本会话登录的操作员
-            var user = id == Session["u"] as string ? _mService.GetById(Guid.Parse(id)) : null;
+            var user = id == Session[ViewCommon.UserKey] as string ? _mService.GetById(Guid.Parse(id)) : null;
             if (user == null)
             {
                 Response.Write("[]");
@@ -157,7 +157,7 @@ namespace SoldaVio.Controllers
 
             _logger.InsertLog(LogLevel.Information, "登录成功",
                 userLogin.UserName + "登录成功", Masters);
-            Session["u"] = Masters.Id.ToString();
+            Session[ViewCommon.UserKey] = Masters.Id.ToString();
 
 
 
@@ -181,7 +181,7 @@ namespace SoldaVio.Controllers
             {
                 cookieUserName.Value = null;
             }
-            Session.Remove("u");
+            Session.Remove(ViewCommon.UserKey);
 
 
 

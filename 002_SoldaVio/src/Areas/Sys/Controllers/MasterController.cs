@@ -117,7 +117,7 @@ namespace SoldaVio.Areas.Sys.Controllers
 
         public JsonResult Savepwd(Master good)
         {
-            if (Request.Cookies["u"] == null || Request.Cookies["u"].Value != Session["u"] as string)
+            if (Request.Cookies["u"] == null || Request.Cookies["u"].Value != Session[ViewCommon.UserKey] as string)
             {
                 return Json("0", JsonRequestBehavior.AllowGet);
             }
