@@ -6,7 +6,7 @@
 set -euo pipefail
 ROOT="$(cd "$(dirname "$0")" && pwd)"
 RUN="$ROOT/run"
-SITE_SRC="$ROOT/002_SoldaVio/src"
+SITE_SRC="$ROOT/SoldaVio"
 mkdir -p "$RUN"
 
 install_deps() {
