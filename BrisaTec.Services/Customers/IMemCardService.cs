@@ -76,11 +76,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 查询会员操作记录
         /// </summary>
-        /// <param name="ps"></param>
-        /// <param name="sk"></param>
+        /// <param name="pageIndex"></param>
+        /// <param name="pageSize"></param>
         /// <param name="LastBuy">最后购物时间</param>
         /// <returns>rank collection</returns>
-        IPagedList<MemCard> GetAllLastBuy(int ps, int sk, DateTime? LastBuy);
+        IPagedList<MemCard> GetAllLastBuy(int pageIndex, int pageSize, DateTime? LastBuy);
 
         /// <summary>
         /// Gets all customers by specified customer role identifier

@@ -17,7 +17,7 @@ namespace BrisaTec.Services.Customers
         void DeleteById(Guid id);
         MoneyLog GetById(Guid id);
         List<MoneyLog> GetCardId(string CardId);
-        IPagedList<object> MoneyGetCurrent(int ps,int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end);
-        IPagedList<MoneyLog> GetAllMoneyLogss(int ps, int sk, bool orderdesc , string orderName , DateTime? start , DateTime? end,string carid,string BillCode);
+        IPagedList<object> MoneyGetCurrent(int pageIndex,int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end);
+        IPagedList<MoneyLog> GetAllMoneyLogss(int pageIndex, int pageSize, bool orderdesc , string orderName , DateTime? start , DateTime? end,string carid,string BillCode);
     }
 }

@@ -15,6 +15,6 @@ namespace BrisaTec.Services.Customers
         void DeleteMoneyPointLog(MoneyPointLog MoneyPointLog);
         void DeleteById(Guid id);
         MoneyPointLog GetById(Guid id);
-        IPagedList<MoneyPointLog> GetMoneyPoint(int p1, int p2, bool orderdesc, string orderName, DateTime? CreateTime, DateTime? RevokeTime, string CardId, int? moneySelected, int? selectedr, decimal? TotalMoney);
+        IPagedList<MoneyPointLog> GetMoneyPoint(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? CreateTime, DateTime? RevokeTime, string CardId, int? moneySelected, int? selectedr, decimal? TotalMoney);
     }
 }

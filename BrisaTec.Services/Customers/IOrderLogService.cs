@@ -11,11 +11,11 @@ namespace BrisaTec.Services.Customers
     /// </summary>
     public interface IOrderLogService
     {
-        Core.IPagedList<OrderLog> GetGoodsReturn(int p1, int p2, DateTime? start, DateTime? end, string CardId, string BillCode, int? Monry);
+        Core.IPagedList<OrderLog> GetGoodsReturn(int pageIndex, int pageSize, DateTime? start, DateTime? end, string CardId, string BillCode, int? Monry);
         IPagedList<object> GetAllConditions(DateTime? start, DateTime? end, string CardId, string TotalMoney, int GoodsType, bool orderdesc, string orderName, int pageIndex, int pageSize, int? sel, string BillCode);
         IPagedList<object> GetData(string CardId, string TotalMoney, int? ps, int? sk, DateTime? start, DateTime? end, int? sel);
-        IPagedList<object> GetAllMemGetCurrent(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end);
-        IPagedList<object> GoodsGetCurrent(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end);
+        IPagedList<object> GetAllMemGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end);
+        IPagedList<object> GoodsGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end);
         List<string[]> GetAllXiaoshouTX();
         IPagedList<OrderLogclass> SelectAllquery(int pageIndex, int pageSize, bool orderdesc, string orderName, decimal? DiscountPrice, DateTime? start, DateTime? end,string GoodsCode,int? sel);
         IPagedList<object> SelectAllqueryGuadan(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel);
@@ -30,12 +30,12 @@ namespace BrisaTec.Services.Customers
         void DeleteByBillCode(string BillCode);
         OrderLog GetById(Guid id);
         List<OrderLog> GetCardId(string CardId);
-        IPagedList<OrderLog> GetAllPointLogss(int ps, int sk, bool orderdesc, string orderName , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode);
+        IPagedList<OrderLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode);
         OrderLog GetByBillCode(string orderCode);
         OrderLog GetByCardIdCode(string id);
         OrderLog GetMemId(Guid cardId, int isResting);
-        List<OrderLog> GetMemIdAll(int p1, int p2, Guid cardId, int isResting);
-        IPagedList<OrderLog> GetByOrderType(int p1, int p2, int OrderType);
+        List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid cardId, int isResting);
+        IPagedList<OrderLog> GetByOrderType(int pageIndex, int pageSize, int OrderType);
         List<OrderLog> ComprehensiveLog(DateTime? start, DateTime? end);
     }
 }

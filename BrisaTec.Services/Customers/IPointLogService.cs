@@ -21,6 +21,6 @@ namespace BrisaTec.Services.Customers
         PointLog GetById(Guid id);
         List<PointLog> ComprehensiveLog(DateTime? start, DateTime? end);
         List<PointLog> GetCardId(string CardId);
-        IPagedList<PointLog> GetAllPointLogss(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid);
+        IPagedList<PointLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid);
     }
 }

@@ -555,11 +555,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 超过上次消费时间的会员信息
         /// </summary>
-        /// <param name="ps"></param>
-        /// <param name="sk"></param>
+        /// <param name="pageIndex"></param>
+        /// <param name="pageSize"></param>
         /// <param name="LastBuy"></param>
         /// <returns></returns>
-        public IPagedList<MemCard> GetAllLastBuy(int ps, int sk, DateTime? LastBuy)
+        public IPagedList<MemCard> GetAllLastBuy(int pageIndex, int pageSize, DateTime? LastBuy)
         {
             var query = _memCardRepository.Table;
             if (LastBuy != null)
@@ -569,7 +569,7 @@ namespace BrisaTec.Services.Customers
             
             }
             query = query.OrderByDescending(p => p.CreateTime);
-            return new PagedList<MemCard>(query, ps, sk);
+            return new PagedList<MemCard>(query, pageIndex, pageSize);
         }
         /// <summary>
         /// 会员提醒信息

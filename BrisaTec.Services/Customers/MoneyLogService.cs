@@ -126,7 +126,7 @@ namespace BrisaTec.Services.Customers
             return query.ToList();
         }
 
-        public IPagedList<object> MoneyGetCurrent(int ps,int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end)
+        public IPagedList<object> MoneyGetCurrent(int pageIndex,int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
             var query = _MoneyLogRepository.Table;
 
@@ -168,11 +168,11 @@ namespace BrisaTec.Services.Customers
                 }
             }
 
-            var ss = new PagedList<object>(query2, ps, sk);
+            var ss = new PagedList<object>(query2, pageIndex, pageSize);
             return ss;
         }
 
-        public IPagedList<MoneyLog> GetAllMoneyLogss(int ps, int sk, bool orderdesc , string orderName , DateTime? start , DateTime? end,string carid,string BillCode)
+        public IPagedList<MoneyLog> GetAllMoneyLogss(int pageIndex, int pageSize, bool orderdesc , string orderName , DateTime? start , DateTime? end,string carid,string BillCode)
         {
             var query = _MoneyLogRepository.Table;
 
@@ -223,7 +223,7 @@ namespace BrisaTec.Services.Customers
                 }
             }
 
-            var ss = new PagedList<MoneyLog>(query, ps, sk);
+            var ss = new PagedList<MoneyLog>(query, pageIndex, pageSize);
             return ss;
         }
         #endregion

@@ -129,8 +129,8 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 多条件查询integralchange
         /// </summary>
-        /// <param name="p1"></param>
-        /// <param name="p2"></param>
+        /// <param name="pageIndex"></param>
+        /// <param name="pageSize"></param>
         /// <param name="orderdesc"></param>
         /// <param name="orderName"></param>
         /// <param name="CreateTime"></param>
@@ -140,7 +140,7 @@ namespace BrisaTec.Services.Customers
         /// <param name="selectedr"></param>
         /// <param name="TotalMoney"></param>
         /// <returns></returns>
-        public IPagedList<MoneyPointLog> GetMoneyPoint(int p1, int p2, bool orderdesc, string orderName, DateTime? CreateTime, DateTime? RevokeTime, string CardId, int? moneySelected, int? selectedr, decimal? TotalMoney)
+        public IPagedList<MoneyPointLog> GetMoneyPoint(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? CreateTime, DateTime? RevokeTime, string CardId, int? moneySelected, int? selectedr, decimal? TotalMoney)
         {
             var query = _MoneyPointLogRepository.Table;
             
@@ -216,7 +216,7 @@ namespace BrisaTec.Services.Customers
                         break;
                 }
             }
-            var org = new PagedList<MoneyPointLog>(query, p1, p2);
+            var org = new PagedList<MoneyPointLog>(query, pageIndex, pageSize);
             return org; 
         }
     }

@@ -9,7 +9,7 @@ namespace BrisaTec.Services.Customers
     public partial class OrderLogService : IOrderLogService
     {
         [HttpPost]
-        public  Core.IPagedList<OrderLog> GetGoodsReturn(int p1, int p2, DateTime? start, DateTime? end, string CardId,
+        public  Core.IPagedList<OrderLog> GetGoodsReturn(int pageIndex, int pageSize, DateTime? start, DateTime? end, string CardId,
             string BillCode, int? Monry)
         {
            var  query = _orderLogRepository.Table;
@@ -40,7 +40,7 @@ namespace BrisaTec.Services.Customers
             query = query.Where(c => c.IsResting == 1);
             query = query.OrderByDescending(p => p.CreateTime);
 
-            return new Core.PagedList<OrderLog>(query, p1, p2);
+            return new Core.PagedList<OrderLog>(query, pageIndex, pageSize);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace BrisaTec.Services.Customers
 {
     public partial class OrderLogService : IOrderLogService
     {
-        public IPagedList<object> GoodsGetCurrent(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end)
+        public IPagedList<object> GoodsGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
             var gg = from od in _orderdRepository.Table
                      join tt in _orderLogRepository.Table on od.OrderCode equals tt.BillCode into temp
@@ -71,7 +71,7 @@ namespace BrisaTec.Services.Customers
                         break;
                 }
             }
-            return new PagedList<object>(it, ps, sk);
+            return new PagedList<object>(it, pageIndex, pageSize);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace BrisaTec.Services.Customers
 {
     public partial class OrderLogService : IOrderLogService
     {
-        public IPagedList<object> GetAllMemGetCurrent(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end)
+        public IPagedList<object> GetAllMemGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
             var query = _orderLogRepository.Table;
             query = query.Where(c => c.IsResting == 1);
@@ -56,7 +56,7 @@ namespace BrisaTec.Services.Customers
                     default: { break; }
                 }
             }
-            return new PagedList<object>(list, ps, sk);
+            return new PagedList<object>(list, pageIndex, pageSize);
         }
     }
 }

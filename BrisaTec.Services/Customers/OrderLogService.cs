@@ -168,8 +168,8 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 多条件查询
         /// </summary>
-        /// <param name="ps"></param>
-        /// <param name="sk"></param>
+        /// <param name="pageIndex"></param>
+        /// <param name="pageSize"></param>
         /// <param name="orderdesc"></param>
         /// <param name="orderName"></param>
         /// <param name="cardId"></param>
@@ -180,7 +180,7 @@ namespace BrisaTec.Services.Customers
         /// <param name="sel"></param>
         /// <returns></returns>
         [HttpPost]
-        public IPagedList<OrderLog> GetAllPointLogss(int ps, int sk, bool orderdesc, string orderName
+        public IPagedList<OrderLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName
                , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode)
         {
 
@@ -274,7 +274,7 @@ namespace BrisaTec.Services.Customers
             }
 
 
-            return new PagedList<OrderLog>(l_PointLogs, ps, sk);
+            return new PagedList<OrderLog>(l_PointLogs, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -324,23 +324,23 @@ namespace BrisaTec.Services.Customers
         /// 订单记录查询
         /// </summary>
         /// <param name="cardId">OrderLog</param>
-        public List<OrderLog> GetMemIdAll(int p1, int p2, Guid cardId, int isResting)
+        public List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid cardId, int isResting)
         {
             var q = _orderLogRepository.Table;
             q = q.Where(c => (c.MemId == cardId && c.IsResting != isResting));
-            var orderLogs = new PagedList<OrderLog>(q, p1, p2);
+            var orderLogs = new PagedList<OrderLog>(q, pageIndex, pageSize);
             return orderLogs;
         }
 
         /// <summary>
         /// 代扣记录查询
         /// </summary>
-        /// <param name="p1"></param>
-        /// <param name="p2"></param>
+        /// <param name="pageIndex"></param>
+        /// <param name="pageSize"></param>
         /// <param name="OrderType"></param>
         /// <returns></returns>
         [HttpPost]
-        public IPagedList<OrderLog> GetByOrderType(int p1, int p2, int OrderType)
+        public IPagedList<OrderLog> GetByOrderType(int pageIndex, int pageSize, int OrderType)
         {
             var OrderLogs = _orderLogRepository.Table;
 
@@ -348,7 +348,7 @@ namespace BrisaTec.Services.Customers
             //扣回商品时 尚未支付
             OrderLogs = OrderLogs.Where(c => c.IsResting == 1);
             OrderLogs = OrderLogs.OrderByDescending(p => p.CreateTime);
-            return new PagedList<OrderLog>(OrderLogs, p1, p2);
+            return new PagedList<OrderLog>(OrderLogs, pageIndex, pageSize);
         }
 
         /// <summary>

@@ -178,7 +178,7 @@ namespace BrisaTec.Services.Customers
         /// <returns>PointLog collection</returns>
         ///
         //分页，OrderName=排序字段，Orderdesc=是否是倒序，start=开始时间,end=结束时间
-        public IPagedList<PointLog> GetAllPointLogss(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid)
+        public IPagedList<PointLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid)
         {
 
             var query = _pointLogRepository.Table;
@@ -233,7 +233,7 @@ namespace BrisaTec.Services.Customers
             }
 
 
-            return new PagedList<PointLog>(query, ps, sk);
+            return new PagedList<PointLog>(query, pageIndex, pageSize);
         }
         #endregion
         #endregion
