@@ -57,7 +57,7 @@ namespace BrisaTec.Services.Customers
                }
            }
            var logs = from p in query
-                        join temp in _orderdRepository.Table on p.BillCode equals temp.OrderCode into h
+                        join temp in _orderDetailRepository.Table on p.BillCode equals temp.OrderCode into h
                         from tt in h.DefaultIfEmpty()
                         select new
                             {

@@ -20,7 +20,7 @@ namespace BrisaTec.Services.Customers
         public IPagedList<OrderJiCi> SelectAllqueryJiCi(int pageIndex, int pageSize, bool orderdesc, string orderName, decimal? PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
             var query = from p in _orderLogRepository.Table
-                        join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                        join c in _orderDetailRepository.Table on p.BillCode equals c.OrderCode
                         where p.OrderType == 2
                         where c.GoodsType == 4
                         select new OrderJiCi

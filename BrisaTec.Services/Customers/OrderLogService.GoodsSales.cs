@@ -10,7 +10,7 @@ namespace BrisaTec.Services.Customers
     {
         public IPagedList<object> GoodsGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
-            var gg = from od in _orderdRepository.Table
+            var gg = from od in _orderDetailRepository.Table
                      join tt in _orderLogRepository.Table on od.OrderCode equals tt.BillCode into temp
                      from t in temp.DefaultIfEmpty()
                      select new

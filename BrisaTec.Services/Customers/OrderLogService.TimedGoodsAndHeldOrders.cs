@@ -17,7 +17,7 @@ namespace BrisaTec.Services.Customers
         {
             var res = (from p in _orderLogRepository.Table
                        where p.OrderType == 2
-                       join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                       join c in _orderDetailRepository.Table on p.BillCode equals c.OrderCode
                        where c.GoodsType == 3
                        select new OrderLogclass()
                        {
@@ -135,7 +135,7 @@ namespace BrisaTec.Services.Customers
         {
             var res = from p in _orderLogRepository.Table
                       where p.IsResting == 0
-                      join c in _orderdRepository.Table on p.BillCode equals c.OrderCode
+                      join c in _orderDetailRepository.Table on p.BillCode equals c.OrderCode
                       where (c.GoodsType == 3) == jishi
                       select new GuadanLine { p = p, c = c };
             if (start != null)

@@ -27,7 +27,7 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 订单
         /// </summary>
-        private readonly IRepository<OrderDetail> _orderdRepository;
+        private readonly IRepository<OrderDetail> _orderDetailRepository;
         private readonly IRepository<PayCountList> _PayCountListRepository;
         private readonly IRepository<PayCountLog> _payCountLogRepository;
         private readonly IEventPublisher _eventPublisher;
@@ -38,12 +38,12 @@ namespace BrisaTec.Services.Customers
 
         public OrderLogService(IRepository<OrderLog> orderLogRepository,
             IRepository<PayCountLog> payCountLogRepository,
-            IEventPublisher eventPublisher, IRepository<OrderDetail> orderdRepository,
+            IEventPublisher eventPublisher, IRepository<OrderDetail> orderDetailRepository,
             IRepository<Remind> RemindRepository, IRepository<PayCountList> payCountListRepository)
         {
             this._orderLogRepository = orderLogRepository;
             this._eventPublisher = eventPublisher;
-            this._orderdRepository = orderdRepository;
+            this._orderDetailRepository = orderDetailRepository;
             this._payCountLogRepository = payCountLogRepository;
             this._RemindRepository = RemindRepository;
             this._PayCountListRepository = payCountListRepository;
