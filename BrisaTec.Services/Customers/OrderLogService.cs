@@ -184,32 +184,32 @@ namespace BrisaTec.Services.Customers
                , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode)
         {
 
-            var l_PointLogs = _orderLogRepository.Table;
+            var query = _orderLogRepository.Table;
 
             if (start.HasValue == true)
             {
-                l_PointLogs = l_PointLogs.Where(c => c.CreateTime >= start);
+                query = query.Where(c => c.CreateTime >= start);
             }
 
             if (end.HasValue == true)
             {
                 end = end.Value.AddDays(1);
-                l_PointLogs = l_PointLogs.Where(c => c.CreateTime <= end);
+                query = query.Where(c => c.CreateTime <= end);
             }
             if (OrderType.HasValue == true)
             {
-                l_PointLogs = l_PointLogs.Where(c => (int)c.OrderType == OrderType);
+                query = query.Where(c => (int)c.OrderType == OrderType);
             }
 
             if (cardId != null)
             {
-                l_PointLogs = l_PointLogs.Where(c => c.CardId.Contains(cardId));
+                query = query.Where(c => c.CardId.Contains(cardId));
             }
 
             if (BillCode != null)
             {
 
-                l_PointLogs = l_PointLogs.Where(c => c.BillCode.Contains(BillCode));
+                query = query.Where(c => c.BillCode.Contains(BillCode));
             }
             //查询大于、小于、等于、大于等于、小于等于
             if (TotalMoney != null && sel != null)
@@ -219,19 +219,19 @@ namespace BrisaTec.Services.Customers
                 switch (sel)
                 {
                     case 0:
-                        l_PointLogs = l_PointLogs.Where(c => c.TotalMoney > totalMoneys);
+                        query = query.Where(c => c.TotalMoney > totalMoneys);
                         break;
                     case 1:
-                        l_PointLogs = l_PointLogs.Where(c => c.TotalMoney < totalMoneys);
+                        query = query.Where(c => c.TotalMoney < totalMoneys);
                         break;
                     case 2:
-                        l_PointLogs = l_PointLogs.Where(c => c.TotalMoney == totalMoneys);
+                        query = query.Where(c => c.TotalMoney == totalMoneys);
                         break;
                     case 3:
-                        l_PointLogs = l_PointLogs.Where(c => c.TotalMoney >= totalMoneys);
+                        query = query.Where(c => c.TotalMoney >= totalMoneys);
                         break;
                     case 4:
-                        l_PointLogs = l_PointLogs.Where(c => c.TotalMoney <= totalMoneys);
+                        query = query.Where(c => c.TotalMoney <= totalMoneys);
                         break;
                 }
             }
@@ -241,16 +241,16 @@ namespace BrisaTec.Services.Customers
                 {
 
                     case "TotalPoint":
-                        l_PointLogs = l_PointLogs.OrderByDescending(c => c.TotalPoint);
+                        query = query.OrderByDescending(c => c.TotalPoint);
                         break;
                     case "TotalMoney":
-                        l_PointLogs = l_PointLogs.OrderByDescending(c => c.TotalMoney);
+                        query = query.OrderByDescending(c => c.TotalMoney);
                         break;
                     case "DiscountMoney":
-                        l_PointLogs = l_PointLogs.OrderByDescending(c => c.DiscountMoney);
+                        query = query.OrderByDescending(c => c.DiscountMoney);
                         break;
                     case "CreateTime":
-                        l_PointLogs = l_PointLogs.OrderByDescending(c => c.CreateTime);
+                        query = query.OrderByDescending(c => c.CreateTime);
                         break;
                 }
             }
@@ -259,22 +259,22 @@ namespace BrisaTec.Services.Customers
                 switch (orderName)
                 {
                     case "TotalPoint":
-                        l_PointLogs = l_PointLogs.OrderBy(c => c.TotalPoint);
+                        query = query.OrderBy(c => c.TotalPoint);
                         break;
                     case "TotalMoney":
-                        l_PointLogs = l_PointLogs.OrderBy(c => c.TotalMoney);
+                        query = query.OrderBy(c => c.TotalMoney);
                         break;
                     case "DiscountMoney":
-                        l_PointLogs = l_PointLogs.OrderBy(c => c.DiscountMoney);
+                        query = query.OrderBy(c => c.DiscountMoney);
                         break;
                     case "CreateTime":
-                        l_PointLogs = l_PointLogs.OrderBy(c => c.CreateTime);
+                        query = query.OrderBy(c => c.CreateTime);
                         break;
                 }
             }
 
 
-            return new PagedList<OrderLog>(l_PointLogs, pageIndex, pageSize);
+            return new PagedList<OrderLog>(query, pageIndex, pageSize);
         }
 
         /// <summary>
