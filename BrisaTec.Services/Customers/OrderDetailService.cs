@@ -123,7 +123,7 @@ namespace BrisaTec.Services.Customers
                 Order[i] = OrderLogList[i].BillCode;
             }
 
-            var query = _orderDetailRepository.Table.Where(mc => Order.Contains(mc.OrderCode)).GroupBy(mc => (byte)mc.GoodsType).Select(o => new
+            var query = _orderDetailRepository.Table.Where(mc => Order.Contains(mc.OrderCode)).GroupBy(mc => mc.GoodsType).Select(o => new
             {
                 Levelid = o.Key,
                 LevelSum = o.Sum(p => p.DiscountPrice * p.Number),

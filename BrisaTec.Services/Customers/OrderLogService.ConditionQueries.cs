@@ -49,11 +49,11 @@ namespace BrisaTec.Services.Customers
            {
                switch (sel)
                {
-                   case 0: query = query.Where(c => (decimal)c.TotalMoney > TotalMoneys); break;
-                   case 1: query = query.Where(c => (decimal)c.TotalMoney < TotalMoneys); break;
-                   case 2: query = query.Where(c => (decimal)c.TotalMoney == TotalMoneys); break;
-                   case 3: query = query.Where(c => (decimal)c.TotalMoney >= TotalMoneys); break;
-                   case 4: query = query.Where(c => (decimal)c.TotalMoney <= TotalMoneys); break;
+                   case 0: query = query.Where(c => c.TotalMoney > TotalMoneys); break;
+                   case 1: query = query.Where(c => c.TotalMoney < TotalMoneys); break;
+                   case 2: query = query.Where(c => c.TotalMoney == TotalMoneys); break;
+                   case 3: query = query.Where(c => c.TotalMoney >= TotalMoneys); break;
+                   case 4: query = query.Where(c => c.TotalMoney <= TotalMoneys); break;
                }
            }
            var logs = from p in query

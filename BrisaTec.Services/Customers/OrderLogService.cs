@@ -198,7 +198,7 @@ namespace BrisaTec.Services.Customers
             }
             if (OrderType.HasValue == true)
             {
-                query = query.Where(c => (int)c.OrderType == OrderType);
+                query = query.Where(c => c.OrderType == OrderType);
             }
 
             if (cardId != null)
