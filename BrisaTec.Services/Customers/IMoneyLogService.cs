@@ -10,7 +10,7 @@ namespace BrisaTec.Services.Customers
     /// </summary>
     public interface IMoneyLogService
     {
-        IPagedList<MoneyLog> GetAllMoneyLogs(string name="",int pageIndex = 0, int pageSize = 2147483647);
+        IPagedList<MoneyLog> GetAllMoneyLogs(string name="",int pageIndex = 0, int pageSize = int.MaxValue);
         void InsertMoneyLog(MoneyLog MoneyLog);
         void UpdateMoneyLog(MoneyLog MoneyLog);
         void DeleteMoneyLog(MoneyLog MoneyLog);

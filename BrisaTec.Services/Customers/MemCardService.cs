@@ -577,7 +577,7 @@ namespace BrisaTec.Services.Customers
         public List<string[]> GetAllHuyuanTX()
         {
             List<string[]> listall = new List<string[]>();
-            var remid = _RemindRepository.Table.Where(p=>p.RemindType==0).ToList();
+            var remid = _RemindRepository.Table.Where(p=>p.RemindType==(int)RemindType.MemberRemind).ToList();
             if (_RemindRepository.Table.Any())
             {
                foreach (var item in remid)

@@ -53,7 +53,7 @@ namespace BrisaTec.Services.Customers
         /// Gets all MemLevels
         /// </summary>
         /// <returns>MemLevels</returns>
-        public IPagedList<MemLevel> GetAllMemLevels(string name="",int pageIndex = 0, int pageSize = 2147483647)
+        public IPagedList<MemLevel> GetAllMemLevels(string name="",int pageIndex = 0, int pageSize = int.MaxValue)
         {
             var query = _memLevelRepository.Table;
             if (!string.IsNullOrWhiteSpace(name))

@@ -47,7 +47,7 @@ namespace BrisaTec.Services.Customers
         /// Gets all MoneyLogs
         /// </summary>
         /// <returns>MoneyLogs</returns>
-        public IPagedList<MoneyLog> GetAllMoneyLogs(string name="",int pageIndex = 0, int pageSize = 2147483647)
+        public IPagedList<MoneyLog> GetAllMoneyLogs(string name="",int pageIndex = 0, int pageSize = int.MaxValue)
         {
             var query = _MoneyLogRepository.Table;
             if (!string.IsNullOrWhiteSpace(name))
