@@ -127,8 +127,7 @@ namespace BrisaTec.Services.Customers
         {
             if (customerId == Guid.Empty) return null;
 
-            var cards = _memCardRepository.GetById(customerId);
-            return cards;
+            return _memCardRepository.GetById(customerId);
         }
 
         /// <summary>

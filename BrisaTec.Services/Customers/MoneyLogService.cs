@@ -168,8 +168,7 @@ namespace BrisaTec.Services.Customers
                 }
             }
 
-            var ss = new PagedList<object>(query2, pageIndex, pageSize);
-            return ss;
+            return new PagedList<object>(query2, pageIndex, pageSize);
         }
 
         public IPagedList<MoneyLog> GetAllMoneyLogss(int pageIndex, int pageSize, bool orderdesc , string orderName , DateTime? start , DateTime? end,string carid,string BillCode)
@@ -223,8 +222,7 @@ namespace BrisaTec.Services.Customers
                 }
             }
 
-            var ss = new PagedList<MoneyLog>(query, pageIndex, pageSize);
-            return ss;
+            return new PagedList<MoneyLog>(query, pageIndex, pageSize);
         }
         #endregion
 

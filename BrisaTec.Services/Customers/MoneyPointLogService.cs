@@ -48,8 +48,7 @@ namespace BrisaTec.Services.Customers
 
             query = query.OrderByDescending(c => c.CreateTime);
 
-            var MoneyPointLogs = new PagedList<MoneyPointLog>(query, pageIndex, pageSize);
-            return MoneyPointLogs;
+            return new PagedList<MoneyPointLog>(query, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -216,8 +215,7 @@ namespace BrisaTec.Services.Customers
                         break;
                 }
             }
-            var org = new PagedList<MoneyPointLog>(query, pageIndex, pageSize);
-            return org; 
+            return new PagedList<MoneyPointLog>(query, pageIndex, pageSize);
         }
     }
 }

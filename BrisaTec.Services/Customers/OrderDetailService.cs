@@ -67,9 +67,7 @@ namespace BrisaTec.Services.Customers
                 query = query.Where(c => c.GoodsName.Contains(name));
             }
             query = query.OrderByDescending(c => c.StartTime);
-            var customerRoles = new PagedList<OrderDetail>(query, pageIndex, pageSize);
-
-            return customerRoles;
+            return new PagedList<OrderDetail>(query, pageIndex, pageSize);
         }
         /// <summary>
         /// Inserts an OrderDetail

@@ -63,8 +63,7 @@ namespace BrisaTec.Services.Customers
             if (!String.IsNullOrWhiteSpace(name))
                 query = query.Where(c => c.CardName.Contains(name));
             query = query.OrderByDescending(c => c.CreateTime);
-            var noRoles = new PagedList<OrderLog>(query, pageIndex, pageSize);
-            return noRoles;
+            return new PagedList<OrderLog>(query, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -160,8 +159,7 @@ namespace BrisaTec.Services.Customers
             if (!String.IsNullOrWhiteSpace(CardId))
                 query = query.Where(c => c.CardId == CardId);
             query = query.OrderByDescending(c => c.CreateTime);
-            var tt2 = query.ToList();
-            return tt2;
+            return query.ToList();
         }
 
 
@@ -288,8 +286,7 @@ namespace BrisaTec.Services.Customers
                     select c;
 
 
-            var OrderLog = q.FirstOrDefault();
-            return OrderLog;
+            return q.FirstOrDefault();
         }
 
         /// <summary>
@@ -302,8 +299,7 @@ namespace BrisaTec.Services.Customers
                     where (c.CardId == id && c.IsResting == 0)
                     select c;
 
-            var OrderLog = q.FirstOrDefault();
-            return OrderLog;
+            return q.FirstOrDefault();
         }
 
         /// <summary>
@@ -316,8 +312,7 @@ namespace BrisaTec.Services.Customers
                     where (c.MemId == cardId && c.IsResting == isResting)
                     select c;
 
-            var OrderLog = q.FirstOrDefault();
-            return OrderLog;
+            return q.FirstOrDefault();
         }
 
         /// <summary>

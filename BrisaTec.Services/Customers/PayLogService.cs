@@ -156,8 +156,7 @@ namespace BrisaTec.Services.Customers
             decimal PayMoneys;
             if(sel != null && decimal.TryParse(PayMoney, out PayMoneys))
             {
-                int sels = sel ?? default(int);
-                switch (sels)
+                switch (sel)
                 {
                     case 0:
                         query = query.Where(c => c.PayMoney > PayMoneys);
