@@ -18,7 +18,7 @@ namespace BrisaTec.Services.Customers
         void DeleteById(Guid id);
         PayCountList GetById(Guid id);
         List<PayCountList> GetCardId(string CardId);
-        List<PayCountList> GetByBillReturn(Guid[] coId, Guid id, int[] count);
-        PayCountList GetByBillCode(Guid coId, Guid id);
+        List<PayCountList> GetByBillReturn(Guid[] goodsIds, Guid memId, int[] counts);
+        PayCountList GetByBillCode(Guid goodsId, Guid memId);
     }
 }

@@ -149,33 +149,33 @@ namespace BrisaTec.Services.Customers
             return query.ToList();
         }
 
-        public List<PayCountList> GetByBillReturn(Guid[] coId, Guid id, int[] count)
+        public List<PayCountList> GetByBillReturn(Guid[] goodsIds, Guid memId, int[] counts)
         {
-            List<PayCountList> h = new List<PayCountList>();
+            List<PayCountList> list = new List<PayCountList>();
             var query = _PayCountListRepository.Table;
-            if (id == Guid.Empty)
+            if (memId == Guid.Empty)
             {
                 throw new Exception("参数错误");
             }
-            query = query.Where(c => c.MemId == id);
-            for (int i = 0; i < coId.Length; i++)
+            query = query.Where(c => c.MemId == memId);
+            for (int i = 0; i < goodsIds.Length; i++)
             {
-                var gui = coId[i];
-                var ct = count[i];
-                h.Add(query.FirstOrDefault(c => c.GoodsId == gui && c.SurplusCount<ct ));
+                var goodsId = goodsIds[i];
+                var count = counts[i];
+                list.Add(query.FirstOrDefault(c => c.GoodsId == goodsId && c.SurplusCount<count ));
             }
-            return h;
+            return list;
         }
 
         /// <summary>
         /// 根据商品id和会员id获取记录
         /// </summary>
-        /// <param name="coId"></param>
-        /// <param name="id"></param>
+        /// <param name="goodsId"></param>
+        /// <param name="memId"></param>
         /// <returns></returns>
-        public PayCountList GetByBillCode(Guid coId, Guid id)
+        public PayCountList GetByBillCode(Guid goodsId, Guid memId)
         {
-            return _PayCountListRepository.Table.FirstOrDefault(c => c.GoodsId == coId && c.MemId == id);
+            return _PayCountListRepository.Table.FirstOrDefault(c => c.GoodsId == goodsId && c.MemId == memId);
         }
 
     }
