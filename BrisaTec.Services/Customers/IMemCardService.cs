@@ -205,18 +205,18 @@ namespace BrisaTec.Services.Customers
         void InsertMemLevel(MemCard memLevel);
 
         /// <summary>
-        /// Takes a Guid parameter named p and returns one MemCard. GetCustomerById and
+        /// Takes a Guid parameter named id and returns one MemCard. GetCustomerById and
         /// GetCustomerByGuid have the same signature, and the contract does not tell the three
         /// apart.
         /// </summary>
-        MemCard GetById(Guid p);
+        MemCard GetById(Guid id);
 
         /// <summary>
         /// 卡面-微信销售
         /// </summary>
-        /// <param name="p">会员编号</param>
+        /// <param name="weChatId">会员编号</param>
         /// <returns></returns>
-        MemCard GetModelByMemWeChat(string p);
+        MemCard GetModelByMemWeChat(string weChatId);
 
         /// <summary>
         /// 根据卡号查询记录

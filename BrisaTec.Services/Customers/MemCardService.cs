@@ -382,11 +382,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 根据ID获取会员信息
         /// </summary>
-        /// <param name="p">id</param>
+        /// <param name="id">id</param>
         /// <returns></returns>
-        public MemCard GetById(Guid p)
+        public MemCard GetById(Guid id)
         {
-            return _memCardRepository.GetById(p);
+            return _memCardRepository.GetById(id);
         }
 
         public MemCard GetByLevelid(Guid Levelid)
@@ -414,11 +414,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 根据微信ID获取会员信息
         /// </summary>
-        /// <param name="ID">微信ID</param>
+        /// <param name="weChatId">微信ID</param>
         /// <returns></returns>
-        public MemCard GetModelByMemWeChat(string ID)
+        public MemCard GetModelByMemWeChat(string weChatId)
         {
-            return _memCardRepository.Table.FirstOrDefault(p => p.MicroLetterId == ID);
+            return _memCardRepository.Table.FirstOrDefault(p => p.MicroLetterId == weChatId);
         }
 
         public MemCard GetByMemLogin(string CardId, string PassWord)
