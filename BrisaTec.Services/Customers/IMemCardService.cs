@@ -201,8 +201,8 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 插入会员
         /// </summary>
-        /// <param name="memLevel"></param>
-        void InsertMemLevel(MemCard memLevel);
+        /// <param name="memCard"></param>
+        void InsertMemLevel(MemCard memCard);
 
         /// <summary>
         /// Takes a Guid parameter named id and returns one MemCard. GetCustomerById and
@@ -234,8 +234,8 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 修改会员卡
         /// </summary>
-        /// <param name="upLevel"></param>
-        void UpdateMemCard(MemCard upLevel);
+        /// <param name="memCard"></param>
+        void UpdateMemCard(MemCard memCard);
 
         /// <summary>
         /// Gets a customer by Levelid

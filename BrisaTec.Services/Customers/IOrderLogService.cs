@@ -33,8 +33,8 @@ namespace BrisaTec.Services.Customers
         IPagedList<OrderLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode);
         OrderLog GetByBillCode(string orderCode);
         OrderLog GetByCardIdCode(string id);
-        OrderLog GetMemId(Guid cardId, int isResting);
-        List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid cardId, int isResting);
+        OrderLog GetMemId(Guid memId, int isResting);
+        List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid memId, int isResting);
         IPagedList<OrderLog> GetByOrderType(int pageIndex, int pageSize, int OrderType);
         List<OrderLog> ComprehensiveLog(DateTime? start, DateTime? end);
     }

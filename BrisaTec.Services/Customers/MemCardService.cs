@@ -336,10 +336,10 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 创建会员集算信息
         /// </summary>
-        /// <param name="memLevel">实体</param>
-        public void InsertMemLevel(MemCard memLevel)
+        /// <param name="memCard">实体</param>
+        public void InsertMemLevel(MemCard memCard)
         {
-            _memCardRepository.Insert(memLevel);
+            _memCardRepository.Insert(memCard);
         }
        
         /// <summary>
@@ -426,9 +426,9 @@ namespace BrisaTec.Services.Customers
             return _memCardRepository.Table.FirstOrDefault(p => p.CardId == CardId && p.PassWord.Equals(PassWord));
         }
 
-        public void UpdateMemCard(MemCard upLevel)
+        public void UpdateMemCard(MemCard memCard)
         {
-            _memCardRepository.Update(upLevel);
+            _memCardRepository.Update(memCard);
         }
 
         public bool CheckUnique(string cardid)

@@ -305,11 +305,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 订单记录查询
         /// </summary>
-        /// <param name="cardId">OrderLog</param>
-        public OrderLog GetMemId(Guid cardId, int isResting)
+        /// <param name="memId">OrderLog</param>
+        public OrderLog GetMemId(Guid memId, int isResting)
         {
             var q = from c in _orderLogRepository.Table
-                    where (c.MemId == cardId && c.IsResting == isResting)
+                    where (c.MemId == memId && c.IsResting == isResting)
                     select c;
 
             return q.FirstOrDefault();
@@ -318,11 +318,11 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 订单记录查询
         /// </summary>
-        /// <param name="cardId">OrderLog</param>
-        public List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid cardId, int isResting)
+        /// <param name="memId">OrderLog</param>
+        public List<OrderLog> GetMemIdAll(int pageIndex, int pageSize, Guid memId, int isResting)
         {
             var q = _orderLogRepository.Table;
-            q = q.Where(c => (c.MemId == cardId && c.IsResting != isResting));
+            q = q.Where(c => (c.MemId == memId && c.IsResting != isResting));
             var orderLogs = new PagedList<OrderLog>(q, pageIndex, pageSize);
             return orderLogs;
         }
