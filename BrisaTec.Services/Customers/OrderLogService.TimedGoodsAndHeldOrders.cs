@@ -114,7 +114,7 @@ namespace BrisaTec.Services.Customers
         public IPagedList<object> SelectAllqueryGuadan(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
             var res = GuadanLines(false, PurchasePrice, start, end, GoodsCode, sel)
-                .Select(x => new { x.c.GoodsType, x.p.BillCode, x.c.GoodsCode, x.p.CardName, x.c.GoodsName, x.c.Number, x.c.DiscountPrice, x.c.Point, x.c.TotalMoney, x.p.CreateTime });
+                .Select(x => new { x.Detail.GoodsType, x.Order.BillCode, x.Detail.GoodsCode, x.Order.CardName, x.Detail.GoodsName, x.Detail.Number, x.Detail.DiscountPrice, x.Detail.Point, x.Detail.TotalMoney, x.Order.CreateTime });
             return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
         }
 
@@ -124,7 +124,7 @@ namespace BrisaTec.Services.Customers
         public IPagedList<object> SelectAllqueryGuadanJishi(int pageIndex, int pageSize, string PurchasePrice, DateTime? start, DateTime? end, string GoodsCode, int? sel)
         {
             var res = GuadanLines(true, PurchasePrice, start, end, GoodsCode, sel)
-                .Select(x => new { x.p.BillCode, x.c.GoodsCode, x.p.CardName, x.c.GoodsName, x.c.StartTime, x.c.EndTime, x.c.PriceUnit, x.c.DiscountPrice, x.c.TotalMoney, x.p.CreateTime });
+                .Select(x => new { x.Order.BillCode, x.Detail.GoodsCode, x.Order.CardName, x.Detail.GoodsName, x.Detail.StartTime, x.Detail.EndTime, x.Detail.PriceUnit, x.Detail.DiscountPrice, x.Detail.TotalMoney, x.Order.CreateTime });
             return new PagedList<object>(res.OrderByDescending(c => c.CreateTime), pageIndex, pageSize);
         }
 
@@ -137,26 +137,26 @@ namespace BrisaTec.Services.Customers
                       where p.IsResting == 0
                       join c in _orderDetailRepository.Table on p.BillCode equals c.OrderCode
                       where (c.GoodsType == 3) == jishi
-                      select new GuadanLine { p = p, c = c };
+                      select new GuadanLine { Order = p, Detail = c };
             if (start != null)
-                res = res.Where(x => x.p.CreateTime >= start);
+                res = res.Where(x => x.Order.CreateTime >= start);
             if (end != null)
             {
                 end = end.Value.AddDays(1);
-                res = res.Where(x => x.p.CreateTime <= end);
+                res = res.Where(x => x.Order.CreateTime <= end);
             }
             if (!string.IsNullOrEmpty(GoodsCode))
-                res = res.Where(x => x.c.GoodsCode == GoodsCode);
+                res = res.Where(x => x.Detail.GoodsCode == GoodsCode);
             decimal price;
             if (sel != null && decimal.TryParse(PurchasePrice, out price))
             {
                 switch (sel)
                 {
-                    case 0: res = res.Where(x => x.c.DiscountPrice > price); break;
-                    case 1: res = res.Where(x => x.c.DiscountPrice < price); break;
-                    case 2: res = res.Where(x => x.c.DiscountPrice == price); break;
-                    case 3: res = res.Where(x => x.c.DiscountPrice >= price); break;
-                    case 4: res = res.Where(x => x.c.DiscountPrice <= price); break;
+                    case 0: res = res.Where(x => x.Detail.DiscountPrice > price); break;
+                    case 1: res = res.Where(x => x.Detail.DiscountPrice < price); break;
+                    case 2: res = res.Where(x => x.Detail.DiscountPrice == price); break;
+                    case 3: res = res.Where(x => x.Detail.DiscountPrice >= price); break;
+                    case 4: res = res.Where(x => x.Detail.DiscountPrice <= price); break;
                 }
             }
             return res;
@@ -164,8 +164,8 @@ namespace BrisaTec.Services.Customers
 
         private class GuadanLine
         {
-            public OrderLog p { get; set; }
-            public OrderDetail c { get; set; }
+            public OrderLog Order { get; set; }
+            public OrderDetail Detail { get; set; }
         }
     }
 }
