@@ -10,7 +10,7 @@ namespace BrisaTec.Services.Customers
     {
         public IPagedList<object> GoodsGetCurrent(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end)
         {
-            var gg = from od in _orderDetailRepository.Table
+            var lines = from od in _orderDetailRepository.Table
                      join tt in _orderLogRepository.Table on od.OrderCode equals tt.BillCode into temp
                      from t in temp.DefaultIfEmpty()
                      select new
@@ -23,16 +23,16 @@ namespace BrisaTec.Services.Customers
                          od.TotalMoney,
                          od.Profit
                      };
-            gg = gg.Where(c => c.IsResting == 1);
+            lines = lines.Where(c => c.IsResting == 1);
             if (start != null)
-                gg = gg.Where(c => c.CreateTime >= start);
+                lines = lines.Where(c => c.CreateTime >= start);
             if (end != null)
             {
                 end = end.Value.AddDays(1);
-                gg = gg.Where(c => c.CreateTime <= end);
+                lines = lines.Where(c => c.CreateTime <= end);
             }
 
-            var it = gg.GroupBy(p => new { p.GoodsCode, p.GoodsName })
+            var totals = lines.GroupBy(p => new { p.GoodsCode, p.GoodsName })
                     .Select(g => new
                     {
                         GoodsCode = g.Key.GoodsCode,
@@ -46,13 +46,13 @@ namespace BrisaTec.Services.Customers
                 switch (orderName)
                 {
                     case "Count":
-                        it = it.OrderByDescending(c => c.Count);
+                        totals = totals.OrderByDescending(c => c.Count);
                         break;
                     case "SumMoney":
-                        it = it.OrderByDescending(c => c.SumMoney);
+                        totals = totals.OrderByDescending(c => c.SumMoney);
                         break;
                     case "SumProfit":
-                        it = it.OrderByDescending(c => c.SumProfit);
+                        totals = totals.OrderByDescending(c => c.SumProfit);
                         break;
                 }
             }
@@ -61,17 +61,17 @@ namespace BrisaTec.Services.Customers
                 switch (orderName)
                 {
                     case "Count":
-                        it = it.OrderBy(c => c.Count);
+                        totals = totals.OrderBy(c => c.Count);
                         break;
                     case "SumMoney":
-                        it = it.OrderBy(c => c.SumMoney);
+                        totals = totals.OrderBy(c => c.SumMoney);
                         break;
                     case "SumProfit":
-                        it = it.OrderBy(c => c.SumProfit);
+                        totals = totals.OrderBy(c => c.SumProfit);
                         break;
                 }
             }
-            return new PagedList<object>(it, pageIndex, pageSize);
+            return new PagedList<object>(totals, pageIndex, pageSize);
         }
     }
 }
