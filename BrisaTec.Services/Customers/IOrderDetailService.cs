@@ -16,7 +16,7 @@ namespace BrisaTec.Services.Customers
         void UpdateOrderDetail(OrderDetail orderDetail);
         void DeleteOrderDetail(OrderDetail orderDetail);
         List<string[]> GetSumByGroup(List<OrderLog> OrderLogList);
-        void DeleteByBillCode(string id);
+        void DeleteByBillCode(string billCode);
         IPagedList<OrderDetail> GetByBillCode(string name, int pageIndex, int pageSize);
         IPagedList<OrderDetail> GetByBillReturnCode(string name, int pageIndex, int pageSize);
         IPagedList<OrderDetail> GetByAllBillCode(string[] ids, bool orderdesc, string orderName, int pageIndex, int pageSize, int GoodsType);

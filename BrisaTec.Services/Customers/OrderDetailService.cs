@@ -142,13 +142,13 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 按订单删除订单明细
         /// </summary>
-        /// <param name="id"></param>
-        public void DeleteByBillCode(string id)
+        /// <param name="billCode"></param>
+        public void DeleteByBillCode(string billCode)
         {
-            var x = _orderDetailRepository.Table.Where(p => p.OrderCode == id).ToList();
-            foreach (var a in x)
+            var details = _orderDetailRepository.Table.Where(p => p.OrderCode == billCode).ToList();
+            foreach (var detail in details)
             {
-                _orderDetailRepository.Delete(a);
+                _orderDetailRepository.Delete(detail);
             }
         }
         /// <summary>
