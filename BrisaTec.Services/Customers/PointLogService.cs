@@ -64,15 +64,15 @@ namespace BrisaTec.Services.Customers
         {
             BrisaTecObjectContext db = new BrisaTecObjectContext(BrisaTec.Core.BrisaTec.GetConnStr());
             List<PointLog> pointLog = new List<PointLog>();
-            List<PointLog> pointLog1 = db.Database.SqlQuery<PointLog>("select * from PointLog where MemId={0}  ORDER BY CreateTime", MemID).ToList();
+            List<PointLog> memberPointLogs = db.Database.SqlQuery<PointLog>("select * from PointLog where MemId={0}  ORDER BY CreateTime", MemID).ToList();
             //取出会员当月消费记录
             if (CreateTimeMonth != null)
             {
                 pointLog = db.Database.SqlQuery<PointLog>(@"select * from PointLog where MemId={0} AND  datediff(M,CreateTime,{1})=0  ORDER BY CreateTime ", MemID, CreateTimeMonth.Value).ToList();
             }
-            else if (pointLog1.Count > 0)
+            else if (memberPointLogs.Count > 0)
             {
-                pointLog = db.Database.SqlQuery<PointLog>(@"select * from PointLog where MemId={0} AND  datediff(M,CreateTime,{1})=0  ORDER BY CreateTime ", MemID, pointLog1.First().CreateTime).ToList();
+                pointLog = db.Database.SqlQuery<PointLog>(@"select * from PointLog where MemId={0} AND  datediff(M,CreateTime,{1})=0  ORDER BY CreateTime ", MemID, memberPointLogs.First().CreateTime).ToList();
             }
 
             return new PagedList<PointLog>(pointLog, pageIndex, pageSize);
