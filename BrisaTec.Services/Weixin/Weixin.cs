@@ -5,14 +5,14 @@
 using BrisaTec.Services.Customers;
 using BrisaTec.Services.Logging;
 
-namespace BrisaTec.Services.WinXin
+namespace BrisaTec.Services.Weixin
 {
-    class WinXin
+    class Weixin
     {
         private readonly IMemCardService _mService;
         private readonly ILogger _logger;
 
-        public WinXin(IMemCardService mService,
+        public Weixin(IMemCardService mService,
             ILogger logger)
         {
             this._mService = mService;
