@@ -23,7 +23,7 @@ namespace BrisaTec.Services.Goods
         #endregion
         
         #region Fields
-        private readonly IRepository<GoodsBills> _doodsBillsRepository;
+        private readonly IRepository<GoodsBills> _goodsBillsRepository;
         private readonly IEventPublisher _eventPublisher;
 
         #endregion
@@ -33,7 +33,7 @@ namespace BrisaTec.Services.Goods
         public GoodsBillsService(IRepository<GoodsBills> goodsBillsRepository,
             IEventPublisher eventPublisher)
         {
-            this._doodsBillsRepository = goodsBillsRepository;
+            this._goodsBillsRepository = goodsBillsRepository;
             this._eventPublisher = eventPublisher;
         }
 
@@ -51,7 +51,7 @@ namespace BrisaTec.Services.Goods
                 throw new ArgumentNullException("goodsBills");
             }
 
-            _doodsBillsRepository.Insert(goodsBills);
+            _goodsBillsRepository.Insert(goodsBills);
 
             //event notification
             _eventPublisher.EntityInserted(goodsBills);
@@ -64,7 +64,7 @@ namespace BrisaTec.Services.Goods
                 throw new ArgumentNullException("goodsBills");
             }
 
-            _doodsBillsRepository.Update(goodsBills);
+            _goodsBillsRepository.Update(goodsBills);
 
             //event notification
             _eventPublisher.EntityUpdated(goodsBills);
@@ -77,7 +77,7 @@ namespace BrisaTec.Services.Goods
                 throw new ArgumentNullException("goodsBills");
             }
 
-            _doodsBillsRepository.Delete(goodsBills);
+            _goodsBillsRepository.Delete(goodsBills);
 
             //event notification
             _eventPublisher.EntityDeleted(goodsBills);
@@ -85,11 +85,11 @@ namespace BrisaTec.Services.Goods
 
         public void DeleteById(Guid id)
         {
-            _doodsBillsRepository.Delete(_doodsBillsRepository.GetById(id));
+            _goodsBillsRepository.Delete(_goodsBillsRepository.GetById(id));
         }
         public GoodsBills GetById(Guid id)
         {
-            return _doodsBillsRepository.GetById(id);
+            return _goodsBillsRepository.GetById(id);
         }
     }
 }
