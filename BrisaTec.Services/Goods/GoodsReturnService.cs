@@ -24,7 +24,7 @@ namespace BrisaTec.Services.Goods
             _eventPublisher = eventPublisher;
         }
 
-        #region GoodsAazines
+        #region Methods
         /// <summary>
         /// 按名称查询商品进货退货
         /// </summary>
