@@ -137,7 +137,7 @@ namespace BrisaTec.Services.Gift
             return query.ToList();
         }
 
-        public IPagedList<GiftLog> GetAllGiftLogss(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid, string giftname)
+        public IPagedList<GiftLog> GetAllGiftLogss(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end, string cardId, string giftname)
         {
             var query = _giftLogRepository.Table;
             if (start != null)
@@ -149,9 +149,9 @@ namespace BrisaTec.Services.Gift
                 end = end.Value.AddDays(1);
                 query = query.Where(c => c.CreateTime <= end);
             }
-            if (!string.IsNullOrEmpty(carid))
+            if (!string.IsNullOrEmpty(cardId))
             {
-                query = query.Where(c => c.CardId.Equals(carid));
+                query = query.Where(c => c.CardId.Equals(cardId));
             }
             if (!string.IsNullOrEmpty(giftname))
             {
@@ -195,7 +195,7 @@ namespace BrisaTec.Services.Gift
 
             }
 
-            return new PagedList<GiftLog>(query, ps, sk);
+            return new PagedList<GiftLog>(query, pageIndex, pageSize);
         }
 
     }

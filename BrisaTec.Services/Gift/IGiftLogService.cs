@@ -19,6 +19,6 @@ namespace BrisaTec.Services.Gift
         void DeleteById(Guid id);
         GiftLog GetById(Guid id);
         List<GiftLog> GetCardId(string CardId);
-        IPagedList<GiftLog> GetAllGiftLogss(int ps, int sk, bool orderdesc, string orderName, DateTime? start, DateTime? end, string carid, string giftname);
+        IPagedList<GiftLog> GetAllGiftLogss(int pageIndex, int pageSize, bool orderdesc, string orderName, DateTime? start, DateTime? end, string cardId, string giftname);
     }
 }

@@ -207,7 +207,7 @@ namespace BrisaTec.Services.Goods
             return _goodsInfoRepository.GetById(id);
         }
 
-        public IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int ps, int sk, string giftname, string cardid, DateTime? start, DateTime? end)
+        public IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int pageIndex, int pageSize, string giftname, string cardid, DateTime? start, DateTime? end)
         {
             var query = _goodsInfoRepository.Table;
 
@@ -233,7 +233,7 @@ namespace BrisaTec.Services.Goods
                 query = query.Where(c => c.GoodsId.Equals(cardid));
             }
             query = query.OrderByDescending(c => c.CreateTime);
-            return new PagedList<Core.Domain.Goods.GoodsInfo>(query, ps, sk);
+            return new PagedList<Core.Domain.Goods.GoodsInfo>(query, pageIndex, pageSize);
         }
 
         public void BatchInert(List<Core.Domain.Goods.GoodsInfo> entities)

@@ -29,7 +29,7 @@ namespace BrisaTec.Services.Goods
         IPagedList<Core.Domain.Goods.GoodsInfo> GetByName(string values, int pageIndex, int pageSize);
         void DeleteById(Guid id);
         Core.Domain.Goods.GoodsInfo GetById(Guid id);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int ps, int sk, string giftname, string cardid, DateTime? start, DateTime? end);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int pageIndex, int pageSize, string giftname, string cardid, DateTime? start, DateTime? end);
         void BatchInert(List<Core.Domain.Goods.GoodsInfo> entities);
         List<string> GetaAllGoodsID();
     }
