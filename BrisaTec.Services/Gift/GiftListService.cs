@@ -136,18 +136,18 @@ namespace BrisaTec.Services.Gift
         /// <summary>
         /// 根据兑换码查询兑换礼物记录
         /// </summary>
-        /// <param name="bian"></param>
+        /// <param name="billCodes"></param>
         /// <param name="pageIndex"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        public IPagedList<GiftList> GetByAllGiftCode(string[] bian, int pageIndex, int pageSize)
+        public IPagedList<GiftList> GetByAllGiftCode(string[] billCodes, int pageIndex, int pageSize)
         {
             //多条件查询
             var query = _giftListRepository.Table;
 
-            if (bian != null)
+            if (billCodes != null)
             {
-                query = query.Where(p => bian.Contains(p.BillCode));
+                query = query.Where(p => billCodes.Contains(p.BillCode));
             }
 
             //排序查询

@@ -16,6 +16,6 @@ namespace BrisaTec.Services.Gift
         void DeleteGiftList(GiftList giftList);
         void DeleteById(Guid id);
         GiftList GetById(Guid id);
-        IPagedList<GiftList> GetByAllGiftCode(string[] bian, int pageIndex, int pageSize);
+        IPagedList<GiftList> GetByAllGiftCode(string[] billCodes, int pageIndex, int pageSize);
     }
 }
