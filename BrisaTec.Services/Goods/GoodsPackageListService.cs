@@ -51,16 +51,16 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// Gets all Goods PackageLists
         /// </summary>
-        /// <param name="name">Package identifier</param>
+        /// <param name="packageId">Package identifier</param>
         /// <param name="pageIndex">Page index</param>
         /// <param name="pageSize">Page size</param>
         /// <returns>Goods package list collection</returns>
-        public IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid name, int pageIndex, int pageSize)
+        public IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid packageId, int pageIndex, int pageSize)
         {
             var query = _goodsPackageListRepository.Table;
             // The PackageId filter is always applied, even for Guid.Empty, so an empty id lists
             // only items whose PackageId is itself empty rather than every item.
-            query = query.Where(c => c.PackageId == name);
+            query = query.Where(c => c.PackageId == packageId);
             // Items are ordered by their Guid Id, descending, before paging; this order follows
             // Guid comparison, not creation time.
             query = query.OrderByDescending(c => c.Id);

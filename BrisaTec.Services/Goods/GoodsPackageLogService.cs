@@ -48,17 +48,17 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// Gets all Goods PackageLogs
         /// </summary>
-        /// <param name="name">Log identifier</param>
+        /// <param name="id">Log identifier</param>
         /// <param name="pageIndex">Page index</param>
         /// <param name="pageSize">Page size</param>
         /// <returns>Goods package log collection</returns>
-        public IPagedList<GoodsPackageLog> GetAllGoodsPackageLogs(Guid name, int pageIndex, int pageSize)
+        public IPagedList<GoodsPackageLog> GetAllGoodsPackageLogs(Guid id, int pageIndex, int pageSize)
         {
             var query = _goodsPackageLogRepository.Table;
             // Guid.Empty pages the whole log, and any other id yields at most the one log with
             // that Id; newest first.
-            if (name!=Guid.Empty)
-                query = query.Where(c => c.Id == name);
+            if (id!=Guid.Empty)
+                query = query.Where(c => c.Id == id);
             query = query.OrderByDescending(c => c.CreateTime);
             var packagelists = new PagedList<GoodsPackageLog>(query, pageIndex, pageSize);
             return packagelists;

@@ -51,17 +51,17 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// Gets all Goods Packages
         /// </summary>
-        /// <param name="name">Package identifier</param>
+        /// <param name="id">Package identifier</param>
         /// <param name="pageIndex">Page index</param>
         /// <param name="pageSize">Page size</param>
         /// <returns>Goods package collection</returns>
-        public IPagedList<GoodsPackage> GetAllGoodsPackages(Guid name, int pageIndex, int pageSize)
+        public IPagedList<GoodsPackage> GetAllGoodsPackages(Guid id, int pageIndex, int pageSize)
         {
             var query = _goodsPackageRepository.Table;
             // Guid.Empty means no id filter, so every package is paged; any other id narrows the
             // result to at most the one package with that Id.
-            if (name!=Guid.Empty)
-                query = query.Where(c => c.Id == name);
+            if (id!=Guid.Empty)
+                query = query.Where(c => c.Id == id);
             // The ordering is applied before PagedList takes the query, so pages are cut from the
             // newest-first sequence.
             query = query.OrderByDescending(c => c.CreateTime);

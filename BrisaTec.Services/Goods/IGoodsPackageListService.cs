@@ -11,7 +11,7 @@ namespace BrisaTec.Services.Goods
     /// </summary>
     public interface IGoodsPackageListService
     {
-        IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid name, int pageIndex, int pageSize);
+        IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid packageId, int pageIndex, int pageSize);
         void InsertGoodsPackageList(GoodsPackageList goodsPackageList);
         void UpdateGoodsPackageList(GoodsPackageList goodsPackageList);
         void DeleteGoodsPackageList(GoodsPackageList goodsPackageList);

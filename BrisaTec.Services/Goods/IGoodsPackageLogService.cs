@@ -11,7 +11,7 @@ namespace BrisaTec.Services.Goods
     /// </summary>
     public interface IGoodsPackageLogService
     {
-        IPagedList<GoodsPackageLog> GetAllGoodsPackageLogs(Guid name, int pageIndex, int pageSize);
+        IPagedList<GoodsPackageLog> GetAllGoodsPackageLogs(Guid id, int pageIndex, int pageSize);
         void InsertGoodsPackageLog(GoodsPackageLog goodsPackageLog);
         void UpdateGoodsPackageLog(GoodsPackageLog goodsPackageLog);
         void DeleteGoodsPackageLog(GoodsPackageLog goodsPackageLog);

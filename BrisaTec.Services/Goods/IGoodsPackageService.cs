@@ -11,7 +11,7 @@ namespace BrisaTec.Services.Goods
     /// </summary>
     public interface IGoodsPackageService
     {
-        IPagedList<GoodsPackage> GetAllGoodsPackages(Guid name, int pageIndex, int pageSize);
+        IPagedList<GoodsPackage> GetAllGoodsPackages(Guid id, int pageIndex, int pageSize);
         IPagedList<GoodsPackage> GoodsPackagesIsEnable(int IsEnable, int pageIndex, int pageSize);
         void InsertGoodsPackage(GoodsPackage goodsPackage);
         void UpdateGoodsPackage(GoodsPackage goodsPackage);
