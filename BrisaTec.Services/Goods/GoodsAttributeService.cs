@@ -41,13 +41,13 @@ namespace BrisaTec.Services.Goods
 
         #endregion
 
-        public IPagedList<GoodsAttr> GetAllGoodsAttribute(int pageIndex, int pageSize, int id)
+        public IPagedList<GoodsAttr> GetAllGoodsAttribute(int pageIndex, int pageSize, int goodsId)
         {
             var query = _goodsAttributeRepository.Table;
 
-            if (id > 0)
+            if (goodsId > 0)
             {
-                query = query.Where(c => c.GoodsId == id);
+                query = query.Where(c => c.GoodsId == goodsId);
             }
             query = query.OrderByDescending(c => c.Id);
             return new PagedList<GoodsAttr>(query, pageIndex, pageSize);

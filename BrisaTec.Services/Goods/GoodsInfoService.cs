@@ -152,10 +152,10 @@ namespace BrisaTec.Services.Goods
             _eventPublisher.EntityDeleted(goodsInfo);
         }
         //根据是否礼品查询
-        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int id, int pageIndex, int pageSize)
+        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int isGift, int pageIndex, int pageSize)
         {
             var query = _goodsInfoRepository.Table;
-            query = query.Where(c => (c.IsGift == id));
+            query = query.Where(c => (c.IsGift == isGift));
             query = query.OrderByDescending(c => c.CreateTime);
             return new PagedList<Core.Domain.Goods.GoodsInfo>(query, pageIndex, pageSize);
         }
@@ -165,20 +165,20 @@ namespace BrisaTec.Services.Goods
             return _goodsInfoRepository.Table.FirstOrDefault(c => ((c.IsGift == 1) && (c.GoodsName.Equals(id, StringComparison.OrdinalIgnoreCase) || c.GoodsId.Equals(id))));
         }
         //根据是否礼品和商品类型查询
-        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int id, int pageIndex, int pageSize)
+        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int goodsType, int pageIndex, int pageSize)
         {
             var query = _goodsInfoRepository.Table;
-            query = query.Where(c => (c.GoodsType == id));
+            query = query.Where(c => (c.GoodsType == goodsType));
             query = query.OrderByDescending(c => c.CreateTime);
             query = query.Where(c => (c.IsGift == 1));
             return new PagedList<Core.Domain.Goods.GoodsInfo>(query, pageIndex, pageSize);
         }
 
         //通过是否礼品 查询盘点的物品
-        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int id, int pageIndex, int pageSize)
+        public IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int goodsType, int pageIndex, int pageSize)
         {
             var query = _goodsInfoRepository.Table;
-            query = query.Where(c => (c.GoodsType == id));
+            query = query.Where(c => (c.GoodsType == goodsType));
             query = query.Where(c => (c.IsGift == 0));
             query = query.OrderByDescending(c => c.CreateTime);
             return new PagedList<Core.Domain.Goods.GoodsInfo>(query, pageIndex, pageSize);

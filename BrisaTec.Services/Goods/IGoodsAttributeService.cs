@@ -11,7 +11,7 @@ namespace BrisaTec.Services.Goods
     /// </summary>
     public interface IGoodsAttributeService
     {
-        IPagedList<GoodsAttr> GetAllGoodsAttribute(int pageIndex, int pageSize, int id);
+        IPagedList<GoodsAttr> GetAllGoodsAttribute(int pageIndex, int pageSize, int goodsId);
         void InsertGoodsAttribute(GoodsAttr goodsAttribute);
         void UpdateGoodsAttribute(GoodsAttr goodsAttribute);
         void DeleteGoodsAttribute(GoodsAttr goodsAttribute);

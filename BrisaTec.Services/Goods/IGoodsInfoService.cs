@@ -22,10 +22,10 @@ namespace BrisaTec.Services.Goods
         void InsertGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
         void UpdateGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
         void DeleteGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int id, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int isGift, int pageIndex, int pageSize);
         Core.Domain.Goods.GoodsInfo GetByGiftId(string id);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int id, int pageIndex, int pageSize);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int id, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int goodsType, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int goodsType, int pageIndex, int pageSize);
         IPagedList<Core.Domain.Goods.GoodsInfo> GetByName(string values, int pageIndex, int pageSize);
         void DeleteById(Guid id);
         Core.Domain.Goods.GoodsInfo GetById(Guid id);
