@@ -251,12 +251,12 @@ namespace BrisaTec.Services.Goods
 
             IEnumerator enumerator = all.GetEnumerator();
             
-            List<string> StockList = new List<string>();
+            List<string> goodsIds = new List<string>();
             while (enumerator.MoveNext())
             {
-                StockList.Add((string)enumerator.Current);
+                goodsIds.Add((string)enumerator.Current);
             }
-            return StockList;
+            return goodsIds;
         }
         #endregion
     }

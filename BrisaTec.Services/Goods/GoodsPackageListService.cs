@@ -125,12 +125,12 @@ namespace BrisaTec.Services.Goods
             // ToList runs the query once and holds the matches in memory, so the following Delete
             // calls do not alter a query that is still being read; an id with no items gives an
             // empty list and the loop does nothing.
-            var query1 = query.ToList();
-            for (int i = 0; i < query1.Count(); i++)
+            var packageItems = query.ToList();
+            for (int i = 0; i < packageItems.Count(); i++)
             {
                 // Each item is deleted with its own repository call; a package with three items
                 // takes three Delete calls.
-                _goodsPackageListRepository.Delete(query1[i]);
+                _goodsPackageListRepository.Delete(packageItems[i]);
             }
             
         }
