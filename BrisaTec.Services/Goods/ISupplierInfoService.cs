@@ -19,6 +19,6 @@ namespace BrisaTec.Services.Goods
         void DeleteById(Guid id);
         SupplierInfo GetById(Guid id);
         SupplierInfo GetByName(string values);
-        IPagedList<SupplierInfoList> GetAllSuppers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null);
+        IPagedList<SupplierInfoList> GetAllSuppliers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null);
     }
 }

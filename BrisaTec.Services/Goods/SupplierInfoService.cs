@@ -125,7 +125,7 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// 供应商管理
         /// </summary>
-        public IPagedList<SupplierInfoList> GetAllSuppers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null)
+        public IPagedList<SupplierInfoList> GetAllSuppliers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null)
         {
             var goodsBatchStock = _goodsBatchStockRepository.Table;
             var goodsBill = _goodsBillsRepository.Table;
