@@ -52,8 +52,7 @@ namespace BrisaTec.Services.Gift
 
             query = query.OrderByDescending(c => c.Id);
 
-            var GiftLists = new PagedList<GiftList>(query, pageIndex, pageSize);
-            return GiftLists;
+            return new PagedList<GiftList>(query, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -153,8 +152,7 @@ namespace BrisaTec.Services.Gift
             //排序查询
 
             query = query.OrderByDescending(c => c.Id);
-            var giftLists = new PagedList<GiftList>(query, pageIndex, pageSize);
-            return giftLists;
+            return new PagedList<GiftList>(query, pageIndex, pageSize);
         }
     }
 }

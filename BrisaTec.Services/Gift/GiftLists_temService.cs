@@ -52,8 +52,7 @@ namespace BrisaTec.Services.Gift
 
             query = query.OrderByDescending(c => c.Id);
 
-            var GiftListsTems = new PagedList<GiftListsTem>(query, pageIndex, pageSize);
-            return GiftListsTems;
+            return new PagedList<GiftListsTem>(query, pageIndex, pageSize);
         }
 
         /// <summary>

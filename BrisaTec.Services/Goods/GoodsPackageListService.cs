@@ -64,8 +64,7 @@ namespace BrisaTec.Services.Goods
             // Items are ordered by their Guid Id, descending, before paging; this order follows
             // Guid comparison, not creation time.
             query = query.OrderByDescending(c => c.Id);
-            var packagelists = new PagedList<GoodsPackageList>(query, pageIndex, pageSize);
-            return packagelists;
+            return new PagedList<GoodsPackageList>(query, pageIndex, pageSize);
         }
 
         /// <summary>

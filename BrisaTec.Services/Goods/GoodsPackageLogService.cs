@@ -60,8 +60,7 @@ namespace BrisaTec.Services.Goods
             if (id!=Guid.Empty)
                 query = query.Where(c => c.Id == id);
             query = query.OrderByDescending(c => c.CreateTime);
-            var packagelists = new PagedList<GoodsPackageLog>(query, pageIndex, pageSize);
-            return packagelists;
+            return new PagedList<GoodsPackageLog>(query, pageIndex, pageSize);
         }
 
         /// <summary>

@@ -65,8 +65,7 @@ namespace BrisaTec.Services.Goods
             // The ordering is applied before PagedList takes the query, so pages are cut from the
             // newest-first sequence.
             query = query.OrderByDescending(c => c.CreateTime);
-            var packagelists = new PagedList<GoodsPackage>(query, pageIndex, pageSize);
-            return packagelists;
+            return new PagedList<GoodsPackage>(query, pageIndex, pageSize);
         }
         /// <summary>
         /// Gets all Goods Packages by enabled state that have a count left
@@ -83,8 +82,7 @@ namespace BrisaTec.Services.Goods
             // example, an enabled package with Count 0 is left out.
             query = query.Where(c => c.IsEnable == IsEnable&&c.Count>0);
             query = query.OrderByDescending(c => c.CreateTime);
-            var packagelists = new PagedList<GoodsPackage>(query, pageIndex, pageSize);
-            return packagelists;
+            return new PagedList<GoodsPackage>(query, pageIndex, pageSize);
         }
 
         /// <summary>

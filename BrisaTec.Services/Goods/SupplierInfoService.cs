@@ -66,8 +66,7 @@ namespace BrisaTec.Services.Goods
 
             }
             query = query.OrderByDescending(c => c.CreateTime);
-            var supplierInfos = new PagedList<SupplierInfo>(query, pageIndex, pageSize);
-            return supplierInfos;
+            return new PagedList<SupplierInfo>(query, pageIndex, pageSize);
         }
 
         public void InsertSupplierInfo(SupplierInfo supplierInfo)
@@ -219,8 +218,7 @@ namespace BrisaTec.Services.Goods
                 }
             }
 
-            var supplierInfos = new PagedList<SupplierInfoList>(query, pageIndex, pageSize);
-            return supplierInfos;
+            return new PagedList<SupplierInfoList>(query, pageIndex, pageSize);
         }
     }
 }
