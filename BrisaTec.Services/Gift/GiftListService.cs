@@ -52,8 +52,7 @@ namespace BrisaTec.Services.Gift
 
             query = query.OrderByDescending(c => c.Id);
 
-            var GiftLists = new PagedList<GiftList>(query, pageIndex, pageSize);
-            return GiftLists;
+            return new PagedList<GiftList>(query, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -136,25 +135,24 @@ namespace BrisaTec.Services.Gift
         /// <summary>
         /// 根据兑换码查询兑换礼物记录
         /// </summary>
-        /// <param name="bian"></param>
+        /// <param name="billCodes"></param>
         /// <param name="pageIndex"></param>
         /// <param name="pageSize"></param>
         /// <returns></returns>
-        public IPagedList<GiftList> GetByAllGiftCode(string[] bian, int pageIndex, int pageSize)
+        public IPagedList<GiftList> GetByAllGiftCode(string[] billCodes, int pageIndex, int pageSize)
         {
             //多条件查询
             var query = _giftListRepository.Table;
 
-            if (bian != null)
+            if (billCodes != null)
             {
-                query = query.Where(p => bian.Contains(p.BillCode));
+                query = query.Where(p => billCodes.Contains(p.BillCode));
             }
 
             //排序查询
 
             query = query.OrderByDescending(c => c.Id);
-            var giftLists = new PagedList<GiftList>(query, pageIndex, pageSize);
-            return giftLists;
+            return new PagedList<GiftList>(query, pageIndex, pageSize);
         }
     }
 }

@@ -51,21 +51,20 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// Gets all Goods PackageLists
         /// </summary>
-        /// <param name="name">Package identifier</param>
+        /// <param name="packageId">Package identifier</param>
         /// <param name="pageIndex">Page index</param>
         /// <param name="pageSize">Page size</param>
         /// <returns>Goods package list collection</returns>
-        public IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid name, int pageIndex, int pageSize)
+        public IPagedList<GoodsPackageList> GetAllGoodsPackageLists(Guid packageId, int pageIndex, int pageSize)
         {
             var query = _goodsPackageListRepository.Table;
             // The PackageId filter is always applied, even for Guid.Empty, so an empty id lists
             // only items whose PackageId is itself empty rather than every item.
-            query = query.Where(c => c.PackageId == name);
+            query = query.Where(c => c.PackageId == packageId);
             // Items are ordered by their Guid Id, descending, before paging; this order follows
             // Guid comparison, not creation time.
             query = query.OrderByDescending(c => c.Id);
-            var packagelists = new PagedList<GoodsPackageList>(query, pageIndex, pageSize);
-            return packagelists;
+            return new PagedList<GoodsPackageList>(query, pageIndex, pageSize);
         }
 
         /// <summary>
@@ -125,12 +124,12 @@ namespace BrisaTec.Services.Goods
             // ToList runs the query once and holds the matches in memory, so the following Delete
             // calls do not alter a query that is still being read; an id with no items gives an
             // empty list and the loop does nothing.
-            var query1 = query.ToList();
-            for (int i = 0; i < query1.Count(); i++)
+            var packageItems = query.ToList();
+            for (int i = 0; i < packageItems.Count(); i++)
             {
                 // Each item is deleted with its own repository call; a package with three items
                 // takes three Delete calls.
-                _goodsPackageListRepository.Delete(query1[i]);
+                _goodsPackageListRepository.Delete(packageItems[i]);
             }
             
         }

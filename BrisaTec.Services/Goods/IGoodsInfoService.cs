@@ -22,14 +22,14 @@ namespace BrisaTec.Services.Goods
         void InsertGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
         void UpdateGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
         void DeleteGoodsInfo(Core.Domain.Goods.GoodsInfo goodsInfo);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int id, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGift(int isGift, int pageIndex, int pageSize);
         Core.Domain.Goods.GoodsInfo GetByGiftId(string id);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int id, int pageIndex, int pageSize);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int id, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsTypeGift(int goodsType, int pageIndex, int pageSize);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetByGoodsType(int goodsType, int pageIndex, int pageSize);
         IPagedList<Core.Domain.Goods.GoodsInfo> GetByName(string values, int pageIndex, int pageSize);
         void DeleteById(Guid id);
         Core.Domain.Goods.GoodsInfo GetById(Guid id);
-        IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int ps, int sk, string giftname, string cardid, DateTime? start, DateTime? end);
+        IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int pageIndex, int pageSize, string giftname, string cardid, DateTime? start, DateTime? end);
         void BatchInert(List<Core.Domain.Goods.GoodsInfo> entities);
         List<string> GetaAllGoodsID();
     }

@@ -66,8 +66,7 @@ namespace BrisaTec.Services.Goods
 
             }
             query = query.OrderByDescending(c => c.CreateTime);
-            var supplierInfos = new PagedList<SupplierInfo>(query, pageIndex, pageSize);
-            return supplierInfos;
+            return new PagedList<SupplierInfo>(query, pageIndex, pageSize);
         }
 
         public void InsertSupplierInfo(SupplierInfo supplierInfo)
@@ -125,7 +124,7 @@ namespace BrisaTec.Services.Goods
         /// <summary>
         /// 供应商管理
         /// </summary>
-        public IPagedList<SupplierInfoList> GetAllSuppers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null)
+        public IPagedList<SupplierInfoList> GetAllSuppliers(int pageIndex, int pageSize, bool orderdesc, string orderName = null, decimal? PurTotalMoney = null, DateTime? start = null, DateTime? end = null, string BatchCode = null, int? sel = null)
         {
             var goodsBatchStock = _goodsBatchStockRepository.Table;
             var goodsBill = _goodsBillsRepository.Table;
@@ -219,8 +218,7 @@ namespace BrisaTec.Services.Goods
                 }
             }
 
-            var supplierInfos = new PagedList<SupplierInfoList>(query, pageIndex, pageSize);
-            return supplierInfos;
+            return new PagedList<SupplierInfoList>(query, pageIndex, pageSize);
         }
     }
 }
