@@ -54,10 +54,10 @@ namespace BrisaTec.Services.Setup
         #endregion
 
         #region 按类型范围查询活动
-        public IPagedList<Activity> GetAllActType(int strat, int end, int pageIndex = 0, int pageSize = int.MaxValue)
+        public IPagedList<Activity> GetAllActType(int start, int end, int pageIndex = 0, int pageSize = int.MaxValue)
         {
             var query = _activityRepository.Table;
-            query = query.Where(c => c.ActType >= strat);
+            query = query.Where(c => c.ActType >= start);
             query = query.Where(c => c.ActType < end);
             query = query.OrderByDescending(c => c.Id);
             var roles = new PagedList<Activity>(query, pageIndex, pageSize);

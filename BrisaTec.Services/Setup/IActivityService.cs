@@ -17,7 +17,7 @@ namespace BrisaTec.Services.Setup
         /// <returns>Activitys</returns>
         IPagedList<Activity> GetAllActivitys(string name, int pageIndex, int pageSize);
 
-        IPagedList<Activity> GetAllActType(int name, int end, int pageIndex, int pageSize);
+        IPagedList<Activity> GetAllActType(int start, int end, int pageIndex, int pageSize);
     	
         /// <summary>
         /// Inserts an Activity

@@ -46,6 +46,6 @@ namespace BrisaTec.Services.Setup
         Remind GetById(Guid id);
 
 
-        IPagedList<Remind> RemindTypeID(int ps, int sk, int RemindType);
+        IPagedList<Remind> RemindTypeID(int pageIndex, int pageSize, int remindType);
     }
 }

@@ -54,15 +54,15 @@ namespace BrisaTec.Services.Setup
         #endregion
 
         #region 类型查询提醒
-        public IPagedList<Remind> RemindTypeID(int ps, int sk, int RemindType)
+        public IPagedList<Remind> RemindTypeID(int pageIndex, int pageSize, int remindType)
         {
 
             var query = _remindRepository.Table;
 
-            query = query.Where(c => c.RemindType == RemindType);
+            query = query.Where(c => c.RemindType == remindType);
 
             query = query.OrderByDescending(c => c.CarryTime);
-            var roles = new PagedList<Remind>(query, ps, sk);
+            var roles = new PagedList<Remind>(query, pageIndex, pageSize);
             return roles;
         }
         #endregion

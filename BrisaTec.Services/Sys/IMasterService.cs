@@ -7,7 +7,7 @@ namespace BrisaTec.Services.Sys
 {
     public interface IMasterService
     {
-        IPagedList<Master> GetAllMasters(int sk, int ps, string name = null);
+        IPagedList<Master> GetAllMasters(int pageIndex, int pageSize, string name = null);
         bool CheckSuperMaster();
         void InsertMaster(Master master);
 

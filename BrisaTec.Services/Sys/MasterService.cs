@@ -22,7 +22,7 @@ namespace BrisaTec.Services.Sys
             _eventPublisher = eventPublisher;
         }
 
-        public IPagedList<Master> GetAllMasters(int sk, int ps,string name)
+        public IPagedList<Master> GetAllMasters(int pageIndex, int pageSize,string name)
         {
             var query = _masterRepository.Table;
             if (!string.IsNullOrWhiteSpace(name))
@@ -30,7 +30,7 @@ namespace BrisaTec.Services.Sys
                 query = query.Where(c => c.RoleName.Contains(name));
             }
             query = query.OrderByDescending(c => c.CreateTime);
-            return new PagedList<Master>(query, sk, ps);
+            return new PagedList<Master>(query, pageIndex, pageSize);
         }
 
         public void InsertMaster(Master master)
