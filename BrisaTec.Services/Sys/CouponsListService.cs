@@ -68,32 +68,32 @@ namespace BrisaTec.Services.Sys
         /// </summary>
         /// <param name="cNo">cNo</param>
         /// <returns></returns>
-        public List<CouponsList> GetBycNoCouponsLists(string cNo, long date, string[] ids, int Sum)
+        public List<CouponsList> GetBycNoCouponsLists(string cNo, long date, string[] mobiles, int count)
         {
-            // The i-th row taken goes to ids[i], so ids needs at least as many entries as rows
-            // returned, or the loop throws IndexOutOfRangeException. For example, with Sum 5 and
-            // only 3 unsent rows, 3 rows come back and only ids[0] to ids[2] are used.
+            // The i-th row taken goes to mobiles[i], so mobiles needs at least as many entries as rows
+            // returned, or the loop throws IndexOutOfRangeException. For example, with count 5 and
+            // only 3 unsent rows, 3 rows come back and only mobiles[0] to mobiles[2] are used.
             var query = _couponsListRepository.Table;
             query = query.Where(c => c.cNo.Equals(cNo));
             query = query.Where(c => c.cSendState == false);
 
             query = query.OrderByDescending(c => c.Id);//降序
 
-            // Limiting before ToList keeps the row count at most Sum; a Sum of 0 returns an empty
+            // Limiting before ToList keeps the row count at most count; a count of 0 returns an empty
             // list and changes nothing.
-            query = query.Take(Sum);//在查询的时候分号
-            var ss = query.ToList();
+            query = query.Take(count);//在查询的时候分号
+            var coupons = query.ToList();
 
-            for (int i = 0; i < ss.Count(); i++)
+            for (int i = 0; i < coupons.Count(); i++)
             {
-                ss[i].cUser = ids[i];
+                coupons[i].cUser = mobiles[i];
                 // Setting cSendState makes the row fail the unsent filter on later calls, so
                 // successive calls hand out different coupons.
-                ss[i].cSendState = true;
-                ss[i].cSendTime = date;
-                _couponsListRepository.Update(ss[i]);
+                coupons[i].cSendState = true;
+                coupons[i].cSendTime = date;
+                _couponsListRepository.Update(coupons[i]);
             }
-            return ss;
+            return coupons;
         }
 
         /// <summary>
@@ -117,20 +117,19 @@ namespace BrisaTec.Services.Sys
             using (var rng = RandomNumberGenerator.Create())
             for (int i = 0; i < cPreNum; i++)
             {
-                var cc = new CouponsList();
-                cc.cNo = cNo;
-                cc.cSendState = false;
-                cc.cUseState = false;
-                cc.cUser = "";
-                cc.cSendTime = 0;
-                cc.cUseTime = 0;
-                cc.cOrderNo = "";
-                cc.shopid = 0;
-                cc.compid = 0;
-                cc.Id = Guid.NewGuid();
-                var dddd = GenerateCouponCode(rng, 18);
-                cc.cCode = dddd;
-                _couponsListRepository.Insert(cc);
+                var coupon = new CouponsList();
+                coupon.cNo = cNo;
+                coupon.cSendState = false;
+                coupon.cUseState = false;
+                coupon.cUser = "";
+                coupon.cSendTime = 0;
+                coupon.cUseTime = 0;
+                coupon.cOrderNo = "";
+                coupon.shopid = 0;
+                coupon.compid = 0;
+                coupon.Id = Guid.NewGuid();
+                coupon.cCode = GenerateCouponCode(rng, 18);
+                _couponsListRepository.Insert(coupon);
             }
         }
 
@@ -189,12 +188,12 @@ namespace BrisaTec.Services.Sys
         /// <summary>
         /// 根据code/cNo 获取
         /// </summary>
-        public CouponsList GetBycNo(string Mobile, string cNo)
+        public CouponsList GetBycNo(string Mobile, string code)
         {
             var query = _couponsListRepository.Table;
-            // The cNo argument is compared with cCode, not with the batch column cNo. The row must
+            // The code is compared with cCode, not with the batch column cNo. The row must
             // also be issued to exactly Mobile and still be unused; otherwise null comes back.
-            query = query.Where(c => c.cCode.Equals(cNo) && c.cUser == Mobile && c.cSendState == true && c.cUseState == false);
+            query = query.Where(c => c.cCode.Equals(code) && c.cUser == Mobile && c.cSendState == true && c.cUseState == false);
             return query.FirstOrDefault();
         }
 

@@ -19,7 +19,7 @@ namespace BrisaTec.Services.Sys
         /// <returns>CouponsLists</returns>
         IPagedList<CouponsList> GetAllCouponsLists(string name, int pageIndex, int pageSize);
 
-        List<CouponsList> GetBycNoCouponsLists(string cNo, long date, string[] ids, int Sum);
+        List<CouponsList> GetBycNoCouponsLists(string cNo, long date, string[] mobiles, int count);
     	
         /// <summary>
         /// Inserts an CouponsList
@@ -48,7 +48,7 @@ namespace BrisaTec.Services.Sys
         /// <returns>CouponsList</returns>
         CouponsList GetById(Guid id);
 
-        CouponsList GetBycNo(string Mobile, string cNo);
+        CouponsList GetBycNo(string Mobile, string code);
 
         CouponsList GetByDate(string Mobile, long Date);
     }
