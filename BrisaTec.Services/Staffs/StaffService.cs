@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Staffs
 
         public void DeleteById(Guid id)
         {
-            var consume = _staffRepository.GetById(id);
-            _staffRepository.Delete(consume);
+            var staff = _staffRepository.GetById(id);
+            _staffRepository.Delete(staff);
         }
 
         public Staff GetById(Guid id)

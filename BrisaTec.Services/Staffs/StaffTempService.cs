@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Staffs
 
         public void DeleteById(Guid id)
         {
-            var consume = _staffTempRepository.GetById(id);
-            _staffTempRepository.Delete(consume);
+            var staffTemp = _staffTempRepository.GetById(id);
+            _staffTempRepository.Delete(staffTemp);
         }
 
         public StaffTemp GetById(Guid id)

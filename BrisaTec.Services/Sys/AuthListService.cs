@@ -63,8 +63,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _authListRepository.GetById(id);
-            _authListRepository.Delete(consume);
+            var authList = _authListRepository.GetById(id);
+            _authListRepository.Delete(authList);
         }
 
         public AuthList GetById(Guid id)

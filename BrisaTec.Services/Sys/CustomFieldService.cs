@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _customFieldRepository.GetById(id);
-            _customFieldRepository.Delete(consume);
+            var customField = _customFieldRepository.GetById(id);
+            _customFieldRepository.Delete(customField);
         }
 
         public CustomField GetById(Guid id)

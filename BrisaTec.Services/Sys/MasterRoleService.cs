@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _masterRoleRepository.GetById(id);
-            _masterRoleRepository.Delete(consume);
+            var masterRole = _masterRoleRepository.GetById(id);
+            _masterRoleRepository.Delete(masterRole);
         }
 
         public MasterRole GetById(Guid id)

@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _masterRepository.GetById(id);
-            _masterRepository.Delete(consume);
+            var master = _masterRepository.GetById(id);
+            _masterRepository.Delete(master);
         }
 
         public Master GetById(Guid id)

@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _modelRepository.GetById(id);
-            _modelRepository.Delete(consume);
+            var model = _modelRepository.GetById(id);
+            _modelRepository.Delete(model);
         }
 
         public Model GetById(Guid id)

@@ -63,8 +63,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _pvRepository.GetById(id);
-            _pvRepository.Delete(consume);
+            var pv = _pvRepository.GetById(id);
+            _pvRepository.Delete(pv);
         }
 
         public Pv GetById(Guid id)
