@@ -123,8 +123,7 @@ namespace BrisaTec.Services.Logging
 
         public ActivityLog GetById(Guid id)
         {
-            var obj = _activityLogRepository.GetById(id);
-            return obj;
+            return _activityLogRepository.GetById(id);
         }
 
         #endregion

@@ -123,8 +123,7 @@ namespace BrisaTec.Services.Logging
 
         public ActivityLogType GetById(Guid id)
         {
-            var obj = _activityLogTypeRepository.GetById(id);
-            return obj;
+            return _activityLogTypeRepository.GetById(id);
         }
         #endregion
     }

@@ -122,8 +122,7 @@ namespace BrisaTec.Services.Logging
 
         public Log GetById(Guid id)
         {
-            var obj = _logRepository.GetById(id);
-            return obj;
+            return _logRepository.GetById(id);
         }
 
         /// <summary>
@@ -149,8 +148,7 @@ namespace BrisaTec.Services.Logging
             // Sorting before paging puts the newest matching entries on the first page.
             query = query.OrderByDescending(c => c.CreatedOnUtc);
 
-            var log = new PagedList<Log>(query, pageIndex, pageSize);
-            return log;
+            return new PagedList<Log>(query, pageIndex, pageSize);
         }
 
         public bool IsEnabled(LogLevel level)

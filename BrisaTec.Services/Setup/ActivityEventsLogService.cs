@@ -125,8 +125,7 @@ namespace BrisaTec.Services.Setup
 
         public ActivityEventsLog GetById(Guid id)
         {
-            var obj = _activityEventsLogRepository.GetById(id);
-            return obj;
+            return _activityEventsLogRepository.GetById(id);
         }
         #endregion
     }

@@ -48,8 +48,7 @@ namespace BrisaTec.Services.Setup
 
 
             query = query.OrderByDescending(c => c.Id);
-            var roles = new PagedList<Activity>(query, pageIndex, pageSize);
-            return roles;
+            return new PagedList<Activity>(query, pageIndex, pageSize);
         }
         #endregion
 
@@ -60,8 +59,7 @@ namespace BrisaTec.Services.Setup
             query = query.Where(c => c.ActType >= start);
             query = query.Where(c => c.ActType < end);
             query = query.OrderByDescending(c => c.Id);
-            var roles = new PagedList<Activity>(query, pageIndex, pageSize);
-            return roles;
+            return new PagedList<Activity>(query, pageIndex, pageSize);
         } 
         #endregion
 

@@ -48,8 +48,7 @@ namespace BrisaTec.Services.Setup
 
 
             query = query.OrderByDescending(c => c.CarryTime);
-            var roles = new PagedList<Remind>(query, pageIndex, pageSize);
-            return roles;
+            return new PagedList<Remind>(query, pageIndex, pageSize);
         }
         #endregion
 
@@ -62,8 +61,7 @@ namespace BrisaTec.Services.Setup
             query = query.Where(c => c.RemindType == remindType);
 
             query = query.OrderByDescending(c => c.CarryTime);
-            var roles = new PagedList<Remind>(query, pageIndex, pageSize);
-            return roles;
+            return new PagedList<Remind>(query, pageIndex, pageSize);
         }
         #endregion
 

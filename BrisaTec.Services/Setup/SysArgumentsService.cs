@@ -43,8 +43,7 @@ namespace BrisaTec.Services.Setup
             var query = _sysArgumentsRepository.Table;
             
             query = query.OrderByDescending(c => c.Id);
-            var roles = new PagedList<SysArguments>(query, pageIndex, pageSize);
-            return roles;
+            return new PagedList<SysArguments>(query, pageIndex, pageSize);
         }
         #endregion
 

@@ -80,14 +80,12 @@ namespace BrisaTec.Services.Sys
         }
         public Master GetByAccount(string account)
         {
-            var data = _masterRepository.FindAll(p => p.MasterAccount.Equals(account, StringComparison.Ordinal)).FirstOrDefault();
-            return data;
+            return _masterRepository.FindAll(p => p.MasterAccount.Equals(account, StringComparison.Ordinal)).FirstOrDefault();
         }
 
         public bool CheckSuperMaster()
         {
-            var data = _masterRepository.Table.Any(p => p.RoleId == 0);
-            return data;
+            return _masterRepository.Table.Any(p => p.RoleId == 0);
         }
 
     }
