@@ -74,8 +74,8 @@ namespace BrisaTec.Services.Logging
         /// <param name="shortMessage">The log short message</param>
         /// <param name="fullMessage">The log full message</param>
         /// <param name="logLevel">The log level</param>
-        /// <param name="master">The master identifier</param>
+        /// <param name="masterId">The master identifier</param>
         /// <returns>A log item item</returns>
-        Log InsertLog(Guid master, LogLevel logLevel, string shortMessage, string fullMessage = "");
+        Log InsertLog(Guid masterId, LogLevel logLevel, string shortMessage, string fullMessage = "");
     }
 }

@@ -190,7 +190,7 @@ namespace BrisaTec.Services.Logging
             return log;
         }
 
-        public Log InsertLog(Guid master, LogLevel logLevel, string shortMessage, string fullMessage = "")
+        public Log InsertLog(Guid masterId, LogLevel logLevel, string shortMessage, string fullMessage = "")
         {
             var log = new Log
             {
@@ -198,7 +198,7 @@ namespace BrisaTec.Services.Logging
                 LogLevel = logLevel,
                 ShortMessage = shortMessage,
                 FullMessage = fullMessage,
-                MasterId = master,
+                MasterId = masterId,
                 CreatedOnUtc = DateTime.UtcNow
             };
             InsertLog(log);
