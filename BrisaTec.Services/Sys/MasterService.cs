@@ -22,7 +22,7 @@ namespace BrisaTec.Services.Sys
             _eventPublisher = eventPublisher;
         }
 
-        public IPagedList<Master> GetAllMasters(int sk, int ps,string name)
+        public IPagedList<Master> GetAllMasters(int pageIndex, int pageSize,string name)
         {
             var query = _masterRepository.Table;
             if (!string.IsNullOrWhiteSpace(name))
@@ -30,7 +30,7 @@ namespace BrisaTec.Services.Sys
                 query = query.Where(c => c.RoleName.Contains(name));
             }
             query = query.OrderByDescending(c => c.CreateTime);
-            return new PagedList<Master>(query, sk, ps);
+            return new PagedList<Master>(query, pageIndex, pageSize);
         }
 
         public void InsertMaster(Master master)
@@ -70,8 +70,8 @@ namespace BrisaTec.Services.Sys
 
         public void DeleteById(Guid id)
         {
-            var consume = _masterRepository.GetById(id);
-            _masterRepository.Delete(consume);
+            var master = _masterRepository.GetById(id);
+            _masterRepository.Delete(master);
         }
 
         public Master GetById(Guid id)
@@ -80,14 +80,12 @@ namespace BrisaTec.Services.Sys
         }
         public Master GetByAccount(string account)
         {
-            var data = _masterRepository.FindAll(p => p.MasterAccount.Equals(account, StringComparison.Ordinal)).FirstOrDefault();
-            return data;
+            return _masterRepository.FindAll(p => p.MasterAccount.Equals(account, StringComparison.Ordinal)).FirstOrDefault();
         }
 
         public bool CheckSuperMaster()
         {
-            var data = _masterRepository.Table.Any(p => p.RoleId == 0);
-            return data;
+            return _masterRepository.Table.Any(p => p.RoleId == 0);
         }
 
     }
