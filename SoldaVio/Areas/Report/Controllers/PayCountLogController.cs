@@ -42,17 +42,17 @@ namespace SoldaVio.Areas.Report.Controllers
     public class PayCountLogController : BaseHqController
     {
         public readonly IOrderLogService _olService;
-        public readonly IPayCountLogService _sermeer;
-        public readonly IPayCountListService _sprmeer;
+        public readonly IPayCountLogService _payCountLogService;
+        public readonly IPayCountListService _payCountListService;
         private readonly IMemCardService _msService;
         private readonly IGoodsInfoService _mService;
 
-        public PayCountLogController(IOrderLogService olService, IPayCountLogService sermeer, IPayCountListService sprmeer,
+        public PayCountLogController(IOrderLogService olService, IPayCountLogService payCountLogService, IPayCountListService payCountListService,
             IMemCardService msService, IGoodsInfoService mService)
         {
             this._olService = olService;
-            this._sermeer = sermeer;
-            this._sprmeer = sprmeer;
+            this._payCountLogService = payCountLogService;
+            this._payCountListService = payCountListService;
             this._msService = msService;
             this._mService = mService;
         }
@@ -68,7 +68,7 @@ namespace SoldaVio.Areas.Report.Controllers
             for (int i = 0; i < ids.Length; i++)
             {
                 var goods = _mService.GetById(ids[i]);
-                var pay = _sprmeer.GetByBillCode(goods.Id, mem.Id);
+                var pay = _payCountListService.GetByBillCode(goods.Id, mem.Id);
                 if (pay == null)
                 {
                     pay = new PayCountList();
@@ -84,13 +84,13 @@ namespace SoldaVio.Areas.Report.Controllers
                     pay.CompId = 0;
                     pay.SurplusCount += counts[i];
                     pay.Id = Guid.NewGuid();
-                    _sprmeer.InsertPayCountList(pay);
+                    _payCountListService.InsertPayCountList(pay);
                 }
                 else
                 {
                     pay.PayCount += counts[i];
                     pay.SurplusCount += counts[i];
-                    _sprmeer.UpdatePayCountList(pay);
+                    _payCountListService.UpdatePayCountList(pay);
                 }
                 total += counts[i];
             }
@@ -106,7 +106,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 Remark = PassDateChange,
                 MasterName = master.MasterName
             };
-            _sermeer.InsertPayCountLog(log);
+            _payCountLogService.InsertPayCountLog(log);
             return Json(1);
         }
 
@@ -114,20 +114,20 @@ namespace SoldaVio.Areas.Report.Controllers
         [HttpPost]
         public JsonResult DeleteCustomer(Guid id)
         {
-            this._sprmeer.DeleteById(id);
+            this._payCountListService.DeleteById(id);
             return Json(1, JsonRequestBehavior.AllowGet);
         }
 
         //获取充次日志
         public ActionResult Index(int skip, int top)
         {
-            var data = this._sermeer.GetAllPayCountLogs(null, skip, top);
+            var data = this._payCountLogService.GetAllPayCountLogs(null, skip, top);
             return Json(new { total = data.TotalCount, rows = data }, JsonRequestBehavior.AllowGet);
         }
         //根据ID查询充次细节
         public ActionResult IndexCardId(int ps, int sk, string id)
         {
-            var list = this._sprmeer.GetCardPayCountLogs(id, sk, ps);
+            var list = this._payCountListService.GetCardPayCountLogs(id, sk, ps);
             return Json(new { total = list.TotalCount, rows = list }, JsonRequestBehavior.AllowGet);
         }
         [HttpPost]
@@ -148,7 +148,7 @@ namespace SoldaVio.Areas.Report.Controllers
         //导出充次
         public FileResult Output()
         {
-            var list = this._sermeer.GetAllPayCountLogs(null, 0, 100);
+            var list = this._payCountLogService.GetAllPayCountLogs(null, 0, 100);
             string dir = Server.MapPath("~/uploads");
             string file = SaveFile(dir, list, new[]
             {
