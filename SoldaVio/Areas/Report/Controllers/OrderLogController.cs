@@ -687,21 +687,21 @@ namespace SoldaVio.Areas.Report.Controllers
                 ProCodes = ProCodes + counts[g];
             }
             //选择会员优惠预算
-            var CardId = _msService.GetById(memCard.Id);
+            var member = _msService.GetById(memCard.Id);
             //选择会员等级
-            MemLevel ml = _llService.GetById(CardId.Level);
-            if (IsResting != 0 && CardId.CardId != "0000")
+            MemLevel ml = _llService.GetById(member.Level);
+            if (IsResting != 0 && member.CardId != "0000")
             {
                 if (MemberLevelId != null)
 
                 {
-                    CardId.Level = (Guid)MemberLevelId;
+                    member.Level = (Guid)MemberLevelId;
                     //消费等级变化发送短信
                     if (sysArguments.IsSmsMemRelegation == 1 && sysArguments.IsSystemSms == 1)
                     {
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        var ml1 = _llService.GetById(CardId.Level);
-                        dic.Add(CardId.Mobile, CardId.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
+                        var ml1 = _llService.GetById(member.Level);
+                        dic.Add(member.Mobile, member.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
                         SmsUtil.SendSms(out result, SmsType.Event, dic);
                     }
                 }
@@ -709,24 +709,24 @@ namespace SoldaVio.Areas.Report.Controllers
                 if (ZheMoney <= Cash + PayUnion)
                 {
                     //money不变
-                    CardId.Money = CardId.Money;
+                    member.Money = member.Money;
                 }
                 else
                 {
                     //优惠后金额
-                    CardId.Money -= (decimal)(ZheMoney - Cash - PayUnion);
+                    member.Money -= (decimal)(ZheMoney - Cash - PayUnion);
                 }
 
-                if (CardId.CardId != "0000")//如果卡号是0000则不增加
+                if (member.CardId != "0000")//如果卡号是0000则不增加
                 {
                     if (SumPoint != 0)
                     {
-                        PointBd(3, CardId, (decimal)SumPoint, master);
+                        PointBd(3, member, (decimal)SumPoint, master);
                     }
-                    CardId.Point += (decimal)SumPoint;
-                    CardId.TotalBuy += (decimal)SumMoney;
+                    member.Point += (decimal)SumPoint;
+                    member.TotalBuy += (decimal)SumMoney;
                 }
-                _msService.UpdateCustomer(CardId);
+                _msService.UpdateCustomer(member);
             }
             //添加订单详细表和总消费表
             OrderLog ol = new OrderLog
@@ -788,7 +788,7 @@ namespace SoldaVio.Areas.Report.Controllers
             {
 
                 //获取优惠券数据
-                CouponsList listItem = _clService.GetBycNo(CardId.Mobile, cNo);
+                CouponsList listItem = _clService.GetBycNo(member.Mobile, cNo);
                 Coupons itemCou = listItem != null ? _csService.GetBycNo(listItem.cNo) : null;
 
                 //修改优惠券状态
@@ -979,12 +979,12 @@ namespace SoldaVio.Areas.Report.Controllers
             if (IsResting != 0)
             {
                 //是否存在推荐人
-                if (CardId.ExtTree != null)
+                if (member.ExtTree != null)
                 {
 
 
                     //推荐人
-                    MemCard extTree = _msService.GetById(Guid.Parse(CardId.ExtTree));
+                    MemCard extTree = _msService.GetById(Guid.Parse(member.ExtTree));
                     if (sysArguments.RecommendBuy == 1)//推荐消费
                     {
                         switch (sysArguments.RecommendConditions)//消费条件
@@ -1027,11 +1027,11 @@ namespace SoldaVio.Areas.Report.Controllers
                         Dictionary<string, string> dic = new Dictionary<string, string>();
                         if (hhe != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + hhe);
+                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + hhe);
                         }
                         if (hhc != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + hhc);
+                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + hhc);
                         }
                         SmsUtil.SendSms(out result, SmsType.Event, dic);
                     }
@@ -1045,16 +1045,16 @@ namespace SoldaVio.Areas.Report.Controllers
                     extTree.Point += hhc;
                     ol.RecommendPoint = hhc;
                     ol.RecommendMoeny = hhe;
-                    ol.RecommendId = Guid.Parse(CardId.ExtTree);
+                    ol.RecommendId = Guid.Parse(member.ExtTree);
                     if (hhe != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送金额",
-                            "推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + hhe);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + hhe);
                     }
                     if (hhc != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送积分",
-                            "推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + hhc);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + hhc);
                     }
                     _msService.UpdateCustomer(extTree);
                 }
@@ -1064,7 +1064,7 @@ namespace SoldaVio.Areas.Report.Controllers
             {
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add(CardId.Mobile, CardId.CardName + "消费成功！本次消费了" + SumMoney + "元。");
+                dic.Add(member.Mobile, member.CardName + "消费成功！本次消费了" + SumMoney + "元。");
                 SmsUtil.SendSms(out result, SmsType.Event, dic);
             }
             ol.RecommendMoeny = hhe;
@@ -1072,7 +1072,7 @@ namespace SoldaVio.Areas.Report.Controllers
             ol.Id = Guid.NewGuid();
             _olService.InsertOrderLog(ol);
 
-            return Json(new { memberCard = CardId, result = result, BillCode = ol.BillCode }, JsonRequestBehavior.DenyGet);
+            return Json(new { memberCard = member, result = result, BillCode = ol.BillCode }, JsonRequestBehavior.DenyGet);
         }
 
 
@@ -1109,17 +1109,17 @@ namespace SoldaVio.Areas.Report.Controllers
             var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             //选择会员优惠预算
-            var CardId = _msService.GetById(mpl.MemId);
+            var member = _msService.GetById(mpl.MemId);
             string result = "";
-            if (MemberLevelId != null && CardId.CardId != "0000")//如果卡号是0000,则不允许改
+            if (MemberLevelId != null && member.CardId != "0000")//如果卡号是0000,则不允许改
             {
-                CardId.Level = (Guid)MemberLevelId;
+                member.Level = (Guid)MemberLevelId;
                 //消费等级变化发送短信
                 if (sysArguments.IsSmsMemRelegation == 1 && sysArguments.IsSystemSms == 1)
                 {
                     Dictionary<string, string> dic = new Dictionary<string, string>();
-                    var ml1 = _llService.GetById(CardId.Level);
-                    dic.Add(CardId.Mobile, CardId.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
+                    var ml1 = _llService.GetById(member.Level);
+                    dic.Add(member.Mobile, member.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
                     SmsUtil.SendSms(out result, SmsType.Event, dic);
                 }
             }
@@ -1133,9 +1133,9 @@ namespace SoldaVio.Areas.Report.Controllers
             pl.MemId = mpl.MemId;
             pl.CardId = mpl.CardId;
             pl.CardName = mpl.CardName;
-            pl.StartPoint = CardId.Point;
+            pl.StartPoint = member.Point;
             pl.ChangePoint = mpl.ChangePoint;
-            pl.EndPoint = CardId.Point - mpl.ChangePoint;
+            pl.EndPoint = member.Point - mpl.ChangePoint;
             pl.PointType = 10;
             pl.ChangeInfo = mpl.ChangeInfo;
             pl.CompId = Guid.NewGuid();
@@ -1154,9 +1154,9 @@ namespace SoldaVio.Areas.Report.Controllers
             myloh.MemId = mpl.MemId;
             myloh.CardId = mpl.CardId;
             myloh.CardName = mpl.CardName;
-            myloh.StartMoney = CardId.Money;
+            myloh.StartMoney = member.Money;
             myloh.ChangeMoney = mpl.ChangeMoney;
-            myloh.EndMoney = CardId.Money + mpl.ChangeMoney;
+            myloh.EndMoney = member.Money + mpl.ChangeMoney;
             myloh.PointType = 5;
             myloh.ChangeInfo = mpl.ChangeInfo;
             myloh.CreateTime = System.DateTime.Now;
@@ -1169,10 +1169,10 @@ namespace SoldaVio.Areas.Report.Controllers
 
 
 
-            CardId.Money += mpl.ChangeMoney;
-            CardId.Point -= mpl.ChangePoint;
+            member.Money += mpl.ChangeMoney;
+            member.Point -= mpl.ChangePoint;
 
-            _msService.UpdateMemCard(CardId);
+            _msService.UpdateMemCard(member);
 
             mpl.MasterName = master.MasterName;
             mpl.MasterId = master.Id;
@@ -1181,7 +1181,7 @@ namespace SoldaVio.Areas.Report.Controllers
             //插入日志
             _logger.InsertLog(MasterId, LogLevel.Information, "会员积分兑换余额成功", "本次兑换了" + mpl.ChangeMoney + "金额，扣除积分：" + mpl.ChangePoint);
 
-            return Json(new { memberCard = CardId, result = result, BillCode = pl.BillCode }, JsonRequestBehavior.DenyGet);
+            return Json(new { memberCard = member, result = result, BillCode = pl.BillCode }, JsonRequestBehavior.DenyGet);
 
         }
 
