@@ -223,8 +223,8 @@ namespace SoldaVio.Areas.Report.Controllers
             if (member.ExtTree != null)
             {
 
-                decimal hhe = 0;
-                decimal hhc = 0;
+                decimal recommendMoney = 0;
+                decimal recommendPoint = 0;
                 //推荐人
                 MemCard extTree = _msService.GetById(Guid.Parse(member.ExtTree));
                 if (sysArguments.RecommendBuy == 1)//推荐消费
@@ -238,10 +238,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                 {
                                     //送积分
                                     case 0:
-                                        hhc += sysArguments.Istuijiansongjifen;
+                                        recommendPoint += sysArguments.Istuijiansongjifen;
                                         break;
                                     case 1://送金额
-                                        hhe += sysArguments.Istuijiansongjifen;
+                                        recommendMoney += sysArguments.Istuijiansongjifen;
                                         break;
                                 }
                             }
@@ -251,10 +251,10 @@ namespace SoldaVio.Areas.Report.Controllers
                             {
                                 //送积分
                                 case 0:
-                                    hhc += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
+                                    recommendPoint += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
                                     break;
                                 case 1://送金额
-                                    hhe += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
+                                    recommendMoney += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
                                     break;
                             }
                             break;
@@ -265,35 +265,35 @@ namespace SoldaVio.Areas.Report.Controllers
                 if (sysArguments.IsSmsMemConsumeRef == 1 && sysArguments.IsSystemSms == 1)
                 {
                     Dictionary<string, string> dic1 = new Dictionary<string, string>();
-                    if (hhe != 0)
+                    if (recommendMoney != 0)
                     {
-                        dic1.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + hhe);
+                        dic1.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + recommendMoney);
                     }
-                    if (hhc != 0)
+                    if (recommendPoint != 0)
                     {
-                        dic1.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + hhc);
+                        dic1.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + recommendPoint);
                     }
                     SmsUtil.SendSms(out result, SmsType.Event, dic1);
                 }
-                extTree.Money += hhe;
-                if (hhc != 0)
+                extTree.Money += recommendMoney;
+                if (recommendPoint != 0)
                 {
-                    PointBd(9, extTree, hhc, master);
+                    PointBd(9, extTree, recommendPoint, master);
                 }
-                extTree.Point += hhc;
+                extTree.Point += recommendPoint;
 
-                ol.RecommendPoint = hhc;
-                ol.RecommendMoeny = hhe;
+                ol.RecommendPoint = recommendPoint;
+                ol.RecommendMoeny = recommendMoney;
                 ol.RecommendId = Guid.Parse(member.ExtTree);
-                if (hhe != 0)
+                if (recommendMoney != 0)
                 {
                     _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送金额",
-                        "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + hhe);
+                        "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + recommendMoney);
                 }
-                if (hhc != 0)
+                if (recommendPoint != 0)
                 {
                     _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送积分",
-                       "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + hhc);
+                       "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + recommendPoint);
                 }
                 _msService.UpdateCustomer(extTree);
             }
@@ -974,8 +974,8 @@ namespace SoldaVio.Areas.Report.Controllers
 
             }
 
-            decimal hhe = 0;
-            decimal hhc = 0;
+            decimal recommendMoney = 0;
+            decimal recommendPoint = 0;
             if (IsResting != 0)
             {
                 //是否存在推荐人
@@ -996,10 +996,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                     {
                                         //送积分
                                         case 0:
-                                            hhc += sysArguments.Istuijiansongjifen;
+                                            recommendPoint += sysArguments.Istuijiansongjifen;
                                             break;
                                         case 1://送金额
-                                            hhe += sysArguments.Istuijiansongjifen;
+                                            recommendMoney += sysArguments.Istuijiansongjifen;
                                             break;
                                     }
                                 }
@@ -1009,10 +1009,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                 {
                                     //送积分
                                     case 0:
-                                        hhc += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
+                                        recommendPoint += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
                                         break;
                                     case 1://送金额
-                                        hhe += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
+                                        recommendMoney += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
                                         break;
                                 }
                                 break;
@@ -1025,36 +1025,36 @@ namespace SoldaVio.Areas.Report.Controllers
                     if (sysArguments.IsSmsMemConsumeRef == 1 && sysArguments.IsSystemSms == 1)
                     {
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        if (hhe != 0)
+                        if (recommendMoney != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + hhe);
+                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + recommendMoney);
                         }
-                        if (hhc != 0)
+                        if (recommendPoint != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + hhc);
+                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + recommendPoint);
                         }
                         SmsUtil.SendSms(out result, SmsType.Event, dic);
                     }
 
 
-                    extTree.Money += hhe;
-                    if (hhc != 0)
+                    extTree.Money += recommendMoney;
+                    if (recommendPoint != 0)
                     {
-                        PointBd(9, extTree, hhc, master);
+                        PointBd(9, extTree, recommendPoint, master);
                     }
-                    extTree.Point += hhc;
-                    ol.RecommendPoint = hhc;
-                    ol.RecommendMoeny = hhe;
+                    extTree.Point += recommendPoint;
+                    ol.RecommendPoint = recommendPoint;
+                    ol.RecommendMoeny = recommendMoney;
                     ol.RecommendId = Guid.Parse(member.ExtTree);
-                    if (hhe != 0)
+                    if (recommendMoney != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送金额",
-                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + hhe);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + recommendMoney);
                     }
-                    if (hhc != 0)
+                    if (recommendPoint != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送积分",
-                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + hhc);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + recommendPoint);
                     }
                     _msService.UpdateCustomer(extTree);
                 }
@@ -1067,8 +1067,8 @@ namespace SoldaVio.Areas.Report.Controllers
                 dic.Add(member.Mobile, member.CardName + "消费成功！本次消费了" + SumMoney + "元。");
                 SmsUtil.SendSms(out result, SmsType.Event, dic);
             }
-            ol.RecommendMoeny = hhe;
-            ol.RecommendPoint = hhc;
+            ol.RecommendMoeny = recommendMoney;
+            ol.RecommendPoint = recommendPoint;
             ol.Id = Guid.NewGuid();
             _olService.InsertOrderLog(ol);
 
