@@ -512,8 +512,8 @@ namespace SoldaVio.Areas.Report.Controllers
         {
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             var member = _msService.GetById(MemId);
-            decimal pint = 0;
-            decimal Mon = 0;
+            decimal returnPoint = 0;
+            decimal returnMoney = 0;
             string code = "";
             for (int i = 0; i < ids.Length; i++)
             {
@@ -529,21 +529,21 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
                 member.TotalBuy -= orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
                 member.Money += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
-                Mon += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
+                returnMoney += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
                 //退货修改订单详细表
                 orderlDetail.RefundableQty -= counts[i];
                 orderlDetail.TotalMoney -= orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
-                var pointSy = _gsService.GetById(orderlDetail.GoodsId);
-                orderlDetail.Profit -= (counts[i] * pointSy.XPrice * orderlDetail.LevelJg);
+                var goods = _gsService.GetById(orderlDetail.GoodsId);
+                orderlDetail.Profit -= (counts[i] * goods.XPrice * orderlDetail.LevelJg);
                 _odService.UpdateOrderDetail(orderlDetail);
                 //商品的数量
-                if (pointSy.GoodsType == 1)
+                if (goods.GoodsType == 1)
                 {
-                    pointSy.Count = pointSy.Count + counts[i];
-                    _gsService.UpdateGoodsInfo(pointSy);
+                    goods.Count = goods.Count + counts[i];
+                    _gsService.UpdateGoodsInfo(goods);
                 }
                 //退次后增加次数
-                if (pointSy.GoodsType == 2)
+                if (goods.GoodsType == 2)
                 {
                     PayCountList pay = _ptService.GetByBillCode(goodId[i], MemId);
                     pay.PayCount -= counts[i];
@@ -581,37 +581,37 @@ namespace SoldaVio.Areas.Report.Controllers
                 //返回赠送金额
                 member.Money -= orderL.ActivityMoney;
                 //返回赠送积分
-                pint += orderL.ActivityPoint;
+                returnPoint += orderL.ActivityPoint;
 
 
 
                 //退货消费推荐人赠送的金额和积分
                 if (orderL.RecommendId != Guid.Empty)
                 {
-                    var ress = _msService.GetById(orderL.RecommendId);
-                    ress.Money -= orderL.RecommendMoeny;
+                    var recommender = _msService.GetById(orderL.RecommendId);
+                    recommender.Money -= orderL.RecommendMoeny;
                     if (orderL.RecommendPoint != 0)
                     {
-                        PointBd(6, ress, orderL.RecommendPoint, master);
+                        PointBd(6, recommender, orderL.RecommendPoint, master);
                     }
-                    ress.Point -= orderL.RecommendPoint;
-                    _msService.UpdateMemCard(ress);
+                    recommender.Point -= orderL.RecommendPoint;
+                    _msService.UpdateMemCard(recommender);
                 }
 
             }
 
-            pint += decimal.Parse(SumPoint.ToString());
-            if (pint != 0)
+            returnPoint += decimal.Parse(SumPoint.ToString());
+            if (returnPoint != 0)
             {
-                PointBd(6, member, pint, master);
+                PointBd(6, member, returnPoint, master);
             }
-            member.Point -= pint;
+            member.Point -= returnPoint;
             //订单变动
             orderL.RevokeState = 1;
             _olService.UpdateOrderLog(orderL);
             _msService.UpdateMemCard(member);
             //会员退货成功
-            _logger.InsertLog(MasterId, LogLevel.Information, "会员退货成功", "消费金额：" + Mon + "，扣除积分：" + pint);
+            _logger.InsertLog(MasterId, LogLevel.Information, "会员退货成功", "消费金额：" + returnMoney + "，扣除积分：" + returnPoint);
             return Json(1, JsonRequestBehavior.DenyGet);
         }
 
