@@ -681,10 +681,10 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
             }
             //统计数量
-            int ProCodes = 0;
+            int totalNum = 0;
             for (int g = 0; g < counts.Length; g++)
             {
-                ProCodes = ProCodes + counts[g];
+                totalNum = totalNum + counts[g];
             }
             //选择会员优惠预算
             var member = _msService.GetById(memCard.Id);
@@ -740,7 +740,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 CardName = memCard.CardName,
 
                 GoodsNum = GoodsType.Length,
-                TotalNum = ProCodes,
+                TotalNum = totalNum,
 
                 TotalMoney = (decimal)SumMoney,
                 ActivityMoney = ActivityMoney,
@@ -809,12 +809,12 @@ namespace SoldaVio.Areas.Report.Controllers
             if (IsResting != 0)
             {
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员消费成功",
-                    "本次消费了" + ProCodes + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ", 刷卡：" + PayUnion + ", 折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
+                    "本次消费了" + totalNum + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ", 刷卡：" + PayUnion + ", 折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
             }
             else
             {
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员挂单成功",
-                    "本次消费了" + ProCodes + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ",刷卡：" + PayUnion + ",  折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
+                    "本次消费了" + totalNum + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ",刷卡：" + PayUnion + ",  折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
 
             }
 
