@@ -231,11 +231,11 @@ namespace SoldaVio.Areas.Report.Controllers
         public string OutputJinhuo()
         {
             //接收请求
-            string reseCodess = Request.Form.GetValues(0)[0];
-            JsonObjs obGuadan = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonObjs>(reseCodess);
-            var creDate = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<List<ZuHes>>(obGuadan.jsdts);
+            string body = Request.Form.GetValues(0)[0];
+            JsonObjs jsonObj = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonObjs>(body);
+            var list = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<List<ZuHes>>(jsonObj.jsdts);
             string dir = Server.MapPath("~/uploads");
-            string file = SaveFileJinhuo(dir, creDate, new[]
+            string file = SaveFileJinhuo(dir, list, new[]
             {
                 "商品编号",
                 "供货商名称",
