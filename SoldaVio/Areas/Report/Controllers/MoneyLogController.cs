@@ -190,7 +190,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     rowtemp.CreateCell(0).SetCellValue(list[j].CardName);
                     rowtemp.CreateCell(1).SetCellValue(list[j].OrderCode);
                     rowtemp.CreateCell(2).SetCellValue(list[j].GoodsName);
-                    rowtemp.CreateCell(3).SetCellValue((double)list[j].Count);
+                    rowtemp.CreateCell(3).SetCellValue(list[j].Count);
                     rowtemp.CreateCell(4).SetCellValue(list[j].Money.ToString());
                     rowtemp.CreateCell(5).SetCellValue(list[j].Point.ToString());
                     rowtemp.CreateCell(6).SetCellValue(list[j].CreateTime.ToString());
@@ -212,7 +212,7 @@ namespace SoldaVio.Areas.Report.Controllers
                         rowtemp.CreateCell(0).SetCellValue(list[n].CardName);
                         rowtemp.CreateCell(1).SetCellValue(list[n].OrderCode);
                         rowtemp.CreateCell(2).SetCellValue(list[n].GoodsName);
-                        rowtemp.CreateCell(3).SetCellValue((double)list[n].Count);
+                        rowtemp.CreateCell(3).SetCellValue(list[n].Count);
                         rowtemp.CreateCell(4).SetCellValue(list[n].Money.ToString());
                         rowtemp.CreateCell(5).SetCellValue(list[n].Point.ToString());
                         rowtemp.CreateCell(6).SetCellValue(list[n].CreateTime.ToString());

@@ -140,7 +140,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 myloho.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
                 myloho.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
                 myloho.EndMoney = member.Money;
-                myloho.PointType = (byte)2;
+                myloho.PointType = 2;
                 myloho.ChangeInfo = "";
                 myloho.CreateTime = System.DateTime.Now;
                 myloho.CompId = Guid.NewGuid();
@@ -400,7 +400,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -470,7 +470,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -958,7 +958,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
                 if (GoodsType[i] == 4)
                 {
-                    od.GoodsType = ((byte)4);
+                    od.GoodsType = 4;
                     if (IsResting != 0)
                     {
                         PayCountList payC = _ptService.GetByBillCode(ids[i], memCard.Id);
@@ -1338,7 +1338,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1419,7 +1419,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1470,7 +1470,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     var row = sheet.CreateRow(i);
                     row.CreateCell(0).SetCellValue(list[i].CardId);
                     row.CreateCell(1).SetCellValue(list[i].CardName);
-                    row.CreateCell(2).SetCellValue((double)list[i].Number);
+                    row.CreateCell(2).SetCellValue(list[i].Number);
                     row.CreateCell(3).SetCellValue(list[i].GoodsName);
                     row.CreateCell(4).SetCellValue(list[i].TotalMoney.ToString());
                     row.CreateCell(5).SetCellValue(list[i].DiscountPrice.ToString());
@@ -1494,14 +1494,14 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
                         var row = sheet.CreateRow(i);
                         row.CreateCell(0).SetCellValue(list[m].CardId);
                         row.CreateCell(1).SetCellValue(list[m].CardName);
-                        row.CreateCell(2).SetCellValue((double)list[m].Number);
+                        row.CreateCell(2).SetCellValue(list[m].Number);
                         row.CreateCell(3).SetCellValue(list[m].GoodsName);
                         row.CreateCell(4).SetCellValue(list[m].TotalMoney.ToString());
                         row.CreateCell(5).SetCellValue(list[m].DiscountPrice.ToString());
@@ -1641,8 +1641,8 @@ namespace SoldaVio.Areas.Report.Controllers
                     row.CreateCell(2).SetCellValue(list[i].GoodsName);
                     row.CreateCell(3).SetCellValue(list[i].PurchasePrice.ToString());
                     row.CreateCell(4).SetCellValue(list[i].DiscountPrice.ToString());
-                    row.CreateCell(5).SetCellValue((double)list[i].PriceUnit);
-                    row.CreateCell(6).SetCellValue((double)list[i].PriceNum);
+                    row.CreateCell(5).SetCellValue(list[i].PriceUnit);
+                    row.CreateCell(6).SetCellValue(list[i].PriceNum);
                     row.CreateCell(7).SetCellValue(list[i].CreateTime.ToString());
                     row.CreateCell(8).SetCellValue(list[i].StartTime.ToString());
                     row.CreateCell(9).SetCellValue(list[i].EndTime.ToString());
@@ -1662,7 +1662,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1672,8 +1672,8 @@ namespace SoldaVio.Areas.Report.Controllers
                         row.CreateCell(2).SetCellValue(list[m].GoodsName);
                         row.CreateCell(3).SetCellValue(list[m].PurchasePrice.ToString());
                         row.CreateCell(4).SetCellValue(list[m].DiscountPrice.ToString());
-                        row.CreateCell(5).SetCellValue((double)list[m].PriceUnit);
-                        row.CreateCell(6).SetCellValue((double)list[m].PriceNum);
+                        row.CreateCell(5).SetCellValue(list[m].PriceUnit);
+                        row.CreateCell(6).SetCellValue(list[m].PriceNum);
                         row.CreateCell(7).SetCellValue(list[m].CreateTime.ToString());
                         row.CreateCell(8).SetCellValue(list[m].StartTime.ToString());
                         row.CreateCell(9).SetCellValue(list[m].EndTime.ToString());
@@ -1744,7 +1744,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1822,7 +1822,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1916,7 +1916,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1986,7 +1986,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
