@@ -46,13 +46,12 @@ namespace SoldaVio.Areas.Report.Controllers
         public string MoneyOutput(List<MoneyPx> point)
         {
             string dir = Server.MapPath("~/uploads");
-            string file = SaveMoneyFile(dir, point, new[]
+            return SaveMoneyFile(dir, point, new[]
             {
                 "会员卡号",
                 "会员姓名",
                 "充值总金额"
             });
-            return file;
         }
         private string SaveMoneyFile(string dir, List<MoneyPx> list, string[] columns = null)
         {
@@ -99,7 +98,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public string Output(System.Collections.Generic.List<MoneyLog> point)
         {
             string dir = Server.MapPath("~/uploads");
-            string file = SaveFile(dir, point, new[]
+            return SaveFile(dir, point, new[]
             {
                 "单据号",
                 "会员卡号",
@@ -109,7 +108,6 @@ namespace SoldaVio.Areas.Report.Controllers
                 "充值时间",
                 "操作员"
             });
-            return file;
         }
         private string SaveFile(string dir, List<MoneyLog> list, string[] columns = null)
         {
@@ -163,7 +161,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public string OutputTuihuo(List<GoodsReturn> point)
         {
             string dir = Server.MapPath("~/uploads");
-            string file = SaveFiles(dir, point, new[]
+            return SaveFiles(dir, point, new[]
             {
                 "会员姓名",
                 "退货单号",
@@ -174,7 +172,6 @@ namespace SoldaVio.Areas.Report.Controllers
                 "退货时间",
                 "备注"
             });
-            return file;
         }
         private string SaveFiles(string dir, List<GoodsReturn> list, string[] columns = null)
         {
@@ -235,7 +232,7 @@ namespace SoldaVio.Areas.Report.Controllers
             JsonObjs jsonObj = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonObjs>(body);
             var list = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<List<ZuHes>>(jsonObj.jsdts);
             string dir = Server.MapPath("~/uploads");
-            string file = SaveFileJinhuo(dir, list, new[]
+            return SaveFileJinhuo(dir, list, new[]
             {
                 "商品编号",
                 "供货商名称",
@@ -246,7 +243,6 @@ namespace SoldaVio.Areas.Report.Controllers
                 "备注",
                 "操作时间"
             });
-            return file;
         }
         private string SaveFileJinhuo(string dir, List<ZuHes> list, string[] columns = null)
         {

@@ -38,7 +38,7 @@ namespace SoldaVio.Areas.Report.Controllers
         {
             string dir = Server.MapPath("~/uploads");
             var list = _mService.GetAllConditions(start, end, CardId, PayMoney, 0, int.MaxValue, sel);
-            string file = SaveFile(dir, list, new string[]
+            return SaveFile(dir, list, new string[]
             {
                 "会员卡号",
                 "名称",
@@ -47,7 +47,6 @@ namespace SoldaVio.Areas.Report.Controllers
                 "充次时间",
                 "操作员"
             });
-            return file;
         }
         private string SaveFile(string dir, IPagedList<PayLog> list, string[] columns = null)
         {

@@ -34,7 +34,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public string Output(System.Collections.Generic.List<PointLog> point)
         {
             string dir = Server.MapPath("~/uploads");
-            string file = SaveFile(dir, point, new[]
+            return SaveFile(dir, point, new[]
             {
                 "会员卡号",
                 "会员名称",
@@ -43,7 +43,6 @@ namespace SoldaVio.Areas.Report.Controllers
                 "变更时间",
                 "操作员"
             });
-            return file;
         }
         private string SaveFile(string dir, List<PointLog> list, string[] columns = null)
         {
