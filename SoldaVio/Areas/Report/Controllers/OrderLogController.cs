@@ -132,23 +132,23 @@ namespace SoldaVio.Areas.Report.Controllers
                 member.Money -= (decimal)(DiscountMoney - Cash - PayUnion);
                 ol.PayMoney = (decimal)(DiscountMoney - Cash - PayUnion);
                 #region 消费记录多做一条账目消费记录
-                MoneyLog myloho = new MoneyLog();
-                myloho.BillCode = ol.BillCode;
-                myloho.MemId = member.Id;
-                myloho.CardId = member.CardId;
-                myloho.CardName = member.CardName;
-                myloho.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
-                myloho.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
-                myloho.EndMoney = member.Money;
-                myloho.PointType = 2;
-                myloho.ChangeInfo = "";
-                myloho.CreateTime = System.DateTime.Now;
-                myloho.CompId = Guid.NewGuid();
-                myloho.ShopId = Guid.NewGuid();
-                myloho.MasterName = master.MasterName;
-                myloho.MasterId = master.Id;
-                myloho.Id = Guid.NewGuid();
-                _myService.InsertMoneyLog(myloho);
+                MoneyLog moneyLog = new MoneyLog();
+                moneyLog.BillCode = ol.BillCode;
+                moneyLog.MemId = member.Id;
+                moneyLog.CardId = member.CardId;
+                moneyLog.CardName = member.CardName;
+                moneyLog.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
+                moneyLog.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
+                moneyLog.EndMoney = member.Money;
+                moneyLog.PointType = 2;
+                moneyLog.ChangeInfo = "";
+                moneyLog.CreateTime = System.DateTime.Now;
+                moneyLog.CompId = Guid.NewGuid();
+                moneyLog.ShopId = Guid.NewGuid();
+                moneyLog.MasterName = master.MasterName;
+                moneyLog.MasterId = master.Id;
+                moneyLog.Id = Guid.NewGuid();
+                _myService.InsertMoneyLog(moneyLog);
                 #endregion
             }
             else
@@ -1149,23 +1149,23 @@ namespace SoldaVio.Areas.Report.Controllers
 
 
             //保存钱数到综合账目表
-            MoneyLog myloh = new MoneyLog();
-            myloh.BillCode = pl.BillCode;
-            myloh.MemId = mpl.MemId;
-            myloh.CardId = mpl.CardId;
-            myloh.CardName = mpl.CardName;
-            myloh.StartMoney = member.Money;
-            myloh.ChangeMoney = mpl.ChangeMoney;
-            myloh.EndMoney = member.Money + mpl.ChangeMoney;
-            myloh.PointType = 5;
-            myloh.ChangeInfo = mpl.ChangeInfo;
-            myloh.CreateTime = System.DateTime.Now;
-            myloh.CompId = Guid.NewGuid();
-            myloh.ShopId = Guid.NewGuid();
-            myloh.MasterName = master.MasterName;
-            myloh.MasterId = master.Id;
-            myloh.Id = Guid.NewGuid();
-            _myService.InsertMoneyLog(myloh);
+            MoneyLog moneyLog = new MoneyLog();
+            moneyLog.BillCode = pl.BillCode;
+            moneyLog.MemId = mpl.MemId;
+            moneyLog.CardId = mpl.CardId;
+            moneyLog.CardName = mpl.CardName;
+            moneyLog.StartMoney = member.Money;
+            moneyLog.ChangeMoney = mpl.ChangeMoney;
+            moneyLog.EndMoney = member.Money + mpl.ChangeMoney;
+            moneyLog.PointType = 5;
+            moneyLog.ChangeInfo = mpl.ChangeInfo;
+            moneyLog.CreateTime = System.DateTime.Now;
+            moneyLog.CompId = Guid.NewGuid();
+            moneyLog.ShopId = Guid.NewGuid();
+            moneyLog.MasterName = master.MasterName;
+            moneyLog.MasterId = master.Id;
+            moneyLog.Id = Guid.NewGuid();
+            _myService.InsertMoneyLog(moneyLog);
 
 
 
