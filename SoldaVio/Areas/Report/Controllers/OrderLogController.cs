@@ -132,23 +132,23 @@ namespace SoldaVio.Areas.Report.Controllers
                 member.Money -= (decimal)(DiscountMoney - Cash - PayUnion);
                 ol.PayMoney = (decimal)(DiscountMoney - Cash - PayUnion);
                 #region 消费记录多做一条账目消费记录
-                MoneyLog myloho = new MoneyLog();
-                myloho.BillCode = ol.BillCode;
-                myloho.MemId = member.Id;
-                myloho.CardId = member.CardId;
-                myloho.CardName = member.CardName;
-                myloho.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
-                myloho.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
-                myloho.EndMoney = member.Money;
-                myloho.PointType = (byte)2;
-                myloho.ChangeInfo = "";
-                myloho.CreateTime = System.DateTime.Now;
-                myloho.CompId = Guid.NewGuid();
-                myloho.ShopId = Guid.NewGuid();
-                myloho.MasterName = master.MasterName;
-                myloho.MasterId = master.Id;
-                myloho.Id = Guid.NewGuid();
-                _myService.InsertMoneyLog(myloho);
+                MoneyLog moneyLog = new MoneyLog();
+                moneyLog.BillCode = ol.BillCode;
+                moneyLog.MemId = member.Id;
+                moneyLog.CardId = member.CardId;
+                moneyLog.CardName = member.CardName;
+                moneyLog.StartMoney = member.Money + (decimal)(DiscountMoney - Cash - PayUnion);
+                moneyLog.ChangeMoney = (decimal)(DiscountMoney - Cash - PayUnion);
+                moneyLog.EndMoney = member.Money;
+                moneyLog.PointType = 2;
+                moneyLog.ChangeInfo = "";
+                moneyLog.CreateTime = System.DateTime.Now;
+                moneyLog.CompId = Guid.NewGuid();
+                moneyLog.ShopId = Guid.NewGuid();
+                moneyLog.MasterName = master.MasterName;
+                moneyLog.MasterId = master.Id;
+                moneyLog.Id = Guid.NewGuid();
+                _myService.InsertMoneyLog(moneyLog);
                 #endregion
             }
             else
@@ -223,8 +223,8 @@ namespace SoldaVio.Areas.Report.Controllers
             if (member.ExtTree != null)
             {
 
-                decimal hhe = 0;
-                decimal hhc = 0;
+                decimal recommendMoney = 0;
+                decimal recommendPoint = 0;
                 //推荐人
                 MemCard extTree = _msService.GetById(Guid.Parse(member.ExtTree));
                 if (sysArguments.RecommendBuy == 1)//推荐消费
@@ -238,10 +238,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                 {
                                     //送积分
                                     case 0:
-                                        hhc += sysArguments.Istuijiansongjifen;
+                                        recommendPoint += sysArguments.Istuijiansongjifen;
                                         break;
                                     case 1://送金额
-                                        hhe += sysArguments.Istuijiansongjifen;
+                                        recommendMoney += sysArguments.Istuijiansongjifen;
                                         break;
                                 }
                             }
@@ -251,10 +251,10 @@ namespace SoldaVio.Areas.Report.Controllers
                             {
                                 //送积分
                                 case 0:
-                                    hhc += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
+                                    recommendPoint += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
                                     break;
                                 case 1://送金额
-                                    hhe += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
+                                    recommendMoney += (decimal)TotalMoney * sysArguments.Istuijiansongjifen;
                                     break;
                             }
                             break;
@@ -265,35 +265,35 @@ namespace SoldaVio.Areas.Report.Controllers
                 if (sysArguments.IsSmsMemConsumeRef == 1 && sysArguments.IsSystemSms == 1)
                 {
                     Dictionary<string, string> dic1 = new Dictionary<string, string>();
-                    if (hhe != 0)
+                    if (recommendMoney != 0)
                     {
-                        dic1.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + hhe);
+                        dic1.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + recommendMoney);
                     }
-                    if (hhc != 0)
+                    if (recommendPoint != 0)
                     {
-                        dic1.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + hhc);
+                        dic1.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + recommendPoint);
                     }
                     SmsUtil.SendSms(out result, SmsType.Event, dic1);
                 }
-                extTree.Money += hhe;
-                if (hhc != 0)
+                extTree.Money += recommendMoney;
+                if (recommendPoint != 0)
                 {
-                    PointBd(9, extTree, hhc, master);
+                    PointBd(9, extTree, recommendPoint, master);
                 }
-                extTree.Point += hhc;
+                extTree.Point += recommendPoint;
 
-                ol.RecommendPoint = hhc;
-                ol.RecommendMoeny = hhe;
+                ol.RecommendPoint = recommendPoint;
+                ol.RecommendMoeny = recommendMoney;
                 ol.RecommendId = Guid.Parse(member.ExtTree);
-                if (hhe != 0)
+                if (recommendMoney != 0)
                 {
                     _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送金额",
-                        "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + hhe);
+                        "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠金额：" + recommendMoney);
                 }
-                if (hhc != 0)
+                if (recommendPoint != 0)
                 {
                     _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送积分",
-                       "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + hhc);
+                       "推荐人" + member.CardName + "本次消费了" + TotalMoney + "元，您获赠积分：" + recommendPoint);
                 }
                 _msService.UpdateCustomer(extTree);
             }
@@ -400,7 +400,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -470,7 +470,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -512,8 +512,8 @@ namespace SoldaVio.Areas.Report.Controllers
         {
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             var member = _msService.GetById(MemId);
-            decimal pint = 0;
-            decimal Mon = 0;
+            decimal returnPoint = 0;
+            decimal returnMoney = 0;
             string code = "";
             for (int i = 0; i < ids.Length; i++)
             {
@@ -529,21 +529,21 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
                 member.TotalBuy -= orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
                 member.Money += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
-                Mon += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
+                returnMoney += orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
                 //退货修改订单详细表
                 orderlDetail.RefundableQty -= counts[i];
                 orderlDetail.TotalMoney -= orderlDetail.DiscountPrice * counts[i] * orderlDetail.LevelJg;
-                var pointSy = _gsService.GetById(orderlDetail.GoodsId);
-                orderlDetail.Profit -= (counts[i] * pointSy.XPrice * orderlDetail.LevelJg);
+                var goods = _gsService.GetById(orderlDetail.GoodsId);
+                orderlDetail.Profit -= (counts[i] * goods.XPrice * orderlDetail.LevelJg);
                 _odService.UpdateOrderDetail(orderlDetail);
                 //商品的数量
-                if (pointSy.GoodsType == 1)
+                if (goods.GoodsType == 1)
                 {
-                    pointSy.Count = pointSy.Count + counts[i];
-                    _gsService.UpdateGoodsInfo(pointSy);
+                    goods.Count = goods.Count + counts[i];
+                    _gsService.UpdateGoodsInfo(goods);
                 }
                 //退次后增加次数
-                if (pointSy.GoodsType == 2)
+                if (goods.GoodsType == 2)
                 {
                     PayCountList pay = _ptService.GetByBillCode(goodId[i], MemId);
                     pay.PayCount -= counts[i];
@@ -581,37 +581,37 @@ namespace SoldaVio.Areas.Report.Controllers
                 //返回赠送金额
                 member.Money -= orderL.ActivityMoney;
                 //返回赠送积分
-                pint += orderL.ActivityPoint;
+                returnPoint += orderL.ActivityPoint;
 
 
 
                 //退货消费推荐人赠送的金额和积分
                 if (orderL.RecommendId != Guid.Empty)
                 {
-                    var ress = _msService.GetById(orderL.RecommendId);
-                    ress.Money -= orderL.RecommendMoeny;
+                    var recommender = _msService.GetById(orderL.RecommendId);
+                    recommender.Money -= orderL.RecommendMoeny;
                     if (orderL.RecommendPoint != 0)
                     {
-                        PointBd(6, ress, orderL.RecommendPoint, master);
+                        PointBd(6, recommender, orderL.RecommendPoint, master);
                     }
-                    ress.Point -= orderL.RecommendPoint;
-                    _msService.UpdateMemCard(ress);
+                    recommender.Point -= orderL.RecommendPoint;
+                    _msService.UpdateMemCard(recommender);
                 }
 
             }
 
-            pint += decimal.Parse(SumPoint.ToString());
-            if (pint != 0)
+            returnPoint += decimal.Parse(SumPoint.ToString());
+            if (returnPoint != 0)
             {
-                PointBd(6, member, pint, master);
+                PointBd(6, member, returnPoint, master);
             }
-            member.Point -= pint;
+            member.Point -= returnPoint;
             //订单变动
             orderL.RevokeState = 1;
             _olService.UpdateOrderLog(orderL);
             _msService.UpdateMemCard(member);
             //会员退货成功
-            _logger.InsertLog(MasterId, LogLevel.Information, "会员退货成功", "消费金额：" + Mon + "，扣除积分：" + pint);
+            _logger.InsertLog(MasterId, LogLevel.Information, "会员退货成功", "消费金额：" + returnMoney + "，扣除积分：" + returnPoint);
             return Json(1, JsonRequestBehavior.DenyGet);
         }
 
@@ -681,27 +681,27 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
             }
             //统计数量
-            int ProCodes = 0;
+            int totalNum = 0;
             for (int g = 0; g < counts.Length; g++)
             {
-                ProCodes = ProCodes + counts[g];
+                totalNum = totalNum + counts[g];
             }
             //选择会员优惠预算
-            var CardId = _msService.GetById(memCard.Id);
+            var member = _msService.GetById(memCard.Id);
             //选择会员等级
-            MemLevel ml = _llService.GetById(CardId.Level);
-            if (IsResting != 0 && CardId.CardId != "0000")
+            MemLevel ml = _llService.GetById(member.Level);
+            if (IsResting != 0 && member.CardId != "0000")
             {
                 if (MemberLevelId != null)
 
                 {
-                    CardId.Level = (Guid)MemberLevelId;
+                    member.Level = (Guid)MemberLevelId;
                     //消费等级变化发送短信
                     if (sysArguments.IsSmsMemRelegation == 1 && sysArguments.IsSystemSms == 1)
                     {
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        var ml1 = _llService.GetById(CardId.Level);
-                        dic.Add(CardId.Mobile, CardId.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
+                        var ml1 = _llService.GetById(member.Level);
+                        dic.Add(member.Mobile, member.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
                         SmsUtil.SendSms(out result, SmsType.Event, dic);
                     }
                 }
@@ -709,24 +709,24 @@ namespace SoldaVio.Areas.Report.Controllers
                 if (ZheMoney <= Cash + PayUnion)
                 {
                     //money不变
-                    CardId.Money = CardId.Money;
+                    member.Money = member.Money;
                 }
                 else
                 {
                     //优惠后金额
-                    CardId.Money -= (decimal)(ZheMoney - Cash - PayUnion);
+                    member.Money -= (decimal)(ZheMoney - Cash - PayUnion);
                 }
 
-                if (CardId.CardId != "0000")//如果卡号是0000则不增加
+                if (member.CardId != "0000")//如果卡号是0000则不增加
                 {
                     if (SumPoint != 0)
                     {
-                        PointBd(3, CardId, (decimal)SumPoint, master);
+                        PointBd(3, member, (decimal)SumPoint, master);
                     }
-                    CardId.Point += (decimal)SumPoint;
-                    CardId.TotalBuy += (decimal)SumMoney;
+                    member.Point += (decimal)SumPoint;
+                    member.TotalBuy += (decimal)SumMoney;
                 }
-                _msService.UpdateCustomer(CardId);
+                _msService.UpdateCustomer(member);
             }
             //添加订单详细表和总消费表
             OrderLog ol = new OrderLog
@@ -740,7 +740,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 CardName = memCard.CardName,
 
                 GoodsNum = GoodsType.Length,
-                TotalNum = ProCodes,
+                TotalNum = totalNum,
 
                 TotalMoney = (decimal)SumMoney,
                 ActivityMoney = ActivityMoney,
@@ -788,7 +788,7 @@ namespace SoldaVio.Areas.Report.Controllers
             {
 
                 //获取优惠券数据
-                CouponsList listItem = _clService.GetBycNo(CardId.Mobile, cNo);
+                CouponsList listItem = _clService.GetBycNo(member.Mobile, cNo);
                 Coupons itemCou = listItem != null ? _csService.GetBycNo(listItem.cNo) : null;
 
                 //修改优惠券状态
@@ -809,12 +809,12 @@ namespace SoldaVio.Areas.Report.Controllers
             if (IsResting != 0)
             {
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员消费成功",
-                    "本次消费了" + ProCodes + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ", 刷卡：" + PayUnion + ", 折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
+                    "本次消费了" + totalNum + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ", 刷卡：" + PayUnion + ", 折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
             }
             else
             {
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员挂单成功",
-                    "本次消费了" + ProCodes + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ",刷卡：" + PayUnion + ",  折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
+                    "本次消费了" + totalNum + "件商品，消费原价：" + SumMoney + ", 现金：" + Cash + ",刷卡：" + PayUnion + ",  折后金额：" + ZheMoney + "，赠送积分：" + SumPoint);
 
             }
 
@@ -958,7 +958,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 }
                 if (GoodsType[i] == 4)
                 {
-                    od.GoodsType = ((byte)4);
+                    od.GoodsType = 4;
                     if (IsResting != 0)
                     {
                         PayCountList payC = _ptService.GetByBillCode(ids[i], memCard.Id);
@@ -974,17 +974,17 @@ namespace SoldaVio.Areas.Report.Controllers
 
             }
 
-            decimal hhe = 0;
-            decimal hhc = 0;
+            decimal recommendMoney = 0;
+            decimal recommendPoint = 0;
             if (IsResting != 0)
             {
                 //是否存在推荐人
-                if (CardId.ExtTree != null)
+                if (member.ExtTree != null)
                 {
 
 
                     //推荐人
-                    MemCard extTree = _msService.GetById(Guid.Parse(CardId.ExtTree));
+                    MemCard extTree = _msService.GetById(Guid.Parse(member.ExtTree));
                     if (sysArguments.RecommendBuy == 1)//推荐消费
                     {
                         switch (sysArguments.RecommendConditions)//消费条件
@@ -996,10 +996,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                     {
                                         //送积分
                                         case 0:
-                                            hhc += sysArguments.Istuijiansongjifen;
+                                            recommendPoint += sysArguments.Istuijiansongjifen;
                                             break;
                                         case 1://送金额
-                                            hhe += sysArguments.Istuijiansongjifen;
+                                            recommendMoney += sysArguments.Istuijiansongjifen;
                                             break;
                                     }
                                 }
@@ -1009,10 +1009,10 @@ namespace SoldaVio.Areas.Report.Controllers
                                 {
                                     //送积分
                                     case 0:
-                                        hhc += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
+                                        recommendPoint += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
                                         break;
                                     case 1://送金额
-                                        hhe += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
+                                        recommendMoney += (decimal)SumMoney * sysArguments.Istuijiansongjifen;
                                         break;
                                 }
                                 break;
@@ -1025,36 +1025,36 @@ namespace SoldaVio.Areas.Report.Controllers
                     if (sysArguments.IsSmsMemConsumeRef == 1 && sysArguments.IsSystemSms == 1)
                     {
                         Dictionary<string, string> dic = new Dictionary<string, string>();
-                        if (hhe != 0)
+                        if (recommendMoney != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + hhe);
+                            dic.Add(extTree.Mobile, "会员推荐赠送金额推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠金额：" + recommendMoney);
                         }
-                        if (hhc != 0)
+                        if (recommendPoint != 0)
                         {
-                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + hhc);
+                            dic.Add(extTree.Mobile, "会员推荐赠送积分推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您获赠积分：" + recommendPoint);
                         }
                         SmsUtil.SendSms(out result, SmsType.Event, dic);
                     }
 
 
-                    extTree.Money += hhe;
-                    if (hhc != 0)
+                    extTree.Money += recommendMoney;
+                    if (recommendPoint != 0)
                     {
-                        PointBd(9, extTree, hhc, master);
+                        PointBd(9, extTree, recommendPoint, master);
                     }
-                    extTree.Point += hhc;
-                    ol.RecommendPoint = hhc;
-                    ol.RecommendMoeny = hhe;
-                    ol.RecommendId = Guid.Parse(CardId.ExtTree);
-                    if (hhe != 0)
+                    extTree.Point += recommendPoint;
+                    ol.RecommendPoint = recommendPoint;
+                    ol.RecommendMoeny = recommendMoney;
+                    ol.RecommendId = Guid.Parse(member.ExtTree);
+                    if (recommendMoney != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送金额",
-                            "推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + hhe);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送金额：" + recommendMoney);
                     }
-                    if (hhc != 0)
+                    if (recommendPoint != 0)
                     {
                         _logger.InsertLog(MasterId, LogLevel.Information, "会员推荐赠送积分",
-                            "推荐人" + CardId.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + hhc);
+                            "推荐人" + member.CardName + "本次消费了" + SumMoney + "元，您赠送积分：" + recommendPoint);
                     }
                     _msService.UpdateCustomer(extTree);
                 }
@@ -1064,15 +1064,15 @@ namespace SoldaVio.Areas.Report.Controllers
             {
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                dic.Add(CardId.Mobile, CardId.CardName + "消费成功！本次消费了" + SumMoney + "元。");
+                dic.Add(member.Mobile, member.CardName + "消费成功！本次消费了" + SumMoney + "元。");
                 SmsUtil.SendSms(out result, SmsType.Event, dic);
             }
-            ol.RecommendMoeny = hhe;
-            ol.RecommendPoint = hhc;
+            ol.RecommendMoeny = recommendMoney;
+            ol.RecommendPoint = recommendPoint;
             ol.Id = Guid.NewGuid();
             _olService.InsertOrderLog(ol);
 
-            return Json(new { memberCard = CardId, result = result, BillCode = ol.BillCode }, JsonRequestBehavior.DenyGet);
+            return Json(new { memberCard = member, result = result, BillCode = ol.BillCode }, JsonRequestBehavior.DenyGet);
         }
 
 
@@ -1109,17 +1109,17 @@ namespace SoldaVio.Areas.Report.Controllers
             var sysArguments = _sysService.GetTopOne() ?? new SysArguments();
             Master master = _mrService.GetById(Guid.Parse(Request.Cookies["u"].Value));
             //选择会员优惠预算
-            var CardId = _msService.GetById(mpl.MemId);
+            var member = _msService.GetById(mpl.MemId);
             string result = "";
-            if (MemberLevelId != null && CardId.CardId != "0000")//如果卡号是0000,则不允许改
+            if (MemberLevelId != null && member.CardId != "0000")//如果卡号是0000,则不允许改
             {
-                CardId.Level = (Guid)MemberLevelId;
+                member.Level = (Guid)MemberLevelId;
                 //消费等级变化发送短信
                 if (sysArguments.IsSmsMemRelegation == 1 && sysArguments.IsSystemSms == 1)
                 {
                     Dictionary<string, string> dic = new Dictionary<string, string>();
-                    var ml1 = _llService.GetById(CardId.Level);
-                    dic.Add(CardId.Mobile, CardId.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
+                    var ml1 = _llService.GetById(member.Level);
+                    dic.Add(member.Mobile, member.CardName + "等级变动，您的新等级为" + ml1.LevelName + "。");
                     SmsUtil.SendSms(out result, SmsType.Event, dic);
                 }
             }
@@ -1133,9 +1133,9 @@ namespace SoldaVio.Areas.Report.Controllers
             pl.MemId = mpl.MemId;
             pl.CardId = mpl.CardId;
             pl.CardName = mpl.CardName;
-            pl.StartPoint = CardId.Point;
+            pl.StartPoint = member.Point;
             pl.ChangePoint = mpl.ChangePoint;
-            pl.EndPoint = CardId.Point - mpl.ChangePoint;
+            pl.EndPoint = member.Point - mpl.ChangePoint;
             pl.PointType = 10;
             pl.ChangeInfo = mpl.ChangeInfo;
             pl.CompId = Guid.NewGuid();
@@ -1149,30 +1149,30 @@ namespace SoldaVio.Areas.Report.Controllers
 
 
             //保存钱数到综合账目表
-            MoneyLog myloh = new MoneyLog();
-            myloh.BillCode = pl.BillCode;
-            myloh.MemId = mpl.MemId;
-            myloh.CardId = mpl.CardId;
-            myloh.CardName = mpl.CardName;
-            myloh.StartMoney = CardId.Money;
-            myloh.ChangeMoney = mpl.ChangeMoney;
-            myloh.EndMoney = CardId.Money + mpl.ChangeMoney;
-            myloh.PointType = 5;
-            myloh.ChangeInfo = mpl.ChangeInfo;
-            myloh.CreateTime = System.DateTime.Now;
-            myloh.CompId = Guid.NewGuid();
-            myloh.ShopId = Guid.NewGuid();
-            myloh.MasterName = master.MasterName;
-            myloh.MasterId = master.Id;
-            myloh.Id = Guid.NewGuid();
-            _myService.InsertMoneyLog(myloh);
+            MoneyLog moneyLog = new MoneyLog();
+            moneyLog.BillCode = pl.BillCode;
+            moneyLog.MemId = mpl.MemId;
+            moneyLog.CardId = mpl.CardId;
+            moneyLog.CardName = mpl.CardName;
+            moneyLog.StartMoney = member.Money;
+            moneyLog.ChangeMoney = mpl.ChangeMoney;
+            moneyLog.EndMoney = member.Money + mpl.ChangeMoney;
+            moneyLog.PointType = 5;
+            moneyLog.ChangeInfo = mpl.ChangeInfo;
+            moneyLog.CreateTime = System.DateTime.Now;
+            moneyLog.CompId = Guid.NewGuid();
+            moneyLog.ShopId = Guid.NewGuid();
+            moneyLog.MasterName = master.MasterName;
+            moneyLog.MasterId = master.Id;
+            moneyLog.Id = Guid.NewGuid();
+            _myService.InsertMoneyLog(moneyLog);
 
 
 
-            CardId.Money += mpl.ChangeMoney;
-            CardId.Point -= mpl.ChangePoint;
+            member.Money += mpl.ChangeMoney;
+            member.Point -= mpl.ChangePoint;
 
-            _msService.UpdateMemCard(CardId);
+            _msService.UpdateMemCard(member);
 
             mpl.MasterName = master.MasterName;
             mpl.MasterId = master.Id;
@@ -1181,7 +1181,7 @@ namespace SoldaVio.Areas.Report.Controllers
             //插入日志
             _logger.InsertLog(MasterId, LogLevel.Information, "会员积分兑换余额成功", "本次兑换了" + mpl.ChangeMoney + "金额，扣除积分：" + mpl.ChangePoint);
 
-            return Json(new { memberCard = CardId, result = result, BillCode = pl.BillCode }, JsonRequestBehavior.DenyGet);
+            return Json(new { memberCard = member, result = result, BillCode = pl.BillCode }, JsonRequestBehavior.DenyGet);
 
         }
 
@@ -1338,7 +1338,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1419,7 +1419,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1470,7 +1470,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     var row = sheet.CreateRow(i);
                     row.CreateCell(0).SetCellValue(list[i].CardId);
                     row.CreateCell(1).SetCellValue(list[i].CardName);
-                    row.CreateCell(2).SetCellValue((double)list[i].Number);
+                    row.CreateCell(2).SetCellValue(list[i].Number);
                     row.CreateCell(3).SetCellValue(list[i].GoodsName);
                     row.CreateCell(4).SetCellValue(list[i].TotalMoney.ToString());
                     row.CreateCell(5).SetCellValue(list[i].DiscountPrice.ToString());
@@ -1494,14 +1494,14 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
                         var row = sheet.CreateRow(i);
                         row.CreateCell(0).SetCellValue(list[m].CardId);
                         row.CreateCell(1).SetCellValue(list[m].CardName);
-                        row.CreateCell(2).SetCellValue((double)list[m].Number);
+                        row.CreateCell(2).SetCellValue(list[m].Number);
                         row.CreateCell(3).SetCellValue(list[m].GoodsName);
                         row.CreateCell(4).SetCellValue(list[m].TotalMoney.ToString());
                         row.CreateCell(5).SetCellValue(list[m].DiscountPrice.ToString());
@@ -1641,8 +1641,8 @@ namespace SoldaVio.Areas.Report.Controllers
                     row.CreateCell(2).SetCellValue(list[i].GoodsName);
                     row.CreateCell(3).SetCellValue(list[i].PurchasePrice.ToString());
                     row.CreateCell(4).SetCellValue(list[i].DiscountPrice.ToString());
-                    row.CreateCell(5).SetCellValue((double)list[i].PriceUnit);
-                    row.CreateCell(6).SetCellValue((double)list[i].PriceNum);
+                    row.CreateCell(5).SetCellValue(list[i].PriceUnit);
+                    row.CreateCell(6).SetCellValue(list[i].PriceNum);
                     row.CreateCell(7).SetCellValue(list[i].CreateTime.ToString());
                     row.CreateCell(8).SetCellValue(list[i].StartTime.ToString());
                     row.CreateCell(9).SetCellValue(list[i].EndTime.ToString());
@@ -1662,7 +1662,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1672,8 +1672,8 @@ namespace SoldaVio.Areas.Report.Controllers
                         row.CreateCell(2).SetCellValue(list[m].GoodsName);
                         row.CreateCell(3).SetCellValue(list[m].PurchasePrice.ToString());
                         row.CreateCell(4).SetCellValue(list[m].DiscountPrice.ToString());
-                        row.CreateCell(5).SetCellValue((double)list[m].PriceUnit);
-                        row.CreateCell(6).SetCellValue((double)list[m].PriceNum);
+                        row.CreateCell(5).SetCellValue(list[m].PriceUnit);
+                        row.CreateCell(6).SetCellValue(list[m].PriceNum);
                         row.CreateCell(7).SetCellValue(list[m].CreateTime.ToString());
                         row.CreateCell(8).SetCellValue(list[m].StartTime.ToString());
                         row.CreateCell(9).SetCellValue(list[m].EndTime.ToString());
@@ -1744,7 +1744,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1822,7 +1822,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1916,7 +1916,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
@@ -1986,7 +1986,7 @@ namespace SoldaVio.Areas.Report.Controllers
 
                 if (list != null)
                 {
-                    int n = (int)list.Count;
+                    int n = list.Count;
                     for (int i = 1; i < n + 1; i++)
                     {
                         int m = i - 1;
