@@ -32,11 +32,11 @@ namespace SoldaVio.Controllers
         private readonly IWeixinNoticeService _lwService;
         private readonly IMasterService _mrService;
         private readonly IWeixinMessageService _lmService;
-        private readonly IActivityService _maervice;
+        private readonly IActivityService _activityService;
         private readonly IGoodsInfoService _mgService;
         private readonly ILogger _logger;
         private readonly ISysArgumentsService _sysService;
-        public InterfaceController(ISysArgumentsService sysService, IGiftLogService mglService, IGiftListService mgtService, IMasterService mrService, IWeixinMessageService lmService, IWeixinNoticeService lwService, IActivityService maervice, IPayLogService lplService, IGoodsClassService lcService, IOrderLogService loService, IPointLogService mpService,IGoodsInfoService mgService, IMemLevelService llService, IMemCardService mService, ILogger logger
+        public InterfaceController(ISysArgumentsService sysService, IGiftLogService mglService, IGiftListService mgtService, IMasterService mrService, IWeixinMessageService lmService, IWeixinNoticeService lwService, IActivityService activityService, IPayLogService lplService, IGoodsClassService lcService, IOrderLogService loService, IPointLogService mpService,IGoodsInfoService mgService, IMemLevelService llService, IMemCardService mService, ILogger logger
             )
         {
             this._sysService = sysService;
@@ -46,7 +46,7 @@ namespace SoldaVio.Controllers
             this._mgtService = mgtService;
             this._mrService = mrService;
             this._lmService = lmService;
-            this._maervice = maervice;
+            this._activityService = activityService;
             this._lcService = lcService;
             this._lwService = lwService;
             this._loService = loService;
@@ -258,7 +258,7 @@ namespace SoldaVio.Controllers
                 bday = model.Birthday.Value.Day.ToString();
                  
             }
-            var o= new{
+            return new{
                 MemLevelPurl = lmodel.MemLevelPurl,
                 State = model.State,
                 PassDate = model.PassDate,
@@ -278,7 +278,6 @@ namespace SoldaVio.Controllers
                 LevelName = lmodel.LevelName,
                 Address=model.Address
             };
-            return o;
         }
 
         //修改资料
@@ -537,7 +536,7 @@ namespace SoldaVio.Controllers
          }
          public object Activitylist()
          {
-             return _maervice.GetAllActivitys(null, 0, 100);
+             return _activityService.GetAllActivitys(null, 0, 100);
          }
 
         protected Guid MasterId
@@ -572,24 +571,22 @@ namespace SoldaVio.Controllers
             log.Name = Request["MemName"];
             log.Mobile = Request["Mobile"];
             log.Address = Request["Address"];
-            GiftLog gl = log;
 
             GiftList lg = new GiftList();
             lg.Id = Guid.NewGuid();
-            lg.BillCode = gl.BillCode;
+            lg.BillCode = log.BillCode;
             lg.GiftCode = Request["GiftCode"];
             lg.GiftId = Guid.Parse(Request["GiftID"]);
             lg.GiftName = Request["GiftName"];
             lg.GiftPoint = decimal.Parse(Request["GiftPoint"]) * decimal.Parse(Request["ExcNum"]);
             lg.ExcNum = decimal.Parse(Request["ExcNum"]);
             lg.GiftType = byte.Parse(Request["GiftType"]);
-            GiftList gt = lg;
 
             _mService.UpdateMemCard(card);
             _mglService.InsertGiftLog(log);
-            _mgtService.InsertGiftList(gt);
+            _mgtService.InsertGiftList(lg);
 
-            _logger.InsertLog(MasterId, LogLevel.Information, "会员兑换礼品", "会员" + card.CardName + "兑换！" + gt.GiftName + "礼品，扣除" + card.Point + "积分。");
+            _logger.InsertLog(MasterId, LogLevel.Information, "会员兑换礼品", "会员" + card.CardName + "兑换！" + lg.GiftName + "礼品，扣除" + card.Point + "积分。");
             return 1;
         }
 
