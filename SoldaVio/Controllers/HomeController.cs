@@ -63,8 +63,8 @@ namespace SoldaVio.Controllers
                 return;
             }
 
-            var smm = user.RoleId == 1 ? user.AuthStr : System.IO.File.ReadAllText(Server.MapPath("~/App_Data/menus.js")).Replace("false", "true");
-            Response.Write(smm);
+            var menus = user.RoleId == 1 ? user.AuthStr : System.IO.File.ReadAllText(Server.MapPath("~/App_Data/menus.js")).Replace("false", "true");
+            Response.Write(menus);
         }
 
         public void Index()
@@ -124,11 +124,11 @@ namespace SoldaVio.Controllers
         [HttpPost]
         public JsonResult Login(UserLogin userLogin)
         {
-            var nnn = 1;
+            var code = 1;
             if (Session[ViewCommon.VerifyKey] == null)
             {
-                nnn = 3;
-                return Json(new { messgae = nnn });
+                code = 3;
+                return Json(new { messgae = code });
             }
             var m = Session[ViewCommon.VerifyKey];
             if (m != null)
@@ -136,28 +136,28 @@ namespace SoldaVio.Controllers
                 var mm = m.ToString();
                 if (string.CompareOrdinal(mm, userLogin.Vcode) != 0)
                 {
-                    nnn = 3;
-                    return Json(new { messgae = nnn });
+                    code = 3;
+                    return Json(new { messgae = code });
                 }
             }
             //验证码只用一次
             Session.Remove(ViewCommon.VerifyKey);
-            var Masters = _mService.GetByAccount(userLogin.UserName);
-            if (Masters == null)
+            var master = _mService.GetByAccount(userLogin.UserName);
+            if (master == null)
             {
 
                 return Json(new { messgae = 1 });
             }
 
-            if (string.CompareOrdinal(userLogin.Password, Masters.Password) != 0)
+            if (string.CompareOrdinal(userLogin.Password, master.Password) != 0)
             {
                 return Json(new { messgae = 2 });
             }
 
 
             _logger.InsertLog(LogLevel.Information, "登录成功",
-                userLogin.UserName + "登录成功", Masters);
-            Session[ViewCommon.UserKey] = Masters.Id.ToString();
+                userLogin.UserName + "登录成功", master);
+            Session[ViewCommon.UserKey] = master.Id.ToString();
 
 
 
@@ -166,9 +166,9 @@ namespace SoldaVio.Controllers
             return Json(new
             {
                 messgae = 100,
-                mastername = Masters.MasterName,
-                masterid = Masters.Id,
-                authstr = Masters.AuthStr,
+                mastername = master.MasterName,
+                masterid = master.Id,
+                authstr = master.AuthStr,
                 sysargs = _sysService.GetTopOne()
             });
         }
