@@ -74,9 +74,9 @@ namespace SoldaVio.Areas.Member.Controllers
         [HttpPost]
         public void BatchInert()
         {
-            var aa = Request.Form[0];
+            var json = Request.Form[0];
 
-            var members = JsonConvert.DeserializeObject<List<MemCard>>(aa);
+            var members = JsonConvert.DeserializeObject<List<MemCard>>(json);
             _mService.BatchInert(members);
         }
 

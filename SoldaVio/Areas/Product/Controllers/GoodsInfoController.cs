@@ -726,9 +726,9 @@ namespace SoldaVio.Areas.Product.Controllers
         [HttpPost]
         public string OutputPayCount()
         {
-            string baifangList = Request.Form.GetValues(0)[0];
+            string json = Request.Form.GetValues(0)[0];
 
-            JsonObj s = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonObj>(baifangList);
+            JsonObj s = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonObj>(json);
             //获取发出来的相关数据，包括日期、店编号等
             List<biao> gs = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<List<biao>>(s.jsdt);
             //获取发出来的异步数据的表格列表信息，然后反序列化为List具体有什么方法序列化看javascript的相关说明

@@ -97,10 +97,10 @@ namespace SoldaVio.Areas.Sys.Controllers
         public void Upload()
         {
           
-            string aa = System.AppDomain.CurrentDomain.BaseDirectory + "App_Data\\";
+            string appDataDir = System.AppDomain.CurrentDomain.BaseDirectory + "App_Data\\";
             string SourceFilename = "BrisaTec.Db.sdf";
             var name = DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".sdf";
-            System.IO.File.Copy(Path.Combine(aa, SourceFilename), Path.Combine(aa, name));
+            System.IO.File.Copy(Path.Combine(appDataDir, SourceFilename), Path.Combine(appDataDir, name));
 
             var t = "";
           

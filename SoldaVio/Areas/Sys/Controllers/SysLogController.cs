@@ -38,8 +38,8 @@ namespace SoldaVio.Areas.Sys.Controllers
             var jsonSerializerSettings = new JsonSerializerSettings();
             jsonSerializerSettings.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
 
-            string pCodes = JsonConvert.SerializeObject(new { Total = model.TotalCount, Rows = model }, Formatting.None, jsonSerializerSettings);
-            return Content(pCodes, "application/json");
+            string json = JsonConvert.SerializeObject(new { Total = model.TotalCount, Rows = model }, Formatting.None, jsonSerializerSettings);
+            return Content(json, "application/json");
         }
         #endregion
     }

@@ -16,9 +16,9 @@ namespace SoldaVio.Areas.Test.Controllers
             string path = Server.MapPath("~/uploads/memimg");
 
 
-            string fllPath = CreateBase64StrToImage(data, path);
+            string url = CreateBase64StrToImage(data, path);
 
-            return Json(fllPath, JsonRequestBehavior.DenyGet);
+            return Json(url, JsonRequestBehavior.DenyGet);
 
         }
 
