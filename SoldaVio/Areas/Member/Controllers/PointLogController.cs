@@ -23,10 +23,10 @@ namespace SoldaVio.Areas.Member.Controllers
         private readonly IMasterService _mrService;
         private readonly IMemLevelService _mlService;
         private readonly ISysArgumentsService _sysService;
-        public PointLogController(IMemLevelService mlService, IMasterService mrService, ILogger logger, IPointLogService _pService, IMemCardService mService, ISysArgumentsService sysService)
+        public PointLogController(IMemLevelService mlService, IMasterService mrService, ILogger logger, IPointLogService pService, IMemCardService mService, ISysArgumentsService sysService)
         {
             _sysService = sysService;
-            this._pService = _pService;
+            this._pService = pService;
             this._mrService = mrService;
             _mlService = mlService;
             _logger = logger;

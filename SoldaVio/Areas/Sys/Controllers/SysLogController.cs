@@ -15,11 +15,11 @@ namespace SoldaVio.Areas.Sys.Controllers
     {
         #region 属性注入
 
-        private readonly ILogger _mService;
+        private readonly ILogger _logger;
         private readonly IMasterService _msService;
-        public SysLogController(ILogger mService, IMasterService msService)
+        public SysLogController(ILogger logger, IMasterService msService)
         {
-            _mService = mService;
+            _logger = logger;
             _msService = msService;
 
         }
@@ -34,7 +34,7 @@ namespace SoldaVio.Areas.Sys.Controllers
         [HttpPost]
         public ActionResult PageList(int ps, int sk)
         {
-            var model = _mService.GetAllLogs(null, null, null, null, sk, ps);
+            var model = _logger.GetAllLogs(null, null, null, null, sk, ps);
             var jsonSerializerSettings = new JsonSerializerSettings();
             jsonSerializerSettings.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
 
