@@ -102,16 +102,16 @@ namespace SoldaVio.Areas.Sys.Controllers
             md.TimeType = remind.TimeType;
             switch (remind.RemindType)
             {
-                case 0:
+                case (int)RemindType.MemberRemind:
                     _logger.InsertLog(MasterId, LogLevel.Info, "修改会员提醒", remind.Title + "修改成功");
                     break;
-                case 1:
+                case (int)RemindType.ChanpinRemind:
                     _logger.InsertLog(MasterId, LogLevel.Info, "修改产品提醒", remind.Title + "修改成功");
                     break;
-                case 2:
+                case (int)RemindType.XiaoshouRemind:
                     _logger.InsertLog(MasterId, LogLevel.Info, "修改消费提醒", remind.Title + "修改成功");
                     break;
-                case 3:
+                case (int)RemindType.ShijianRemind:
                     _logger.InsertLog(MasterId, LogLevel.Info, "修改时间提醒", remind.Title + "修改成功");
                     break;
             }
