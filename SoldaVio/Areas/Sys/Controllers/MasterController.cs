@@ -50,14 +50,12 @@ namespace SoldaVio.Areas.Sys.Controllers
         /// <returns></returns>
         private static string ConvertDateStringToJsonDate(System.Text.RegularExpressions.Match m)
         {
-            var result = String.Empty;
             //以上海时间为主，和欧洲差8个时区
             var date = DateTime.Parse(m.Groups[0].Value);
             //协调世界时（UTC）
             date = date.ToUniversalTime();
             var span = date - DateTime.Parse("1970-01-01");
-            result = string.Format("\\/Date({0}+0800)\\/", span.TotalMilliseconds);
-            return result;
+            return string.Format("\\/Date({0}+0800)\\/", span.TotalMilliseconds);
         }
 
         #region 自定义

@@ -23,7 +23,7 @@ namespace Nop.Data.Tests
         /// <summary>
         /// Source connection string used by both raw SQL reads in SetUp.
         /// </summary>
-        private string str = "Data Source=D:\\SoldaVio2\\SoldaVio\\App_Data\\BrisaTec.Db111.sdf;Persist Security Info=False";
+        private string sourceConnectionString = "Data Source=D:\\SoldaVio2\\SoldaVio\\App_Data\\BrisaTec.Db111.sdf;Persist Security Info=False";
         protected BrisaTecObjectContext src;
         protected BrisaTecObjectContext to;
         public void SetUp()
@@ -44,7 +44,7 @@ namespace Nop.Data.Tests
             // both resolve to the first new level with that name.
             var orglevel = new Dictionary<int, string>();
             //插入等级
-            var dtlv = SqlCeHelper.ExecuteDataTable(str, CommandType.Text, "select * from MemLevel");
+            var dtlv = SqlCeHelper.ExecuteDataTable(sourceConnectionString, CommandType.Text, "select * from MemLevel");
             
             for (int i = 0; i < dtlv.Rows.Count; i++)
             {
@@ -61,7 +61,7 @@ namespace Nop.Data.Tests
             }
 
             //插入会员卡
-            var dt =SqlCeHelper.ExecuteDataTable(str, CommandType.Text, "select * from memcard");
+            var dt =SqlCeHelper.ExecuteDataTable(sourceConnectionString, CommandType.Text, "select * from memcard");
 
             
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -114,8 +114,7 @@ namespace Nop.Data.Tests
         {
             // Wraps a file path in a Compact connection string, e.g. path P gives "Data
             // Source=P;Persist Security Info=False".
-            var testconnectionString = "Data Source=" + dbpath + ";Persist Security Info=False";
-            return testconnectionString;
+            return "Data Source=" + dbpath + ";Persist Security Info=False";
         }
     }
 }
