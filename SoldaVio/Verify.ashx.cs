@@ -52,16 +52,16 @@ namespace SoldaVio
             int s = 0;
             // Length - 1 is 5, so each operand is a digit from 0 to 4 and the stored sum ranges
             // from 0 to 8.
-            string strLef = strData.Substring(NextIndex(strData.Length - 1), 1);
-            s += int.Parse(strLef);
-            g.DrawString(strLef, f, new SolidBrush(System.Drawing.Color.Blue), 0, r.Next(0, 8));
-            sb.Append(strLef);
+            string digit = strData.Substring(NextIndex(strData.Length - 1), 1);
+            s += int.Parse(digit);
+            g.DrawString(digit, f, new SolidBrush(System.Drawing.Color.Blue), 0, r.Next(0, 8));
+            sb.Append(digit);
             g.DrawString("+", f, new SolidBrush(System.Drawing.Color.Blue), 15, r.Next(0, 8));
             sb.Append("+");
-            strLef = strData.Substring(NextIndex(strData.Length - 1), 1);
-            s += int.Parse(strLef);
-            sb.Append(strLef);
-            g.DrawString(strLef, f, new SolidBrush(System.Drawing.Color.Blue), 30, r.Next(0, 8));
+            digit = strData.Substring(NextIndex(strData.Length - 1), 1);
+            s += int.Parse(digit);
+            sb.Append(digit);
+            g.DrawString(digit, f, new SolidBrush(System.Drawing.Color.Blue), 30, r.Next(0, 8));
             g.DrawString("=?", f, new SolidBrush(System.Drawing.Color.Blue), 45, r.Next(0, 8));
             sb.Append("=?");
             Pen p = new Pen(new SolidBrush(System.Drawing.Color.Blue), 2);

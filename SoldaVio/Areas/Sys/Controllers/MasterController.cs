@@ -259,10 +259,10 @@ namespace SoldaVio.Areas.Sys.Controllers
             {
                 for (var i = 0; i < list.Count; i++, i++)
                 {
-                    var rowIndex = _sheet.CreateRow(i);
-                    rowIndex.CreateCell(0).SetCellValue(list[i].MasterName);
-                    rowIndex.CreateCell(1).SetCellValue(list[i].MasterAccount);
-                    rowIndex.CreateCell(2).SetCellValue(list[i].Mobile);
+                    var row = _sheet.CreateRow(i);
+                    row.CreateCell(0).SetCellValue(list[i].MasterName);
+                    row.CreateCell(1).SetCellValue(list[i].MasterAccount);
+                    row.CreateCell(2).SetCellValue(list[i].Mobile);
                 }
             }
             else
@@ -277,10 +277,10 @@ namespace SoldaVio.Areas.Sys.Controllers
                     for (var i = 1; i < length; i++)
                     {
                         var length1 = i - 1;
-                        var rowIndex = _sheet.CreateRow(i);
-                        rowIndex.CreateCell(0).SetCellValue(list[length1].MasterName);
-                        rowIndex.CreateCell(1).SetCellValue(list[length1].MasterAccount);
-                        rowIndex.CreateCell(2).SetCellValue(list[length1].Mobile);
+                        var row = _sheet.CreateRow(i);
+                        row.CreateCell(0).SetCellValue(list[length1].MasterName);
+                        row.CreateCell(1).SetCellValue(list[length1].MasterAccount);
+                        row.CreateCell(2).SetCellValue(list[length1].Mobile);
                     }
                 }
             }
