@@ -20,9 +20,7 @@ namespace SoldaVio
         /// <returns></returns>
         public static string GetI18n()
         {
-            string i18nname = "zh_CN";
-
-            return i18nname;
+            return "zh_CN";
         }
         /// <summary>
         /// 获取语言版本列表
