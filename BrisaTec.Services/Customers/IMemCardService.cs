@@ -1,5 +1,5 @@
 /*
- * Declares the member card contract that other classes depend on, as WinXin does through its
+ * Declares the member card contract that other classes depend on, as Weixin does through its
  * constructor. It covers lookups of one MemCard by Guid, card number, mobile, login pair or level.
  * It also covers paged listings that take a page index and size and return IPagedList, and
  * inserts, updates, deletes and a batch insert. Reporting calls return grouped figures as lists of
@@ -202,7 +202,7 @@ namespace BrisaTec.Services.Customers
         /// 插入会员
         /// </summary>
         /// <param name="memCard"></param>
-        void InsertMemLevel(MemCard memCard);
+        void InsertMemCard(MemCard memCard);
 
         /// <summary>
         /// Takes a Guid parameter named id and returns one MemCard. GetCustomerById and
@@ -292,9 +292,9 @@ namespace BrisaTec.Services.Customers
 
         /// <summary>
         /// Takes a whole List&lt;MemCard&gt; in one call, in contrast to InsertCustomer and
-        /// InsertMemLevel, which each take one MemCard.
+        /// InsertMemCard, which each take one MemCard.
         /// </summary>
-        void BatchInert(List<MemCard> entities);
+        void BatchInsert(List<MemCard> entities);
         /// <summary>
         /// 综合统计
         /// </summary>
@@ -306,6 +306,6 @@ namespace BrisaTec.Services.Customers
         /// Takes no arguments, so it offers no filter or paging. Its List&lt;string&gt; result is
         /// returned whole, unlike the IPagedList listings above.
         /// </summary>
-        List<string> GetaAllID();
+        List<string> GetAllCardIds();
     }
 }

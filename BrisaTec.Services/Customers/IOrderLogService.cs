@@ -30,7 +30,7 @@ namespace BrisaTec.Services.Customers
         void DeleteByBillCode(string BillCode);
         OrderLog GetById(Guid id);
         List<OrderLog> GetCardId(string CardId);
-        IPagedList<OrderLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode);
+        IPagedList<OrderLog> GetAllOrderLogss(int pageIndex, int pageSize, bool orderdesc, string orderName , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode);
         OrderLog GetByBillCode(string orderCode);
         OrderLog GetByCardIdCode(string id);
         OrderLog GetMemId(Guid memId, int isResting);

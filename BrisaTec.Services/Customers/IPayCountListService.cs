@@ -19,6 +19,6 @@ namespace BrisaTec.Services.Customers
         PayCountList GetById(Guid id);
         List<PayCountList> GetCardId(string CardId);
         List<PayCountList> GetByBillReturn(Guid[] goodsIds, Guid memId, int[] counts);
-        PayCountList GetByBillCode(Guid goodsId, Guid memId);
+        PayCountList GetByGoodsAndMember(Guid goodsId, Guid memId);
     }
 }

@@ -337,7 +337,7 @@ namespace BrisaTec.Services.Customers
         /// 创建会员集算信息
         /// </summary>
         /// <param name="memCard">实体</param>
-        public void InsertMemLevel(MemCard memCard)
+        public void InsertMemCard(MemCard memCard)
         {
             _memCardRepository.Insert(memCard);
         }
@@ -711,7 +711,7 @@ namespace BrisaTec.Services.Customers
         /// <summary>
         /// 批量添加会员
         /// </summary>
-        public void BatchInert(List<MemCard> entities)
+        public void BatchInsert(List<MemCard> entities)
         {
             foreach (var item in entities)
             {
@@ -722,7 +722,7 @@ namespace BrisaTec.Services.Customers
         /// 获取所有会员卡号
         /// </summary>
         /// <returns></returns>
-        public List<string> GetaAllID()
+        public List<string> GetAllCardIds()
         {
             var list = _memCardRepository.Table.Select(p => p.CardId);
             return list.ToArray().ToList();

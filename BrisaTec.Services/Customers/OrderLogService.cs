@@ -178,7 +178,7 @@ namespace BrisaTec.Services.Customers
         /// <param name="sel"></param>
         /// <returns></returns>
         [HttpPost]
-        public IPagedList<OrderLog> GetAllPointLogss(int pageIndex, int pageSize, bool orderdesc, string orderName
+        public IPagedList<OrderLog> GetAllOrderLogss(int pageIndex, int pageSize, bool orderdesc, string orderName
                , string cardId, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel, string BillCode)
         {
 

@@ -173,7 +173,7 @@ namespace BrisaTec.Services.Customers
         /// <param name="goodsId"></param>
         /// <param name="memId"></param>
         /// <returns></returns>
-        public PayCountList GetByBillCode(Guid goodsId, Guid memId)
+        public PayCountList GetByGoodsAndMember(Guid goodsId, Guid memId)
         {
             return _PayCountListRepository.Table.FirstOrDefault(c => c.GoodsId == goodsId && c.MemId == memId);
         }

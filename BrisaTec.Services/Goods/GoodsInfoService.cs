@@ -236,7 +236,7 @@ namespace BrisaTec.Services.Goods
             return new PagedList<Core.Domain.Goods.GoodsInfo>(query, pageIndex, pageSize);
         }
 
-        public void BatchInert(List<Core.Domain.Goods.GoodsInfo> entities)
+        public void BatchInsert(List<Core.Domain.Goods.GoodsInfo> entities)
         {
             foreach (var item in entities)
             {
@@ -244,7 +244,7 @@ namespace BrisaTec.Services.Goods
             }
         }
 
-        public List<string> GetaAllGoodsID()
+        public List<string> GetAllGoodsIds()
         {
             var query = from p in _goodsInfoRepository.Table select p.GoodsId; 
             string[] all = query.ToArray();

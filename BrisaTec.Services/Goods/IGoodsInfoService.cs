@@ -30,7 +30,7 @@ namespace BrisaTec.Services.Goods
         void DeleteById(Guid id);
         Core.Domain.Goods.GoodsInfo GetById(Guid id);
         IPagedList<Core.Domain.Goods.GoodsInfo> GetTJGoodsInfo(int pageIndex, int pageSize, string giftname, string cardid, DateTime? start, DateTime? end);
-        void BatchInert(List<Core.Domain.Goods.GoodsInfo> entities);
-        List<string> GetaAllGoodsID();
+        void BatchInsert(List<Core.Domain.Goods.GoodsInfo> entities);
+        List<string> GetAllGoodsIds();
     }
 }

@@ -168,7 +168,7 @@ namespace SoldaVio.Controllers
                 card.MasterName = model.MasterName;
                 card.MicroLetterId = micro;
 
-                _mService.InsertMemLevel(card);
+                _mService.InsertMemCard(card);
 
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员添加成功", "会员" + card.CardName + "添加成功！");
                 return 1;
@@ -229,7 +229,7 @@ namespace SoldaVio.Controllers
                  }
 
                 
-                _mService.InsertMemLevel(card);
+                _mService.InsertMemCard(card);
 
                 _logger.InsertLog(MasterId, LogLevel.Information, "会员添加成功", "会员" + card.CardName + "添加成功！");
                 return 1;

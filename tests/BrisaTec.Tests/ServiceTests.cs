@@ -47,7 +47,7 @@ namespace BrisaTec.Tests
         {
             var service = EngineContext.Current.Resolve<IMemCardService>();
             var cardId = "T" + DateTime.Now.Ticks;
-            service.InsertMemLevel(new MemCard { Id = Guid.NewGuid(), CardId = cardId, CardName = "张三", CreateTime = DateTime.Now });
+            service.InsertMemCard(new MemCard { Id = Guid.NewGuid(), CardId = cardId, CardName = "张三", CreateTime = DateTime.Now });
             var found = service.GetByCardId(cardId);
             Assert.NotNull(found);
             Assert.Equal("张三", found.CardName);
@@ -76,7 +76,7 @@ namespace BrisaTec.Tests
             var member = new MemCard { Id = Guid.NewGuid(), CardId = "T" + DateTime.Now.Ticks, CreateTime = day };
             var later = new MemCard { Id = Guid.NewGuid(), CardId = "0000", CreateTime = day.AddDays(2) };
             foreach (var card in new[] { guest, member, later })
-                service.InsertMemLevel(card);
+                service.InsertMemCard(card);
             Assert.Equal(1, service.DeleteGuestCustomers(day, day.AddDays(1), false));
             Assert.Null(service.GetById(guest.Id));
             Assert.NotNull(service.GetById(member.Id));

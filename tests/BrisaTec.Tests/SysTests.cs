@@ -30,7 +30,7 @@ namespace BrisaTec.Tests
         {
             var mobile = "13" + ((DateTime.Now.Ticks / 10 + ++_n) % 1000000000L).ToString("D9");
             var m = new MemCard { Id = Guid.NewGuid(), CardId = "S" + Uniq(), CardName = name, Mobile = mobile, CreateTime = DateTime.Now };
-            EngineContext.Current.Resolve<IMemCardService>().InsertMemLevel(m);
+            EngineContext.Current.Resolve<IMemCardService>().InsertMemCard(m);
             return m;
         }
 

@@ -77,7 +77,7 @@ namespace SoldaVio.Areas.Member.Controllers
             var json = Request.Form[0];
 
             var members = JsonConvert.DeserializeObject<List<MemCard>>(json);
-            _mService.BatchInert(members);
+            _mService.BatchInsert(members);
         }
 
 
@@ -200,7 +200,7 @@ namespace SoldaVio.Areas.Member.Controllers
                 memCard.MasterName = master.MasterName;
                 memCard.MasterId = master.Id;
                 memCard.Id = System.Guid.NewGuid();
-                _mService.InsertMemLevel(memCard);
+                _mService.InsertMemCard(memCard);
 
                 /*判断短信是否开启*/
                 if (sysArguments.IsSmsMemRef == 1 && sysArguments.IsSystemSms == 1 && !String.IsNullOrWhiteSpace(memCard.RefererCardId))
@@ -571,7 +571,7 @@ namespace SoldaVio.Areas.Member.Controllers
         public JsonResult GetaAllID()
         {
 
-            var getaAllId = _mService.GetaAllID();
+            var getaAllId = _mService.GetAllCardIds();
 
             return Json(getaAllId, JsonRequestBehavior.AllowGet);
 

@@ -144,7 +144,7 @@ namespace SoldaVio.Areas.Product.Controllers
         {
             var val = Request.Form[0];
             var good = JsonConvert.DeserializeObject<List<GoodsInfo>>(val);
-            _mService.BatchInert(good);
+            _mService.BatchInsert(good);
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace SoldaVio.Areas.Product.Controllers
                     if (gd[i].GoodsType == 2)
                     {
                         //增加计时次数
-                        var mPC = _ptService.GetByBillCode(gd[i].GoodsId, gpLog.MemId);
+                        var mPC = _ptService.GetByGoodsAndMember(gd[i].GoodsId, gpLog.MemId);
 
                         if (mPC == null)
                         {
@@ -662,7 +662,7 @@ namespace SoldaVio.Areas.Product.Controllers
         /// <returns></returns>
         public JsonResult GetaAllGoodsID()
         {
-            var datas = _mService.GetaAllGoodsID();
+            var datas = _mService.GetAllGoodsIds();
             return Json(datas, JsonRequestBehavior.AllowGet);
         }
 

@@ -545,7 +545,7 @@ namespace SoldaVio.Areas.Report.Controllers
                 //退次后增加次数
                 if (goods.GoodsType == 2)
                 {
-                    PayCountList pay = _ptService.GetByBillCode(goodId[i], MemId);
+                    PayCountList pay = _ptService.GetByGoodsAndMember(goodId[i], MemId);
                     pay.PayCount -= counts[i];
                     pay.SurplusCount -= counts[i];
                     _ptService.UpdatePayCountList(pay);
@@ -920,7 +920,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     //会员消费保存次数表
                     if (IsResting != 0)
                     {
-                        PayCountList payC = _ptService.GetByBillCode(ids[i], memCard.Id);
+                        PayCountList payC = _ptService.GetByGoodsAndMember(ids[i], memCard.Id);
                         if (payC == null)
                         {
                             PayCountList pay = new PayCountList();
@@ -961,7 +961,7 @@ namespace SoldaVio.Areas.Report.Controllers
                     od.GoodsType = 4;
                     if (IsResting != 0)
                     {
-                        PayCountList payC = _ptService.GetByBillCode(ids[i], memCard.Id);
+                        PayCountList payC = _ptService.GetByGoodsAndMember(ids[i], memCard.Id);
                         payC.SurplusCount -= counts[i];
                         if (IsResting != 0)
                         {
@@ -1222,7 +1222,7 @@ namespace SoldaVio.Areas.Report.Controllers
         public JsonResult GetAllPointLogss(string cardId, string BillCode, bool orderdesc, string orderName, int ps, int sk, DateTime? start, DateTime? end, string TotalMoney, int? OrderType, int? sel)
         {
 
-            var points = _olService.GetAllPointLogss(sk, ps, orderdesc, orderName, cardId, start, end, TotalMoney, OrderType, sel, BillCode);
+            var points = _olService.GetAllOrderLogss(sk, ps, orderdesc, orderName, cardId, start, end, TotalMoney, OrderType, sel, BillCode);
             return Json(new { totalCount = points.TotalCount, points }, JsonRequestBehavior.DenyGet);
 
         }

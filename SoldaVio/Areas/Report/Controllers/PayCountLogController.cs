@@ -68,7 +68,7 @@ namespace SoldaVio.Areas.Report.Controllers
             for (int i = 0; i < ids.Length; i++)
             {
                 var goods = _mService.GetById(ids[i]);
-                var pay = _payCountListService.GetByBillCode(goods.Id, mem.Id);
+                var pay = _payCountListService.GetByGoodsAndMember(goods.Id, mem.Id);
                 if (pay == null)
                 {
                     pay = new PayCountList();
